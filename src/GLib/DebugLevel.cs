@@ -1,0 +1,10 @@
+namespace GLib
+{
+	public enum DebugLevel
+	{
+		Normal,
+		Warning,
+		Error,
+		Debug,
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Provider
+/// </summary>
+public interface IDataProvider
+{
+	object[]  getData(params object[] parameters);
+}
