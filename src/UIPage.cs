@@ -1,15 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SharedImitation;
-
-/// <summary>
-/// Page enter/leave hooks; each invokes the callback with the page after durationTime seconds.
-/// </summary>
-public interface UIPageAnimation {
-	void StartFunction(UIPageEventHandler fn, float durationTime);
-	void LeaveFunction(UIPageEventHandler fn, float durationTime);
-} 
 
 public class UIPageControl : MonoBehaviour, UIPageAnimation {
 	public float durationSec = 0.0f;

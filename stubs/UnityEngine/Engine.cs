@@ -1,0 +1,134 @@
+// Stand-in for Unity's static engine services: Time, Input, Application, Screen, Debug, and the
+// attributes and enums the scripts name. Time advances by the frames the host runs.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float time { get { return (float)Host.now; } }
+		public static float deltaTime { get { return Host.deltaTime; } }
+		public static int frameCount { get { return Host.frameCount; } }
+	}
+
+	public enum KeyCode
+	{
+		None = 0,
+		Backspace = 8,
+		Tab = 9,
+		Return = 13,
+		Escape = 27,
+		Space = 32,
+		Menu = 319,
+	}
+
+	/// <summary>Keys come from the host: a pressed key is down for one frame, up the frame after.</summary>
+	public static class Input
+	{
+		static readonly List<KeyCode> queued = new List<KeyCode>();
+		static readonly List<KeyCode> down = new List<KeyCode>();
+		static readonly List<KeyCode> up = new List<KeyCode>();
+
+		internal static void Press(KeyCode key) {
+			queued.Add(key);
+		}
+
+		internal static void BeginFrame() {
+			down.AddRange(queued);
+			queued.Clear();
+		}
+
+		internal static void EndFrame() {
+			up.Clear();
+			up.AddRange(down);
+			down.Clear();
+		}
+
+		internal static void Clear() {
+			queued.Clear();
+			down.Clear();
+			up.Clear();
+		}
+
+		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+		public static bool GetKey(KeyCode key) { return down.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+	}
+
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11,
+	}
+
+	public static class Application
+	{
+		/// <summary>This is the Android player build.</summary>
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+
+		public static int targetFrameRate = -1;
+
+		public static string loadedLevelName { get { return Host.LoadedScene; } }
+
+		public static void LoadLevel(string name) {
+			RequestLevel(name);
+		}
+
+		public static AsyncOperation LoadLevelAsync(string name) {
+			return RequestLevel(name);
+		}
+
+		/// <summary>The scene is built at the end of the frame; a scene the host does not hold is reported and nothing changes.</summary>
+		static AsyncOperation RequestLevel(string name) {
+			if (!Host.HasScene(name)) {
+				Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.\n"
+					+ "To add a level to the build settings use the menu File->Build Settings...");
+				return null;
+			}
+			return Host.RequestScene(name);
+		}
+
+		public static void Quit() {
+			Host.QuitRequested = true;
+		}
+
+		/// <summary>There is no browser here: the URL is logged.</summary>
+		public static void OpenURL(string url) {
+			Debug.Log("OpenURL: " + url);
+		}
+	}
+
+	public static class Screen
+	{
+		public static int width { get { return 960; } }
+		public static int height { get { return 640; } }
+	}
+
+	/// <summary>Writes to the console and keeps every line in Host.Log.</summary>
+	public static class Debug
+	{
+		static void Write(string kind, object message) {
+			string line = kind + (message == null ? "Null" : message.ToString());
+			Host.Log.Add(line);
+			Console.Error.WriteLine(line);
+		}
+
+		public static void Log(object message) { Write(string.Empty, message); }
+		public static void Log(object message, Object context) { Write(string.Empty, message); }
+		public static void LogWarning(object message) { Write("Warning: ", message); }
+		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
+		public static void LogError(object message) { Write("Error: ", message); }
+		public static void LogError(object message, Object context) { Write("Error: ", message); }
+		public static void LogException(Exception exception) { Write("Exception: ", exception); }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute
+	{
+	}
+}
