@@ -99,7 +99,7 @@ public class UpdatePage : MonoBehaviour {
 		
 		
 		if (GameApp.Instance.IsUC)
-			UCMediator.Instance.Initialize();
+			CDaemon<UCMediator>.Instance.Initialize();
 	}
 
 	private void InitRemoteNotification() {
@@ -146,7 +146,7 @@ public class UpdatePage : MonoBehaviour {
 	}
 
 	private void _OnEnterLevel(WebMsg msg) {
-		if (msg.ErrorCode == ServerError.None) {
+		if (msg.ErrorCode == ErrorCode.OK) {
 			StepRecord = CourseManager.StartStep;
 
 			CrossSceneDataModel.Instance.objectTable["BattleInstance"] = GameApp.Instance.SelfData.LevelInstance;
@@ -173,7 +173,7 @@ public class UpdatePage : MonoBehaviour {
 		// fixed client not set battle data problem
 		if (GameApp.Instance.SelfData.LevelInstance.m_Helper != null) {
 			string id = GameApp.Instance.SelfData.LevelInstance.m_Helper.ID;
-			GameApp.Instance.SelfData.LevelInstance.m_Helper.Type = (GameApp.Instance.SelfData.Friends.Find(id) != null) ? Game.ContactType.Friend : Game.ContactType.Passerby;
+			GameApp.Instance.SelfData.LevelInstance.m_Helper.Type = (GameApp.Instance.SelfData.Friends.Find(id) != null) ? Game.ContactType.Friend : Game.ContactType.Stranger;
 		}
 
 		CrossSceneDataModel.Instance.objectTable["BattleInstance"] = GameApp.Instance.SelfData.LevelInstance;

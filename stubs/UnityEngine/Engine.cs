@@ -93,6 +93,9 @@ namespace UnityEngine
 			return Host.RequestScene(name);
 		}
 
+		/// <summary>What the host reports (Host.Reachability).</summary>
+		public static NetworkReachability internetReachability { get { return Host.Reachability; } }
+
 		public static void Quit() {
 			Host.QuitRequested = true;
 		}

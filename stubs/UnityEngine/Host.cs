@@ -58,6 +58,9 @@ namespace UnityEngine
 
 		public static string LoadedScene { get; private set; }
 
+		/// <summary>The network the device has; NotReachable makes every WWW fail.</summary>
+		public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+
 		/// <summary>The folder that Resources.Load reads.</summary>
 		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 
@@ -181,6 +184,7 @@ namespace UnityEngine
 			now = 0;
 			frameCount = 0;
 			QuitRequested = false;
+			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Input.Clear();
 			PlayerPrefs.DeleteAll();
 			Log.Clear();
@@ -272,6 +276,13 @@ namespace UnityEngine
 		}
 
 		// ---- objects ----
+
+		internal static Component FindComponent(Type type) {
+			foreach (GameObject root in roots.ToArray())
+				foreach (Component c in root.GetComponentsInChildren<Component>())
+					if (type.IsInstanceOfType(c)) return c;
+			return null;
+		}
 
 		internal static void AddRoot(GameObject go) {
 			if (!go.asset && !roots.Contains(go)) roots.Add(go);

@@ -69,6 +69,11 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.keepOnLoad = true;
 		}
 
+		/// <summary>The first active component of the type, or null.</summary>
+		public static Object FindObjectOfType(Type type) {
+			return Host.FindComponent(type);
+		}
+
 		public static Object Instantiate(Object original) {
 			if (original is GameObject) return Host.Clone((GameObject)original);
 			Component c = original as Component;

@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using LitJson;
+using UnityEngine;
+
+/// <summary>
+/// The game's data tables, read from the JSON text assets under Resources/Data: the local strings
+/// (the update and login scene's own texts), the main strings, the loading tips and the game settings.
+/// </summary>
+public class CommonData
+{
+	static CommonData instance;
+
+	public static CommonData Instance {
+		get {
+			if (instance == null) instance = new CommonData();
+			return instance;
+		}
+	}
+
+	readonly Dictionary<int, string> localStrings = new Dictionary<int, string>();
+	readonly Dictionary<int, string> strings = new Dictionary<int, string>();
+	readonly List<string> tips = new List<string>();
+	readonly System.Random random = new System.Random();
+
+	public GameSettings GameSettings { get; private set; }
+
+	static JsonData Table(string name) {
+		return JsonMapper.ToObject(((TextAsset)Resources.Load("Data/" + name)).text);
+	}
+
+	static void ReadStrings(JsonData table, Dictionary<int, string> into) {
+		into.Clear();
+		foreach (string id in table.Keys) into[int.Parse(id)] = (string)table[id];
+	}
+
+	public void LoadDataFromResource() {
+		ReadStrings(Table("LocalStrings"), localStrings);
+		ReadStrings(Table("Strings"), strings);
+		tips.Clear();
+		foreach (JsonData tip in Table("Tips")) tips.Add((string)tip);
+		GameSettings = new GameSettings(Table("GameSettings"));
+	}
+
+	static string Lookup(Dictionary<int, string> table, int id) {
+		string text;
+		if (table.TryGetValue(id, out text)) return text;
+		Debug.LogWarning("No string " + id);
+		return "#" + id;
+	}
+
+	public string TranslatedLocalString(int id) {
+		return Lookup(localStrings, id);
+	}
+
+	public string TranslatedString(int id) {
+		return Lookup(strings, id);
+	}
+
+	public string GetRandomTip() {
+		return tips.Count == 0 ? string.Empty : tips[random.Next(tips.Count)];
+	}
+}
+
+/// <summary>
+/// The game settings table: for each training key, the training level and the cards the player
+/// fights it with.
+/// </summary>
+public class GameSettings
+{
+	readonly JsonData training;
+
+	public GameSettings(JsonData table) {
+		training = table["training"];
+	}
+
+	public int GetTrainingLevelID(string key) {
+		return (int)training[key]["levelID"];
+	}
+
+	public List<int> GetTrainingFightCardData(string key) {
+		List<int> cards = new List<int>();
+		foreach (JsonData id in training[key]["cards"]) cards.Add((int)id);
+		return cards;
+	}
+}

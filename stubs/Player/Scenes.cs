@@ -1,0 +1,19 @@
+// The host's part of each scene this fragment holds (the Unity scenes are not here): the root
+// objects and the serialized fields the scene would have set.
+using UnityEngine;
+
+public static class Scenes
+{
+	public static void Register() {
+		Host.RegisterScene("UpdatePage", BuildUpdatePage);
+	}
+
+	/// <summary>A UI root with its panel, and the UpdatePage behaviour pointing at that panel.</summary>
+	static void BuildUpdatePage() {
+		UIPanel rootPanel = new GameObject("UI Root").AddComponent<UIPanel>();
+		GameObject go = new GameObject("UpdatePage");
+		go.SetActive(false);
+		go.AddComponent<UpdatePage>().rootPanel = rootPanel;
+		go.SetActive(true);
+	}
+}
