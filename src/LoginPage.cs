@@ -947,7 +947,7 @@ public class LoginPage : UIPageManager.UIPage
         Game.GetPlayerMsg msg = _msg as Game.GetPlayerMsg;
         // The cast assumes the message passed to OnPlayerEnter is always a GetPlayerMsg. Any other
         // type makes msg null here.
-        if (msg.ErrorCode != ErrorCode.None)
+        if (msg.ErrorCode != ErrorCode.OK)
         {
             switch (msg.ErrorCode)
             {
@@ -1082,7 +1082,7 @@ public class LoginPage : UIPageManager.UIPage
     {
         // The key is the response's ActionUrl, so every request in SetupTasks must answer with
         // exactly the URL used as its key. Any other URL throws KeyNotFoundException here.
-        taskMap[msg.ActionUrl].Status = ((msg.ErrorCode == ErrorCode.None) ? Task.StatusKind.Succeeded : Task.StatusKind.Failed);
+        taskMap[msg.ActionUrl].Status = ((msg.ErrorCode == ErrorCode.OK) ? Task.StatusKind.Succeeded : Task.StatusKind.Failed);
 
         bool error = false;
         // Nothing happens until no task is Undefined, so one request that never answers leaves the

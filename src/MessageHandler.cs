@@ -72,4 +72,38 @@ public class MessageHandler
 	public void Logout() {
 		Send(new LogoutMsg(), null);
 	}
+
+	/// <summary>playerID 0 is the signed-in account's player, the one the server answers with.</summary>
+	public void GetPlayer(int playerID) {
+		SendToListener(new GetPlayerMsg(), () => listener.OnPlayerEnter);
+	}
+
+	public void ValidateName(string name, Action<WebMsg> callback) {
+		Send(new ValidateNameMsg(name), callback);
+	}
+
+	static PlayerData Self { get { return GameApp.Instance.SelfData; } }
+	static ActivityData Activity { get { return GameApp.Instance.ActivityData; } }
+
+	void Load(string actionUrl, Action<LitJson.JsonData> read, Action<WebMsg> callback) {
+		Send(new DataMsg(actionUrl, read), callback);
+	}
+
+	public void GetCardAlbum(Action<WebMsg> cb) { Load("player/getCardAlbum", (d) => Self.ReadCardAlbum(d), cb); }
+	public void GetCardGroup(Action<WebMsg> cb) { Load("player/getCardGroup", (d) => Self.ReadCardGroups(d), cb); }
+	public void GetAvaliableActivities(Action<WebMsg> cb) { Load("activity/get", (d) => Activity.ReadActivities(d), cb); }
+	public void GetContactList(Action<WebMsg> cb) { Load("contact/contactList", (d) => Self.ReadContacts(d), cb); }
+	public void GetLevelRecord(Action<WebMsg> cb) { Load("player/getlevelRecords", (d) => Self.ReadLevelRecords(d), cb); }
+	public void GetInstance(Action<WebMsg> cb) { Load("player/getInstance", (d) => Self.ReadInstance(d), cb); }
+	public void GetNewbieGachaRecord(Action<WebMsg> cb) { Load("card/newbieGachaRecord", (d) => Self.ReadNewbieGachaRecord(d), cb); }
+	public void GetPersonalInbox(Action<WebMsg> cb) { Load("mail/inbox", (d) => Self.ReadInbox(d), cb); }
+	public void GetActivityReward(Action<WebMsg> cb) { Load("promo/getActivityReward", (d) => Activity.ReadActivityRewards(d), cb); }
+	public void GetBulletins(Action<WebMsg> cb) { Load("bulletin/getBulletins", (d) => Activity.ReadBulletins(d), cb); }
+	public void GetActivityRecord(Action<WebMsg> cb) { Load("activity/getactivityRecords", (d) => Activity.ReadActivityRecords(d), cb); }
+	public void GetStoreEvents(Action<WebMsg> cb) { Load("store/getEvents", (d) => Activity.ReadStoreEvents(d), cb); }
+	public void GetPrepaidEvents(Action<WebMsg> cb) { Load("store/gatPrepaidEvent", (d) => Activity.ReadPrepaidEvents(d), cb); }
+	public void GetPrepaidEventRecords(Action<WebMsg> cb) { Load("store/getPrepaidRecord", (d) => Activity.ReadPrepaidRecord(d), cb); }
+	public void GetSettings(Action<WebMsg> cb) { Load("player/getSettings", (d) => Self.ReadSettings(d), cb); }
+	public void GetPVPEvents(Action<WebMsg> cb) { Load("pvp/getTodayPVPEvent", (d) => Activity.ReadPVPEvents(d), cb); }
+	public void GetPVPEventRecords(Action<WebMsg> cb) { Load("pvp/getEventRecord", (d) => Self.ReadPVPRecords(d), cb); }
 }

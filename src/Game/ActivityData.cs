@@ -1,11 +1,84 @@
+using System;
+using System.Collections.Generic;
+using LitJson;
+
 namespace Game
 {
 	/// <summary>
-	/// The events, bulletins and activities the server reported.
+	/// The activities, bulletins and events the server reported. Each Read method takes the answer
+	/// of one of the requests that load them.
 	/// </summary>
 	public class ActivityData
 	{
 		/// <summary>Set when the bulletins are to be shown again.</summary>
 		public bool BulletinsDirty;
+
+		public List<TimedEvent> Activities = new List<TimedEvent>();
+		public Dictionary<int, int> ActivityRecords = new Dictionary<int, int>();
+		public List<string> ReceivedActivityRewards = new List<string>();
+		public List<TimedEvent> Bulletins = new List<TimedEvent>();
+		public List<TimedEvent> StoreEvents = new List<TimedEvent>();
+		public List<TimedEvent> PrepaidEvents = new List<TimedEvent>();
+		public int PrepaidTotal;
+		public List<TimedEvent> PVPEvents = new List<TimedEvent>();
+
+		static void ReadEvents(JsonData list, List<TimedEvent> into) {
+			into.Clear();
+			foreach (JsonData e in list) into.Add(TimedEvent.FromJson(e));
+		}
+
+		public void ReadActivities(JsonData d) { ReadEvents(d["activities"], Activities); }
+		public void ReadBulletins(JsonData d) { ReadEvents(d["bulletins"], Bulletins); }
+		public void ReadStoreEvents(JsonData d) { ReadEvents(d["events"], StoreEvents); }
+		public void ReadPrepaidEvents(JsonData d) { ReadEvents(d["events"], PrepaidEvents); }
+		public void ReadPVPEvents(JsonData d) { ReadEvents(d["events"], PVPEvents); }
+
+		public void ReadActivityRecords(JsonData d) {
+			ActivityRecords.Clear();
+			foreach (string id in d["records"].Keys) ActivityRecords[int.Parse(id)] = (int)d["records"][id];
+		}
+
+		public void ReadActivityRewards(JsonData d) {
+			ReceivedActivityRewards.Clear();
+			foreach (JsonData kind in d["received"]) ReceivedActivityRewards.Add((string)kind);
+		}
+
+		public void ReadPrepaidRecord(JsonData d) {
+			PrepaidTotal = (int)d["total"];
+		}
+	}
+
+	/// <summary>
+	/// An activity, bulletin or event that runs from StartTime to EndTime. Kind, Ratio, Title and
+	/// Content hold what the kind of event carries.
+	/// </summary>
+	public class TimedEvent
+	{
+		public int ID;
+		public int Kind;
+		public double Ratio;
+		public string Title = string.Empty;
+		public string Content = string.Empty;
+		public int[] Parameters = new int[0];
+		public DateTime StartTime;
+		public DateTime EndTime;
+
+		public static TimedEvent FromJson(JsonData d) {
+			TimedEvent e = new TimedEvent();
+			e.ID = (int)d["id"];
+			if (d.ContainsKey("kind")) e.Kind = (int)d["kind"];
+			if (d.ContainsKey("type")) e.Kind = (int)d["type"];
+			if (d.ContainsKey("ratio")) e.Ratio = d["ratio"].IsDouble ? (double)d["ratio"] : (int)d["ratio"];
+			if (d.ContainsKey("title")) e.Title = (string)d["title"];
+			if (d.ContainsKey("content")) e.Content = (string)d["content"];
+			if (d.ContainsKey("parameters")) {
+				List<int> p = new List<int>();
+				foreach (JsonData v in d["parameters"]) p.Add((int)v);
+				e.Parameters = p.ToArray();
+			}
+			e.StartTime = DateTimeOffset.Parse((string)d["start"]).LocalDateTime;
+			e.EndTime = DateTimeOffset.Parse((string)d["end"]).LocalDateTime;
+			return e;
+		}
 	}
 }

@@ -39,6 +39,8 @@ namespace Game
 		public RemoteNotification.Settings RemoteNotificationSettings { get; private set; }
 		/// <summary>The key of the training battle in CommonData's game settings.</summary>
 		public string PlayerTrainingDataKey { get; private set; }
+		/// <summary>Where the pelvoNo web sign-in sends its code.</summary>
+		public string PelvoNoRedirectUri { get; private set; }
 
 		public void Initialize() {
 			JsonData s = JsonMapper.ToObject(((TextAsset)Resources.Load("Config/AppSettings")).text);
@@ -51,6 +53,7 @@ namespace Game
 			foreach (JsonData flag in s["flags"]) flags.Add((string)flag);
 			appPageURL = (string)s["appPageURL"];
 			PlayerTrainingDataKey = (string)s["trainingDataKey"];
+			PelvoNoRedirectUri = (string)s["pelvoNoRedirectUri"];
 			if (s.ContainsKey("remoteNotification")) {
 				RemoteNotificationSettings = new RemoteNotification.Settings();
 				RemoteNotificationSettings.SenderID = (string)s["remoteNotification"]["senderID"];

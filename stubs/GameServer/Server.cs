@@ -252,19 +252,17 @@ public class GameServer
 		string user = query["user"] ?? string.Empty;
 		JsonData d = Obj();
 		if (service == "pelvoNo/authorize") {
-			// The web sign-in page: signs the user in as the username and password the game sent
-			// (a new identity when the username is empty) and redirects with a one-time code.
+			// The web sign-in page: signs the user in as the username and password the game sent,
+			// registering them when the service does not know them (a new uid when the username is
+			// empty), and redirects with a one-time code.
 			string username = query["username"] ?? string.Empty, password = query["password"] ?? string.Empty;
-			string uid = username.EndsWith("@login.example") ? username.Substring(0, username.Length - "@login.example".Length) : null;
+			string uid = username.EndsWith("@login.example") ? username.Substring(0, username.Length - "@login.example".Length) : (nextID++).ToString();
 			string known;
-			if (uid != null && (!pelvoNoPasswords.TryGetValue(uid, out known) || known != password)) {
+			if (pelvoNoPasswords.TryGetValue(uid, out known) && known != password) {
 				Write(context, "text/html", "Wrong username or password.");
 				return;
 			}
-			if (uid == null) {
-				uid = (nextID++).ToString();
-				pelvoNoPasswords[uid] = password;
-			}
+			pelvoNoPasswords[uid] = password;
 			string code = Guid.NewGuid().ToString("N");
 			codes[code] = uid;
 			context.Response.StatusCode = 302;
@@ -313,7 +311,7 @@ public class GameServer
 		JsonData p = JsonMapper.ToObject(seed.ToJson());
 		string id = (nextID++).ToString();
 		p["id"] = id;
-		p["name"] = "Player" + id;
+		p["name"] = "P" + id;
 		JsonData cards = Arr();
 		int n = 0;
 		foreach (JsonData c in seed["cards"]) {
@@ -390,9 +388,10 @@ public class GameServer
 		StringBuilder bad = new StringBuilder();
 		foreach (char c in name)
 			if (!char.IsLetterOrDigit(c) && bad.ToString().IndexOf(c) < 0) bad.Append(c);
-		if (name.Length < 1 || name.Length > 10) {
+		int min = (int)data["nameLength"][0], max = (int)data["nameLength"][1];
+		if (name.Length < min || name.Length > max) {
 			d["error1"] = "invalid length";
-			d["error2"] = "1~10";
+			d["error2"] = min + "~" + max;
 		} else if (bad.Length > 0) {
 			d["error1"] = "invalid characters";
 			d["error2"] = bad.ToString();
@@ -412,7 +411,8 @@ public class GameServer
 	/// <summary>The events of a table that run today, with their times from the day offsets.</summary>
 	JsonData Events(string table) {
 		JsonData list = Arr();
-		DateTimeOffset today = DateTimeOffset.UtcNow.ToOffset(TimeSpan.FromHours((int)data["utcOffset"])).Date;
+		TimeSpan offset = TimeSpan.FromHours((int)data["utcOffset"]);
+		DateTimeOffset today = new DateTimeOffset(DateTimeOffset.UtcNow.ToOffset(offset).Date, offset);
 		foreach (JsonData e in data[table]) {
 			JsonData d = JsonMapper.ToObject(e.ToJson());
 			d["start"] = today.AddDays((int)e["startDay"]).ToString("o");

@@ -192,9 +192,12 @@ namespace UnityEngine
 
 		// ---- input ----
 
-		/// <summary>Does what the UI camera does on a tap: OnPress(true), OnPress(false), OnClick.</summary>
+		/// <summary>
+		/// Does what the UI camera does on a tap of the front-most object of that name or path (the
+		/// last in the hierarchy, as it is drawn last): OnPress(true), OnPress(false), OnClick.
+		/// </summary>
 		public static bool Tap(string target) {
-			GameObject go = FindActive(target, true);
+			GameObject go = FindFront(target);
 			if (go == null) return false;
 			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
@@ -204,7 +207,7 @@ namespace UnityEngine
 
 		/// <summary>Sends the typed characters to the object as OnInput ('\n' submits).</summary>
 		public static bool Type(string target, string text) {
-			GameObject go = FindActive(target, true);
+			GameObject go = FindFront(target);
 			if (go == null) return false;
 			go.SendMessage("OnInput", text, SendMessageOptions.DontRequireReceiver);
 			return true;
@@ -246,30 +249,34 @@ namespace UnityEngine
 			return path;
 		}
 
-		/// <summary>Finds an active object by its path from a root, by its name, or (withSuffix) by the end of its path.</summary>
-		public static GameObject FindActive(string target, bool withSuffix) {
-			if (target.Contains("/")) {
-				string path = target.TrimStart('/');
-				string[] parts = path.Split(new[] { '/' }, 2);
-				foreach (GameObject root in roots.ToArray()) {
-					if (root.name != parts[0] || !root.activeInHierarchy) continue;
-					Transform t = root.transform.Find(parts[1]);
-					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-				}
-			}
+		static GameObject FindFront(string target) {
+			GameObject found = null;
+			foreach (GameObject root in roots.ToArray()) FindLast(root.transform, target, ref found);
+			return found;
+		}
+
+		static void FindLast(Transform t, string target, ref GameObject found) {
+			if (!t.gameObject.activeInHierarchy) return;
+			string path = PathOf(t.gameObject);
+			if (t.name == target || path == target || path.EndsWith("/" + target)) found = t.gameObject;
+			foreach (Transform child in t.children.ToArray()) FindLast(child, target, ref found);
+		}
+
+		/// <summary>The first active object of the name, or whose path ends in the name when it holds '/' ('/' first: from a root).</summary>
+		internal static GameObject FindActive(string name) {
 			foreach (GameObject root in roots.ToArray()) {
-				GameObject found = FindInTree(root.transform, target, withSuffix || target.Contains("/"));
+				GameObject found = FindFirst(root.transform, name);
 				if (found != null) return found;
 			}
 			return null;
 		}
 
-		static GameObject FindInTree(Transform t, string target, bool bySuffix) {
+		static GameObject FindFirst(Transform t, string name) {
 			if (!t.gameObject.activeInHierarchy) return null;
-			if (t.name == target || (bySuffix && target.Contains("/") && PathOf(t.gameObject).EndsWith("/" + target)))
-				return t.gameObject;
+			string path = "/" + PathOf(t.gameObject);
+			if (name.Contains("/") ? path.EndsWith(name.StartsWith("/") ? name : "/" + name) : t.name == name) return t.gameObject;
 			foreach (Transform child in t.children.ToArray()) {
-				GameObject found = FindInTree(child, target, bySuffix);
+				GameObject found = FindFirst(child, name);
 				if (found != null) return found;
 			}
 			return null;

@@ -246,7 +246,7 @@ namespace UnityEngine
 
 		/// <summary>Finds an active object by name, or by path from a root when the name holds '/'.</summary>
 		public static GameObject Find(string name) {
-			return Host.FindActive(name, false);
+			return Host.FindActive(name);
 		}
 	}
 

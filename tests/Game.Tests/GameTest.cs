@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Game;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Starts the game as the Player does (the UpdatePage scene, with the game's statics new), against
+/// the game server stand-in on the port of the game's settings, reset to its seed for each test.
+/// </summary>
+public abstract class GameTest
+{
+	protected static readonly GameServer Server = StartServer();
+
+	static GameServer StartServer() {
+		GameServer server = new GameServer(18080, Path.Combine(AppContext.BaseDirectory, "ServerData.json"));
+		server.Start();
+		return server;
+	}
+
+	protected GameTest() {
+		Server.Reset();
+		Host.Reset();
+		foreach (Type t in new[] { typeof(GameApp), typeof(CommonData), typeof(CrossSceneDataModel) })
+			t.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		foreach (string p in new[] { "IsLoggedIn", "UserId", "AccessToken" })
+			typeof(FB).GetProperty(p).SetValue(null, p == "IsLoggedIn" ? (object)false : null);
+		LogoPage.NeverDisplay = true;
+		CWebCommon.ClearCookies();
+		Scenes.Register();
+		Host.LoadScene("UpdatePage");
+	}
+
+	/// <summary>Runs frames until the condition holds; fails after the given game time.</summary>
+	protected static void RunUntil(Func<bool> condition, float seconds = 10f) {
+		for (int frames = (int)(seconds * 60); !condition(); --frames) {
+			Assert.True(frames > 0, "timed out; screen:\n" + Host.Dump() + "\nlog:\n" + string.Join("\n", Host.Log));
+			Host.Frame();
+		}
+	}
+
+	protected static bool Shows(string text) {
+		return Host.Dump().Contains(text);
+	}
+
+	protected static bool Logged(string text) {
+		return Host.Log.Exists(l => l.Contains(text));
+	}
+
+	protected static void Tap(string target) {
+		Assert.True(Host.Tap(target), "no " + target + " on the screen:\n" + Host.Dump());
+		Host.Frame();
+	}
+
+	/// <summary>Sets an operator flag as a build with other settings has it.</summary>
+	protected static void SetFlag(string name, bool value) {
+		typeof(GameApp).GetProperty(name).SetValue(GameApp.Instance, value);
+	}
+
+	/// <summary>From the boot to the tap on the start button.</summary>
+	protected static void TapStart() {
+		RunUntil(() => Shows("StartButton"));
+		Tap("StartButton");
+	}
+
+	protected const string MainPageAsked = "Level 'MainPage' (-1) couldn't be loaded";
+}
