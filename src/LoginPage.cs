@@ -666,11 +666,11 @@ public class LoginPage : UIPageManager.UIPage
                 }
                 else if (result == AuthKind.ConnFailed)
                 {
-                    LoginErrorDialog(ErrorKind.Common, GuestLogin, BackToStartPage);
+                    LoginErrorDialog(ErrorKind.Network, GuestLogin, BackToStartPage);
                 }
                 else // AuthKind.Refused
                 {
-                    LoginErrorDialog(ErrorKind.Network, GuestLogin, BackToStartPage);
+                    LoginErrorDialog(ErrorKind.Common, GuestLogin, BackToStartPage);
                 }
             });
     }

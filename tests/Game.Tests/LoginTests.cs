@@ -135,6 +135,25 @@ public class LoginTests : GameTest
 	}
 
 	[Fact]
+	public void TheGuestRouteTellsANetworkFailureFromARefusal() {
+		Host.Frame();
+		UpdatePage.Instance.SpecificLogin = LoginKind.Guest;
+		Host.Reachability = NetworkReachability.NotReachable;
+		TapStart();
+		RunUntil(() => Shows("Could not reach the server."));
+		Host.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Tap("OKButton");
+		RunUntil(() => Logged(MainPageAsked));
+
+		Host.LoadScene("UpdatePage");
+		Host.Frame();
+		UpdatePage.Instance.SpecificLogin = LoginKind.Guest;
+		PlayerPrefs.SetString("Password_Guest", "not the account's");
+		TapStart();
+		RunUntil(() => Shows("Sign-in failed."));
+	}
+
+	[Fact]
 	public void AnOutdatedVersionSendsThePlayerToTheStore() {
 		Server.MinVersion = "2.0.0";
 		TapStart();
