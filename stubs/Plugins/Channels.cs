@@ -1,7 +1,6 @@
 // Stand-ins for the UC and Baidu channel SDKs: Login signs the device's user in against the
 // sign-in service of stubs/GameServer and reports the session id (sid) it hands out, or the error.
 using System;
-using LitJson;
 using UnityEngine;
 
 public class UCMediator : MonoBehaviour
@@ -15,15 +14,7 @@ public class UCMediator : MonoBehaviour
 	}
 
 	public void Login() {
-		SignIn.Later(() => {
-			string error;
-			JsonData answer = SignIn.Ask("uc", out error);
-			if (answer != null) {
-				if (OnUCLoginSucceed != null) OnUCLoginSucceed((string)answer["sid"]);
-			} else if (OnUCLoginFail != null) {
-				OnUCLoginFail(error);
-			}
-		});
+		SignIn.SidLater("uc", () => OnUCLoginSucceed, () => OnUCLoginFail);
 	}
 
 	public void SubmitExtendData(string key, string json) {
@@ -44,14 +35,6 @@ public class BDMediator : MonoBehaviour
 	}
 
 	public void Login() {
-		SignIn.Later(() => {
-			string error;
-			JsonData answer = SignIn.Ask("baidu", out error);
-			if (answer != null) {
-				if (OnBDLoginSucceed != null) OnBDLoginSucceed((string)answer["sid"]);
-			} else if (OnBDLoginFail != null) {
-				OnBDLoginFail(error);
-			}
-		});
+		SignIn.SidLater("baidu", () => OnBDLoginSucceed, () => OnBDLoginFail);
 	}
 }

@@ -32,6 +32,19 @@ internal static class SignIn
 		return answer;
 	}
 
+	/// <summary>
+	/// In the next frame, signs in to the channel and gives the sid, or the error, to the callback
+	/// that is set then.
+	/// </summary>
+	public static void SidLater(string service, Func<Action<string>> onSucceed, Func<Action<string>> onFail) {
+		Later(() => {
+			string error;
+			JsonData answer = Ask(service, out error);
+			Action<string> callback = answer != null ? onSucceed() : onFail();
+			if (callback != null) callback(answer != null ? (string)answer["sid"] : error);
+		});
+	}
+
 	/// <summary>Runs the action in the next frame.</summary>
 	public static void Later(Action action) {
 		if (runner == null) {
