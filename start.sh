@@ -1,11 +1,12 @@
 #!/usr/bin/env bash
-# Starts the game server stand-in on the port the game's settings name (Resources/Config/AppSettings.json),
-# then the Player, which reads commands on standard input. Options are passed on to the server
-# (--playerless: new accounts have no player). The server stops when the Player ends.
+# Starts the game server stand-in on the port the game's settings point at
+# (Resources/Config/AppSettings.json), then the Player, which reads commands on standard input.
+# Options are passed on to the server (--playerless: new accounts have no player). The server stops
+# when the Player ends.
 set -e
 cd "$(dirname "$0")"
-port=18080
-dotnet build Game.slnx -nologo -v q >/dev/null
+port=$(grep -o '"serverURL": *"http://127.0.0.1:[0-9]*' Resources/Config/AppSettings.json | grep -o '[0-9]*$')
+out=$(dotnet build Game.slnx -nologo -v q 2>&1) || { echo "$out"; exit 1; }
 dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$port" "$@" &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT
