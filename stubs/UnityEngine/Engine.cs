@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)Host.now; } }
 		public static float deltaTime { get { return Host.deltaTime; } }
-		public static int frameCount { get { return Host.frameCount; } }
 	}
 
 	public enum KeyCode
@@ -23,45 +22,32 @@ namespace UnityEngine
 		Menu = 319,
 	}
 
-	/// <summary>Keys come from the host: a pressed key is down for one frame, up the frame after.</summary>
+	/// <summary>Keys come from the host: a pressed key is down for the next frame.</summary>
 	public static class Input
 	{
 		static readonly List<KeyCode> queued = new List<KeyCode>();
 		static readonly List<KeyCode> down = new List<KeyCode>();
-		static readonly List<KeyCode> up = new List<KeyCode>();
 
 		internal static void Press(KeyCode key) {
 			queued.Add(key);
 		}
 
 		internal static void BeginFrame() {
+			down.Clear();
 			down.AddRange(queued);
 			queued.Clear();
-		}
-
-		internal static void EndFrame() {
-			up.Clear();
-			up.AddRange(down);
-			down.Clear();
 		}
 
 		internal static void Clear() {
 			queued.Clear();
 			down.Clear();
-			up.Clear();
 		}
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 	}
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
 	}
@@ -72,8 +58,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
 		public static int targetFrameRate = -1;
-
-		public static string loadedLevelName { get { return Host.LoadedScene; } }
 
 		public static void LoadLevel(string name) {
 			RequestLevel(name);
@@ -122,11 +106,8 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) { Write(string.Empty, message); }
-		public static void Log(object message, Object context) { Write(string.Empty, message); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
-		public static void LogError(object message, Object context) { Write("Error: ", message); }
 		public static void LogException(Exception exception) { Write("Exception: ", exception); }
 	}
 

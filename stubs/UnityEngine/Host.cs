@@ -23,7 +23,6 @@ namespace UnityEngine
 			public MonoBehaviour target;
 			public string method;
 			public double at;
-			public float repeat;
 		}
 
 		class PendingDestroy
@@ -56,8 +55,6 @@ namespace UnityEngine
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool QuitRequested { get; internal set; }
 
-		public static string LoadedScene { get; private set; }
-
 		/// <summary>The network the device has; NotReachable makes every WWW fail.</summary>
 		public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
@@ -84,7 +81,6 @@ namespace UnityEngine
 		public static void LoadScene(string name) {
 			foreach (GameObject root in roots.ToArray())
 				if (!root.keepOnLoad) DestroyNow(root);
-			LoadedScene = name;
 			scenes[name]();
 		}
 
@@ -118,8 +114,7 @@ namespace UnityEngine
 
 			foreach (Invocation inv in invocations.ToArray()) {
 				if (inv.at > now + Epsilon || !inv.target.gameObject.activeInHierarchy) continue;
-				if (inv.repeat < 0f) invocations.Remove(inv);
-				else inv.at += Math.Max(inv.repeat, dt);
+				invocations.Remove(inv);
 				Messages.Call(inv.target, inv.method);
 			}
 			invocations.RemoveAll(i => i.target.destroyed);
@@ -145,7 +140,6 @@ namespace UnityEngine
 				LoadScene(name);
 				op.isDone = true;
 			}
-			Input.EndFrame();
 		}
 
 		/// <summary>Runs frames of 1/60 s until the given time has passed.</summary>
@@ -180,7 +174,6 @@ namespace UnityEngine
 			scenes.Clear();
 			pendingScene = null;
 			pendingOperation = null;
-			LoadedScene = null;
 			now = 0;
 			frameCount = 0;
 			QuitRequested = false;
@@ -494,17 +487,14 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Invoke(MonoBehaviour target, string method, float time, float repeat) {
-			invocations.Add(new Invocation { target = target, method = method, at = now + time, repeat = repeat });
+		internal static void Invoke(MonoBehaviour target, string method, float time) {
+			invocations.Add(new Invocation { target = target, method = method, at = now + time });
 		}
 
 		internal static void CancelInvoke(MonoBehaviour target, string method) {
 			invocations.RemoveAll(i => i.target == target && (method == null || i.method == method));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour target, string method) {
-			return invocations.Exists(i => i.target == target && i.method == method);
-		}
 	}
 
 	/// <summary>Finds and calls message methods by name, at any visibility, as Unity does.</summary>
@@ -596,6 +586,5 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
 	}
 }

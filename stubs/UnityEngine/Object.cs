@@ -85,13 +85,6 @@ namespace UnityEngine
 			throw new ArgumentException("The Object you want to instantiate is null or not a GameObject/Component.");
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			Object copy = Instantiate(original);
-			Transform t = copy is GameObject ? ((GameObject)copy).transform : ((Component)copy).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return copy;
-		}
 	}
 
 	public enum SendMessageOptions
@@ -120,10 +113,6 @@ namespace UnityEngine
 			trans = new Transform();
 			Attach(trans);
 			Host.AddRoot(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name) {
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public Transform transform { get { return trans; } }
@@ -240,10 +229,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public bool CompareTag(string tag) {
-			return this.tag == tag;
-		}
-
 		/// <summary>Finds an active object by name, or by path from a root when the name holds '/'.</summary>
 		public static GameObject Find(string name) {
 			return Host.FindActive(name);
@@ -261,13 +246,6 @@ namespace UnityEngine
 			get { return owner == null ? base.name : owner.name; }
 			set { if (owner != null) owner.name = value; }
 		}
-
-		public string tag {
-			get { return owner.tag; }
-			set { owner.tag = value; }
-		}
-
-		public bool CompareTag(string tag) { return owner.CompareTag(tag); }
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
@@ -322,16 +300,8 @@ namespace UnityEngine
 			Host.StopCoroutines(this, methodName);
 		}
 
-		public void StopAllCoroutines() {
-			Host.StopCoroutines(this, null);
-		}
-
 		public void Invoke(string methodName, float time) {
-			Host.Invoke(this, methodName, time, -1f);
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) {
-			Host.Invoke(this, methodName, time, repeatRate);
+			Host.Invoke(this, methodName, time);
 		}
 
 		public void CancelInvoke() {
@@ -342,13 +312,6 @@ namespace UnityEngine
 			Host.CancelInvoke(this, methodName);
 		}
 
-		public bool IsInvoking(string methodName) {
-			return Host.IsInvoking(this, methodName);
-		}
-
-		public static void print(object message) {
-			Debug.Log(message);
-		}
 	}
 
 	public class Transform : Component, IEnumerable
@@ -412,11 +375,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Quaternion rotation {
-			get { return localRotation; }
-			set { localRotation = value; }
-		}
-
 		public Transform root {
 			get { return parentTransform == null ? this : parentTransform.root; }
 		}
@@ -442,12 +400,6 @@ namespace UnityEngine
 
 		public Transform FindChild(string name) {
 			return Find(name);
-		}
-
-		public bool IsChildOf(Transform parent) {
-			for (Transform t = this; t != null; t = t.parentTransform)
-				if (t == parent) return true;
-			return false;
 		}
 
 		public IEnumerator GetEnumerator() {
