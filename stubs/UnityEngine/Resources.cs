@@ -140,17 +140,11 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>Sets a serialized field, or failing that a public property, from a JSON value.</summary>
+		/// <summary>Sets a serialized field from a JSON value.</summary>
 		internal static void Set(object target, string name, JsonElement value, Func<string, Type, object> resolve) {
-			Type type = target.GetType();
-			FieldInfo f = FindField(type, name);
-			if (f != null) {
-				f.SetValue(target, Convert(value, f.FieldType, resolve));
-				return;
-			}
-			PropertyInfo p = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
-			if (p == null || !p.CanWrite) throw new InvalidDataException(type.Name + " has no field " + name);
-			p.SetValue(target, Convert(value, p.PropertyType, resolve));
+			FieldInfo f = FindField(target.GetType(), name);
+			if (f == null) throw new InvalidDataException(target.GetType().Name + " has no serialized field " + name);
+			f.SetValue(target, Convert(value, f.FieldType, resolve));
 		}
 
 		static float[] Numbers(JsonElement e) {
