@@ -242,37 +242,29 @@ namespace UnityEngine
 			return path;
 		}
 
+		/// <summary>The front-most (last in the hierarchy) active object that FindActive would match.</summary>
 		static GameObject FindFront(string target) {
-			GameObject found = null;
-			foreach (GameObject root in roots.ToArray()) FindLast(root.transform, target, ref found);
-			return found;
-		}
-
-		static void FindLast(Transform t, string target, ref GameObject found) {
-			if (!t.gameObject.activeInHierarchy) return;
-			string path = PathOf(t.gameObject);
-			if (t.name == target || path == target || path.EndsWith("/" + target)) found = t.gameObject;
-			foreach (Transform child in t.children.ToArray()) FindLast(child, target, ref found);
+			List<GameObject> found = ActiveMatches(target);
+			return found.Count > 0 ? found[found.Count - 1] : null;
 		}
 
 		/// <summary>The first active object of the name, or whose path ends in the name when it holds '/' ('/' first: from a root).</summary>
 		internal static GameObject FindActive(string name) {
-			foreach (GameObject root in roots.ToArray()) {
-				GameObject found = FindFirst(root.transform, name);
-				if (found != null) return found;
-			}
-			return null;
+			List<GameObject> found = ActiveMatches(name);
+			return found.Count > 0 ? found[0] : null;
 		}
 
-		static GameObject FindFirst(Transform t, string name) {
-			if (!t.gameObject.activeInHierarchy) return null;
-			string path = "/" + PathOf(t.gameObject);
-			if (name.Contains("/") ? path.EndsWith(name.StartsWith("/") ? name : "/" + name) : t.name == name) return t.gameObject;
-			foreach (Transform child in t.children.ToArray()) {
-				GameObject found = FindFirst(child, name);
-				if (found != null) return found;
-			}
-			return null;
+		static List<GameObject> ActiveMatches(string target) {
+			List<GameObject> found = new List<GameObject>();
+			string end = target.StartsWith("/") ? target : "/" + target;
+			foreach (GameObject root in roots.ToArray()) Match(root.transform, end, found);
+			return found;
+		}
+
+		static void Match(Transform t, string end, List<GameObject> found) {
+			if (!t.gameObject.activeInHierarchy) return;
+			if (("/" + PathOf(t.gameObject)).EndsWith(end)) found.Add(t.gameObject);
+			foreach (Transform child in t.children.ToArray()) Match(child, end, found);
 		}
 
 		// ---- objects ----

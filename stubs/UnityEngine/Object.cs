@@ -195,8 +195,8 @@ namespace UnityEngine
 
 		static void Collect<T>(Transform t, bool includeInactive, List<T> found) {
 			GameObject go = t.gameObject;
-			if (!includeInactive && !go.activeInHierarchy && !go.asset) return;
-			if (!includeInactive && go.asset && !go.activeSelf) return;
+			// A template's objects count as active by their own flag.
+			if (!includeInactive && !(go.asset ? go.activeSelf : go.activeInHierarchy)) return;
 			foreach (Component c in go.components)
 				if (!c.destroyed && c is T) found.Add((T)(object)c);
 			foreach (Transform child in t.children.ToArray())
