@@ -335,16 +335,16 @@ public class BattlePage : UIPageManager.UIPage
                 top.name = "Ani_Top";
                 this.difficultyBtn = null;
                 top.HanBtn.Selected = false;
-                top.HanBtn.Locked = ((BattlePageDataProvider)GetComponent<UIDataProvider>()).
+                top.HanBtn.Locked = !((BattlePageDataProvider)GetComponent<UIDataProvider>()).
                                 CheckAvaliableCampLevel(Mode, 0);
                 top.WeiBtn.Selected = false;
-                top.WeiBtn.Locked = ((BattlePageDataProvider)GetComponent<UIDataProvider>()).
+                top.WeiBtn.Locked = !((BattlePageDataProvider)GetComponent<UIDataProvider>()).
                                 CheckAvaliableCampLevel(Mode, 1);
                 top.SuBtn.Selected = false;
-                top.SuBtn.Locked = ((BattlePageDataProvider)GetComponent<UIDataProvider>()).
+                top.SuBtn.Locked = !((BattlePageDataProvider)GetComponent<UIDataProvider>()).
                                 CheckAvaliableCampLevel(Mode, 2);
                 top.WuBtn.Selected = false;
-                top.WuBtn.Locked = ((BattlePageDataProvider)GetComponent<UIDataProvider>()).
+                top.WuBtn.Locked = !((BattlePageDataProvider)GetComponent<UIDataProvider>()).
                                 CheckAvaliableCampLevel(Mode, 3);
 
                 // The saved camp is shown as selected only if its tab is unlocked; if it is locked

@@ -31,8 +31,8 @@ public class BattlePageDataProvider : UIDataProvider
     }
 
     /// <summary>
-    /// Expects (mode, camp) as ints; any other type throws on the cast. BattlePage puts the result
-    /// into the tab's Locked flag.
+    /// Expects (mode, camp) as ints; any other type throws on the cast. BattlePage locks the tab
+    /// of a camp with no level.
     /// </summary>
     public bool CheckAvaliableCampLevel(params object[] parameters)
     {

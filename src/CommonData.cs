@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The game's data tables, read from the JSON text assets under Resources/Data: the local strings
-/// (the update and login scene's own texts), the main strings, the loading tips and the game settings.
+/// (the update and login scene's own texts), the main strings, the loading tips, the game settings,
+/// the levels and level groups and the player levels.
 /// </summary>
 public class CommonData
 {
@@ -23,6 +24,9 @@ public class CommonData
 	readonly System.Random random = new System.Random();
 
 	public GameSettings GameSettings { get; private set; }
+	public LevelTable LevelTable { get; private set; }
+	public Dictionary<int, Game.LevelGroupInfo> LevelGroupTable { get; private set; }
+	public PlayerLevelDataTable PlayerLevelDataTable { get; private set; }
 
 	static JsonData Table(string name) {
 		return JsonMapper.ToObject(((TextAsset)Resources.Load("Data/" + name)).text);
@@ -39,6 +43,22 @@ public class CommonData
 		tips.Clear();
 		foreach (JsonData tip in Table("Tips")) tips.Add((string)tip);
 		GameSettings = new GameSettings(Table("GameSettings"));
+		PlayerLevelDataTable = new PlayerLevelDataTable(Table("PlayerLevels"));
+		ReadLevels(Table("Levels"));
+	}
+
+	void ReadLevels(JsonData table) {
+		LevelTable = new LevelTable();
+		LevelGroupTable = new Dictionary<int, Game.LevelGroupInfo>();
+		foreach (JsonData g in table["groups"]) {
+			Game.LevelGroupInfo group = Game.LevelGroupInfo.FromJson(g);
+			LevelGroupTable[group.m_ID] = group;
+		}
+		foreach (JsonData l in table["levels"]) {
+			Game.LevelInfo level = Game.LevelInfo.FromJson(l);
+			LevelTable.Data[level.m_ID] = level;
+			LevelGroupTable[level.LevelGroupID].m_LevelIDs.Add(level.m_ID);
+		}
 	}
 
 	static string Lookup(Dictionary<int, string> table, int id) {
@@ -62,15 +82,29 @@ public class CommonData
 }
 
 /// <summary>
-/// The game settings table: for each training key, the training level and the cards the player
-/// fights it with.
+/// The game settings table: for each training key, the training level, its level groups and the
+/// cards the player fights it with; the quick battle threshold.
 /// </summary>
 public class GameSettings
 {
+	readonly JsonData table;
 	readonly JsonData training;
 
 	public GameSettings(JsonData table) {
+		this.table = table;
 		training = table["training"];
+	}
+
+	/// <summary>The level whose clear lets the player use quick battles.</summary>
+	public int GetQuickBattleLevelThreshold() {
+		return (int)table["quickBattleLevelThreshold"];
+	}
+
+	/// <summary>The level groups of the training battles, in their order.</summary>
+	public List<int> GetTrainingLevelGroupID(string key) {
+		List<int> groups = new List<int>();
+		foreach (JsonData id in training[key]["levelGroups"]) groups.Add((int)id);
+		return groups;
 	}
 
 	public int GetTrainingLevelID(string key) {

@@ -21,6 +21,27 @@ public static class FBEx
 		return string.Join(",", names.ToArray());
 	}
 
+	/// <summary>How a post is made: Silence posts without asking the player.</summary>
+	public enum FeedKind
+	{
+		Silence,
+	}
+
+	public class FeedInfo
+	{
+		public string message = string.Empty;
+		public string link = string.Empty;
+	}
+
+	public static void Login(string scope, FacebookDelegate callback) {
+		FB.Login(scope, callback);
+	}
+
+	/// <summary>Posts the message, with its link when withLink is set, to the player's feed.</summary>
+	public static void Feed(FeedKind kind, bool withLink, FeedInfo info, FacebookDelegate callback) {
+		FB.Feed(withLink ? info.link : string.Empty, info.message, callback);
+	}
+
 	public static void Init(Action onInit, Action<bool> onHideUnity) {
 		FB.Init(() => onInit(), (shown) => onHideUnity(shown));
 	}

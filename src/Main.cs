@@ -3,7 +3,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ClientProtocol;
 using WebAPI;
 using Game;
 using Algorithms;
@@ -261,7 +260,7 @@ public class Main : MonoBehaviour
 	
 	void _OnEnterLevel(WebMsg msg)
 	{
-		if(msg.ErrorCode == Protocol.Error.Success)
+		if(msg.ErrorCode == ErrorCode.OK)
 		{
 			CourseManager.Instance.NextStepForSendMessage();
 		}
@@ -289,7 +288,7 @@ public class Main : MonoBehaviour
 		if(GameApp.Instance.SelfData.LevelInstance.m_Helper != null)
 		{
 			string helperId = GameApp.Instance.SelfData.LevelInstance.m_Helper.ID;
-			GameApp.Instance.SelfData.LevelInstance.m_Helper.Type = GameApp.Instance.SelfData.Friends.Find(helperId) != null ? ContactType.CT_Friend : ContactType.CT_Unknown;
+			GameApp.Instance.SelfData.LevelInstance.m_Helper.Type = GameApp.Instance.SelfData.Friends.Find(helperId) != null ? ContactType.Friend : ContactType.Stranger;
 		}
 		
 		CrossSceneDataModel.Instance.objectTable["BattleInstance"] = GameApp.Instance.SelfData.LevelInstance;
@@ -319,7 +318,7 @@ public class Main : MonoBehaviour
 		if(GameApp.Instance.SelfData.LevelInstance.m_Helper != null)
 		{
 			string helperId = GameApp.Instance.SelfData.LevelInstance.m_Helper.ID;
-			GameApp.Instance.SelfData.LevelInstance.m_Helper.Type = GameApp.Instance.SelfData.Friends.Find(helperId) != null ? ContactType.CT_Friend : ContactType.CT_Unknown;
+			GameApp.Instance.SelfData.LevelInstance.m_Helper.Type = GameApp.Instance.SelfData.Friends.Find(helperId) != null ? ContactType.Friend : ContactType.Stranger;
 		}
 		
 		CrossSceneDataModel.Instance.objectTable["BattleInstance"] = GameApp.Instance.SelfData.LevelInstance;

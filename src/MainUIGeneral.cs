@@ -32,6 +32,12 @@ public static class MainUIGeneral
 		message.trigger = trigger;
 	}
 
+	public static void AddCourseButton(GameObject button, string group, string id) {
+		CourseButton course = button.AddComponent<CourseButton>();
+		course.group = group;
+		course.id = id;
+	}
+
 	public static void AddUIButtonSoundPlayer(GameObject button, string sound) {
 		button.AddComponent<UIButtonSoundPlayer>().sound = sound;
 	}

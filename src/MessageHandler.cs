@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Game;
 using WebService;
 
@@ -67,6 +68,18 @@ public class MessageHandler
 
 	public void EnterLevel(int levelID, int groupID, string helperID) {
 		SendToListener(new EnterLevelMsg(levelID, groupID, helperID), () => listener.OnEnterLevel);
+	}
+
+	public void LeaveLevel(bool win, List<List<int>> drops, int money, bool cheat) {
+		SendToListener(new LeaveLevelMsg(win, drops, money, cheat), () => listener.OnLeaveLevel);
+	}
+
+	public void LeavePVPLevel(bool win, bool cheat, Action<WebMsg> callback) {
+		Send(new LeavePVPLevelMsg(win, cheat), callback);
+	}
+
+	public void GetPromoReward(string kind) {
+		SendToListener(new GetPromoReward(kind), () => listener.OnGetPromoReward);
 	}
 
 	public void Logout() {

@@ -15,6 +15,11 @@ public static class ServerTime
 		offset = utcOffset;
 	}
 
+	/// <summary>Seconds since 1970 (UTC) on the server's clock.</summary>
+	public static long TimeStamp {
+		get { return Now.ToUnixTimeSeconds(); }
+	}
+
 	/// <summary>In the server's time zone.</summary>
 	public static DateTimeOffset Now {
 		get { return (serverAtStart + (ClientTime.Now - clientAtStart)).ToOffset(offset); }

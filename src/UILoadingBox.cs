@@ -7,6 +7,12 @@ using UnityEngine;
 public class UILoadingBox : UIPageControl
 {
 	public GameObject spinner;
+	public GameObject background;
+
+	/// <summary>Whether the box darkens what lies behind it.</summary>
+	public bool BackgroundState {
+		set { NGUITools.SetActive(background, value); }
+	}
 
 	public static UILoadingBox Show(GameObject parent, Vector3 localPosition, float delay) {
 		UILoadingBox box = NGUITools.AddChild(parent, Resources.Load("UILocal/Prefabs/UILoadingBox") as GameObject).GetComponent<UILoadingBox>();

@@ -37,6 +37,10 @@ public class UIMessageBox : MonoBehaviour
 		return box;
 	}
 
+	public static UIMessageBox Show(UIMessageBoxInfo info, UIPanel panel, params Action[] callbacks) {
+		return Show(info, panel.gameObject, callbacks);
+	}
+
 	public static UIMessageBox Show(UIPanel panel, string title, string msg, string ok, Action onOk) {
 		return Show(new UIMessageBoxInfo() { title = title, infomation = msg, okString = ok }, panel.gameObject, onOk);
 	}
@@ -49,6 +53,10 @@ public class UIMessageBox : MonoBehaviour
 	/// <summary>The texts are string ids.</summary>
 	public static UIMessageBox Show(UIPanel panel, int title, int msg, int ok, Action onOk) {
 		return Show(panel, MainUIGeneral.FormatString(title), MainUIGeneral.FormatString(msg), MainUIGeneral.FormatString(ok), onOk);
+	}
+
+	public void SetContentPivot(UIWidget.Pivot pivot) {
+		infomationLabel.pivot = pivot;
 	}
 
 	void OnButtonClicked(GameObject button) {

@@ -37,4 +37,6 @@ public class MsgListener
 
 	public Callback OnPlayerEnter;
 	public Callback OnEnterLevel;
+	public Callback OnLeaveLevel;
+	public Callback OnGetPromoReward;
 }

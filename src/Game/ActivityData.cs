@@ -27,7 +27,39 @@ namespace Game
 			foreach (JsonData e in list) into.Add(TimedEvent.FromJson(e));
 		}
 
-		public void ReadActivities(JsonData d) { ReadEvents(d["activities"], Activities); }
+		/// <summary>The text of the daily post to the fan page.</summary>
+		public string FBFeedContent = string.Empty;
+
+		/// <summary>An activity has started or ended since the activities were read.</summary>
+		public bool Expired {
+			get {
+				DateTime now = ServerTime.Now.LocalDateTime;
+				foreach (TimedEvent e in Activities)
+					if ((e.StartTime > activitiesReadAt && e.StartTime <= now) || (e.EndTime > activitiesReadAt && e.EndTime <= now)) return true;
+				return false;
+			}
+		}
+
+		DateTime activitiesReadAt;
+
+		public void ReadActivities(JsonData d) {
+			ReadEvents(d["activities"], Activities);
+			activitiesReadAt = ServerTime.Now.LocalDateTime;
+		}
+
+		public List<Activity> GetActivities() {
+			List<Activity> list = new List<Activity>();
+			foreach (TimedEvent e in Activities) list.Add(Activity.FromEvent(e));
+			return list;
+		}
+
+		/// <summary>The prepaid event that runs now, or null.</summary>
+		public TimedEvent GetAvailablePrepaidEvent() {
+			DateTime now = ServerTime.Now.LocalDateTime;
+			foreach (TimedEvent e in PrepaidEvents)
+				if (e.StartTime <= now && now < e.EndTime) return e;
+			return null;
+		}
 		public void ReadBulletins(JsonData d) { ReadEvents(d["bulletins"], Bulletins); }
 		public void ReadStoreEvents(JsonData d) { ReadEvents(d["events"], StoreEvents); }
 		public void ReadPrepaidEvents(JsonData d) { ReadEvents(d["events"], PrepaidEvents); }

@@ -39,6 +39,8 @@ namespace Game
 		public RemoteNotification.Settings RemoteNotificationSettings { get; private set; }
 		/// <summary>The key of the training battle in CommonData's game settings.</summary>
 		public string PlayerTrainingDataKey { get; private set; }
+		/// <summary>The game's fan page.</summary>
+		public string FanPageURL { get; private set; }
 		/// <summary>Where the pelvoNo web sign-in sends its code.</summary>
 		public string PelvoNoRedirectUri { get; private set; }
 
@@ -52,6 +54,7 @@ namespace Game
 			flags.Clear();
 			foreach (JsonData flag in s["flags"]) flags.Add((string)flag);
 			appPageURL = (string)s["appPageURL"];
+			FanPageURL = (string)s["fanPageURL"];
 			PlayerTrainingDataKey = (string)s["trainingDataKey"];
 			PelvoNoRedirectUri = (string)s["pelvoNoRedirectUri"];
 			if (s.ContainsKey("remoteNotification")) {

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using GLib;
+using LitJson;
 using WebService;
 
 namespace Game
@@ -27,7 +29,121 @@ namespace Game
 		public override void Deserialize(CJsonValue json) {
 			PlayerData self = GameApp.Instance.SelfData;
 			self.LevelInstance = Instance.FromJson(json.Data["instance"]);
-			self.Stamina = json.Get<int>("stamina");
+			self.ReadStamina(json.Data["player"]);
+		}
+	}
+
+	/// <summary>
+	/// Leaves the level the player is in: the server credits the dropped cards (one list of card info
+	/// ids per kind of drop) and money of a win and records the clear.
+	/// </summary>
+	public class LeaveLevelMsg : WebMsg
+	{
+		readonly bool win, cheat;
+		readonly List<List<int>> drops;
+		readonly int money;
+
+		public List<Card> m_CardList = new List<Card>();
+		public int m_DropMoney;
+		public int m_LevelID;
+		/// <summary>The level was won and credited.</summary>
+		public bool m_Completed;
+
+		public LeaveLevelMsg(bool win, List<List<int>> drops, int money, bool cheat) {
+			this.win = win;
+			this.drops = drops;
+			this.money = money;
+			this.cheat = cheat;
+		}
+
+		public override string ActionUrl { get { return "level/leave"; } }
+
+		public override bool Serialize(GUtJsSerializer serial) {
+			serial.Add("win", win);
+			serial.Add("cheat", cheat);
+			serial.Add("money", money);
+			serial.Data["drops"] = JsonMapper.ToObject(JsonMapper.ToJson(drops));
+			return true;
+		}
+
+		public override void Deserialize(CJsonValue json) {
+			PlayerData self = GameApp.Instance.SelfData;
+			m_Completed = json.Get<bool>("completed");
+			m_LevelID = json.Get<int>("levelID");
+			m_DropMoney = json.Get<int>("dropMoney");
+			foreach (JsonData c in json.Data["cards"]) {
+				Card card = Card.FromJson(c);
+				m_CardList.Add(card);
+				self.CardAlbum[card.ID] = card;
+			}
+			self.ReadProfile(json.Data["player"]);
+			self.ReadLevelRecords(json.Data);
+			self.LevelInstance = null;
+		}
+	}
+
+	/// <summary>Leaves the arena battle the player is in: the server gives the honor and the score of the event that runs.</summary>
+	public class LeavePVPLevelMsg : WebMsg
+	{
+		readonly bool win, cheat;
+
+		public int m_HonorPoint;
+		public int m_Score;
+		public bool m_Win;
+		public bool m_IsEventAvailable;
+		public int m_EventID;
+
+		public LeavePVPLevelMsg(bool win, bool cheat) {
+			this.win = win;
+			this.cheat = cheat;
+		}
+
+		public override string ActionUrl { get { return "pvp/leave"; } }
+
+		public override bool Serialize(GUtJsSerializer serial) {
+			serial.Add("win", win);
+			serial.Add("cheat", cheat);
+			return true;
+		}
+
+		public override void Deserialize(CJsonValue json) {
+			PlayerData self = GameApp.Instance.SelfData;
+			m_HonorPoint = json.Get<int>("honor");
+			m_Score = json.Get<int>("score");
+			m_Win = json.Get<bool>("win");
+			m_IsEventAvailable = json.Get<bool>("eventAvailable");
+			m_EventID = json.Get<int>("eventID");
+			self.ReadProfile(json.Data["player"]);
+			self.ReadPVPRecords(json.Data);
+			self.LevelInstance = null;
+		}
+	}
+
+	/// <summary>Asks for a promotion's reward, which the server sends to the inbox once.</summary>
+	public class GetPromoReward : WebMsg
+	{
+		public enum eActivityReward
+		{
+			Success,
+			Already,
+		}
+
+		readonly string kind;
+		public eActivityReward eResult;
+
+		public GetPromoReward(string kind) {
+			this.kind = kind;
+		}
+
+		public override string ActionUrl { get { return "promo/getPromoReward"; } }
+
+		public override bool Serialize(GUtJsSerializer serial) {
+			serial.Add("kind", kind);
+			return true;
+		}
+
+		public override void Deserialize(CJsonValue json) {
+			eResult = (eActivityReward)json.Get<int>("result");
 		}
 	}
 

@@ -13,10 +13,17 @@ namespace Game
 		public string AccountID = string.Empty;
 		public string Name = string.Empty;
 		public int Level;
+		/// <summary>The experience within the level, toward NextLvExp.</summary>
 		public int Exp;
-		public int Stamina;
 		public int GoldCoin;
 		public int SilverCoin;
+		public List<string> Flags = new List<string>();
+
+		/// <summary>The stamina as the server counted it at StaminaUpdateTime (seconds since 1970).</summary>
+		public int RawStamina;
+		public long StaminaUpdateTime;
+		public int RawVitality;
+		public long VitalityUpdateTime;
 
 		/// <summary>The level the player is in, or null.</summary>
 		public Instance LevelInstance;
@@ -55,6 +62,29 @@ namespace Game
 			get { return CardGroupDataList[Common.MaxCardGroupNum - 1]; }
 		}
 
+		PlayerLevelData LevelData {
+			get { return CommonData.Instance.PlayerLevelDataTable.Get(Level); }
+		}
+
+		public int NextLvExp { get { return LevelData.m_Exp; } }
+		public int MaxStamina { get { return LevelData.m_MaxStamina; } }
+		public int MaxVitality { get { return LevelData.m_MaxVitality; } }
+
+		/// <summary>The raw value with what has come back since the update time, up to the most.</summary>
+		static int Recovered(int raw, long updateTime, int max, int amount, long time) {
+			if (raw >= max) return raw;
+			long ticks = (ServerTime.TimeStamp - updateTime) / time;
+			return (int)Math.Min(max, raw + ticks * amount);
+		}
+
+		public int Stamina {
+			get { return Recovered(RawStamina, StaminaUpdateTime, MaxStamina, LevelData.m_StaminaRecovery, LevelData.m_StaminaRecoveryTime); }
+		}
+
+		public int Vitality {
+			get { return Recovered(RawVitality, VitalityUpdateTime, MaxVitality, LevelData.m_VitalityRecovery, LevelData.m_VitalityRecoveryTime); }
+		}
+
 		/// <summary>How often the level has been cleared.</summary>
 		public int GetLevelRecord(int levelID) {
 			int clears;
@@ -66,10 +96,87 @@ namespace Game
 			Name = (string)p["name"];
 			Level = (int)p["level"];
 			Exp = (int)p["exp"];
-			Stamina = (int)p["stamina"];
 			GoldCoin = (int)p["goldCoin"];
 			SilverCoin = (int)p["silverCoin"];
+			Flags.Clear();
+			foreach (JsonData flag in p["flags"]) Flags.Add((string)flag);
+			ReadStamina(p);
 		}
+
+		/// <summary>Reads the stamina and vitality the server counted and their update times.</summary>
+		public void ReadStamina(JsonData p) {
+			RawStamina = (int)p["stamina"];
+			StaminaUpdateTime = (long)p["staminaTime"];
+			RawVitality = (int)p["vitality"];
+			VitalityUpdateTime = (long)p["vitalityTime"];
+		}
+
+		public bool IsLevelClear(int levelID) {
+			return GetLevelRecord(levelID) > 0;
+		}
+
+		/// <summary>A level not cleared yet.</summary>
+		public bool IsNewLevel(int levelID) {
+			return !IsLevelClear(levelID);
+		}
+
+		/// <summary>Every level of the group is cleared.</summary>
+		public bool IsLevelGroupClear(int groupID) {
+			LevelGroupInfo group;
+			if (!CommonData.Instance.LevelGroupTable.TryGetValue(groupID, out group)) return false;
+			foreach (int levelID in group.m_LevelIDs)
+				if (!IsLevelClear(levelID)) return false;
+			return true;
+		}
+
+		/// <summary>No level of the group is cleared yet.</summary>
+		public bool IsNewLevelGroup(int groupID) {
+			foreach (int levelID in CommonData.Instance.LevelGroupTable[groupID].m_LevelIDs)
+				if (IsLevelClear(levelID)) return false;
+			return true;
+		}
+
+		/// <summary>The groups of the mode and the camp (-1: every camp) whose required group is cleared, in the table's order.</summary>
+		public List<LevelGroup> GetAvaliableLevels(int mode, int camp) {
+			List<Activity> activities = GameApp.Instance.ActivityData.GetActivities();
+			List<LevelGroup> groups = new List<LevelGroup>();
+			foreach (LevelGroupInfo info in CommonData.Instance.LevelGroupTable.Values) {
+				if (info.m_Mode != mode || (camp >= 0 && info.m_Camp != camp)) continue;
+				if (info.m_RequiredGroup != 0 && !IsLevelGroupClear(info.m_RequiredGroup)) continue;
+				groups.Add(new LevelGroup(info, activities));
+			}
+			return groups;
+		}
+
+		public bool CheckAvaliableCampLevel(int mode, int camp) {
+			return GetAvaliableLevels(mode, camp).Count > 0;
+		}
+
+		/// <summary>The group of the training battle at the index.</summary>
+		public List<LevelGroup> GetAvaliableTrainingLevels(int index) {
+			List<int> ids = CommonData.Instance.GameSettings.GetTrainingLevelGroupID(GameApp.Instance.PlayerTrainingDataKey);
+			List<LevelGroup> groups = new List<LevelGroup>();
+			if (index >= 0 && index < ids.Count)
+				groups.Add(new LevelGroup(CommonData.Instance.LevelGroupTable[ids[index]], GameApp.Instance.ActivityData.GetActivities()));
+			return groups;
+		}
+
+		/// <summary>The player's record in the arena event, or null.</summary>
+		public PVPRecord GetPVPScoreRecord(int eventID) {
+			foreach (PVPRecord r in PVPRecords)
+				if (r.EventID == eventID) return r;
+			return null;
+		}
+
+		/// <summary>The time the inbox was last fetched; the inbox is fetched again once it is this many minutes old.</summary>
+		public DateTime MailLastGotTime;
+
+		/// <summary>Makes the inbox due to be fetched again in the given minutes.</summary>
+		public void ResetMailGotTime(int minutes) {
+			MailLastGotTime = DateTime.Now.AddMinutes(minutes - MailRefreshMinutes);
+		}
+
+		public const int MailRefreshMinutes = 10;
 
 		public void ReadCardAlbum(JsonData d) {
 			CardCapacity = (int)d["capacity"];
@@ -151,6 +258,8 @@ namespace Game
 		public string Name = string.Empty;
 		public int Level;
 		public ContactType Type = ContactType.undefined;
+		/// <summary>The contact's leader card, the one lent as a helper.</summary>
+		public Card CardInfo;
 
 		public static ContactInfo FromJson(JsonData d) {
 			if (d == null) return null;
@@ -158,7 +267,16 @@ namespace Game
 			info.ID = (string)d["id"];
 			info.Name = (string)d["name"];
 			info.Level = (int)d["level"];
+			if (d.ContainsKey("card")) info.CardInfo = Card.FromJson(d["card"]);
 			return info;
+		}
+
+		public void SerializeToJSON(ref JSONObject json) {
+			json.AddField("id", ID);
+			json.AddField("name", Name);
+			json.AddField("level", Level);
+			json.AddField("type", (int)Type);
+			if (CardInfo != null) json.AddField("card", CardInfo.InfoID);
 		}
 	}
 

@@ -161,6 +161,7 @@ public class GameServer
 			return Obj();
 		}
 		if (action == "player/getPlayer") {
+			if (account.Player != null) Recover(account.Player);
 			JsonData d = Obj();
 			d["exists"] = account.Player != null;
 			d["player"] = account.Player == null ? null : Profile(account.Player);
@@ -338,6 +339,8 @@ public class GameServer
 		p["prepaidTotal"] = 0;
 		p["pvpRecords"] = Arr();
 		p["promoReceived"] = Arr();
+		p["staminaTime"] = Now();
+		p["vitalityTime"] = Now();
 		JsonData mails = Arr();
 		foreach (JsonData m in seed["mails"]) {
 			JsonData mail = JsonMapper.ToObject(m.ToJson());
@@ -363,7 +366,8 @@ public class GameServer
 
 	static JsonData Profile(JsonData p) {
 		JsonData d = Obj();
-		foreach (string key in new[] { "id", "name", "level", "exp", "stamina", "goldCoin", "silverCoin" }) d[key] = p[key];
+		foreach (string key in new[] { "id", "name", "level", "exp", "stamina", "staminaTime", "vitality", "vitalityTime", "goldCoin", "silverCoin", "flags" })
+			d[key] = p[key];
 		return d;
 	}
 
@@ -372,6 +376,7 @@ public class GameServer
 		d["id"] = p["id"];
 		d["name"] = p["name"];
 		d["level"] = p["level"];
+		d["card"] = Leader(p);
 		return d;
 	}
 
@@ -425,6 +430,7 @@ public class GameServer
 	}
 
 	JsonData PlayerAnswer(string action, JsonData request, JsonData p) {
+		Recover(p);
 		JsonData d = Obj();
 		switch (action) {
 			case "player/getCardAlbum":
@@ -492,6 +498,12 @@ public class GameServer
 				return d;
 			case "level/enter":
 				return EnterLevel(request, p);
+			case "level/leave":
+				return LeaveLevel(request, p);
+			case "pvp/leave":
+				return LeavePVPLevel(request, p);
+			case "promo/getPromoReward":
+				return GetPromoReward(Str(request, "kind"), p);
 		}
 		return Error(4, "unknown action " + action);
 	}
@@ -514,6 +526,7 @@ public class GameServer
 			return d;
 		}
 		p["stamina"] = (int)p["stamina"] - cost;
+		Recover(p);
 		JsonData helper = FindPlayer(Str(request, "helperID"));
 		JsonData instance = Obj();
 		instance["infoID"] = levelID;
@@ -523,7 +536,156 @@ public class GameServer
 		p["instance"] = instance;
 		d = Obj();
 		d["instance"] = instance;
-		d["stamina"] = p["stamina"];
+		d["player"] = Profile(p);
 		return d;
+	}
+
+	// ---- stamina, levels and rewards ----
+
+	static long Now() {
+		return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+	}
+
+	JsonData LevelRow(JsonData p) {
+		JsonData last = null;
+		foreach (JsonData row in data["playerLevels"]) {
+			last = row;
+			if ((int)row["level"] == (int)p["level"]) break;
+		}
+		return last;
+	}
+
+	int MaxLevel() {
+		JsonData rows = data["playerLevels"];
+		return (int)rows[rows.Count - 1]["level"];
+	}
+
+	/// <summary>
+	/// Adds the stamina and vitality that came back since their times, a tick of the level's
+	/// recovery time at a time, up to the most; a full value's time is now.
+	/// </summary>
+	void Recover(JsonData p) {
+		JsonData row = LevelRow(p);
+		foreach (string kind in new[] { "stamina", "vitality" }) {
+			string time = kind + "Time", rule = kind + "Recovery";
+			int max = (int)row[kind == "stamina" ? "maxStamina" : "maxVitality"], value = (int)p[kind];
+			long since = (long)p[time], now = Now();
+			if (value < max) {
+				long ticks = (now - since) / (int)row[rule + "Time"];
+				value = (int)Math.Min(max, value + ticks * (int)row[rule]);
+				since += ticks * (int)row[rule + "Time"];
+			}
+			p[kind] = value;
+			p[time] = value >= max ? now : since;
+		}
+	}
+
+	JsonData NewCard(JsonData p, int infoID) {
+		JsonData card = Obj();
+		card["id"] = (string)p["id"] + "-c" + (p["cards"].Count + 1) + "-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		card["infoID"] = infoID;
+		card["level"] = 1;
+		card["exp"] = 0;
+		p["cards"].Add(card);
+		return card;
+	}
+
+	/// <summary>A win credits the level's experience (levelling up by the player level table), the money and the cards dropped, and counts the clear.</summary>
+	JsonData LeaveLevel(JsonData request, JsonData p) {
+		JsonData instance = p["instance"];
+		if (instance == null || (bool)instance["pvp"]) return Error(3, "not in a level");
+		int levelID = (int)instance["infoID"];
+		bool completed = (bool)request["win"] && !(bool)request["cheat"];
+		JsonData d = Obj(), cards = Arr();
+		int money = 0;
+		if (completed) {
+			foreach (JsonData l in data["levels"])
+				if ((int)l["id"] == levelID) p["exp"] = (int)p["exp"] + (int)l["exp"];
+			for (JsonData row = LevelRow(p); (int)p["exp"] >= (int)row["exp"] && (int)p["level"] < MaxLevel(); row = LevelRow(p)) {
+				p["exp"] = (int)p["exp"] - (int)row["exp"];
+				p["level"] = (int)p["level"] + 1;
+			}
+			money = (int)request["money"];
+			p["silverCoin"] = (int)p["silverCoin"] + money;
+			foreach (JsonData drop in request["drops"])
+				foreach (JsonData infoID in drop) cards.Add(NewCard(p, (int)infoID));
+			string key = levelID.ToString();
+			p["levelRecords"][key] = (p["levelRecords"].ContainsKey(key) ? (int)p["levelRecords"][key] : 0) + 1;
+		}
+		p["instance"] = null;
+		d["completed"] = completed;
+		d["levelID"] = levelID;
+		d["dropMoney"] = money;
+		d["cards"] = cards;
+		d["player"] = Profile(p);
+		d["records"] = p["levelRecords"];
+		return d;
+	}
+
+	/// <summary>An arena battle gives honor and, while an arena event runs, a score in the event's record.</summary>
+	JsonData LeavePVPLevel(JsonData request, JsonData p) {
+		JsonData instance = p["instance"];
+		if (instance == null || !(bool)instance["pvp"]) return Error(3, "not in an arena battle");
+		bool win = (bool)request["win"] && !(bool)request["cheat"];
+		JsonData rule = data["pvp"];
+		int honor = (int)rule[win ? "winHonor" : "loseHonor"], score = (int)rule[win ? "winScore" : "loseScore"];
+		JsonData running = null;
+		DateTimeOffset now = DateTimeOffset.UtcNow;
+		foreach (JsonData e in Events("pvpEvents"))
+			if (DateTimeOffset.Parse((string)e["start"]) <= now && now < DateTimeOffset.Parse((string)e["end"])) running = e;
+		JsonData d = Obj();
+		if (running != null) {
+			JsonData record = null;
+			foreach (JsonData r in p["pvpRecords"])
+				if ((int)r["eventID"] == (int)running["id"]) record = r;
+			if (record == null) {
+				record = Obj();
+				record["eventID"] = running["id"];
+				record["score"] = 0;
+				record["honor"] = 0;
+				p["pvpRecords"].Add(record);
+			}
+			record["score"] = (int)record["score"] + score;
+			record["honor"] = (int)record["honor"] + honor;
+		}
+		p["instance"] = null;
+		d["honor"] = honor;
+		d["score"] = score;
+		d["win"] = win;
+		d["eventAvailable"] = running != null;
+		d["eventID"] = running == null ? 0 : (int)running["id"];
+		d["player"] = Profile(p);
+		d["records"] = p["pvpRecords"];
+		return d;
+	}
+
+	/// <summary>A promotion's reward goes to the inbox once (result 0); asked again, result 1.</summary>
+	JsonData GetPromoReward(string kind, JsonData p) {
+		if (!data["promoRewards"].ContainsKey(kind)) return Error(3, "no promotion " + kind);
+		JsonData d = Obj();
+		foreach (JsonData received in p["promoReceived"]) {
+			if ((string)received == kind) {
+				d["result"] = 1;
+				return d;
+			}
+		}
+		p["promoReceived"].Add(kind);
+		JsonData mail = Obj();
+		mail["id"] = p["mails"].Count == 0 ? 1 : (int)p["mails"][p["mails"].Count - 1]["id"] + 1;
+		mail["senderID"] = -1001;
+		mail["sender"] = "Game master";
+		mail["title"] = "Reward";
+		mail["content"] = "Thank you for your rating.";
+		mail["attachment"] = JsonMapper.ToObject(data["promoRewards"][kind].ToJson());
+		mail["sendTime"] = DateTimeOffset.UtcNow.ToString("o");
+		mail["attachmentGot"] = false;
+		p["mails"].Add(mail);
+		d["result"] = 0;
+		return d;
+	}
+
+	/// <summary>The player of the account with that player id, for a test to set up what the client cannot.</summary>
+	public JsonData PlayerOf(string id) {
+		lock (gate) return FindPlayer(id);
 	}
 }

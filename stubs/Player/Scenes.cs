@@ -6,6 +6,7 @@ public static class Scenes
 {
 	public static void Register() {
 		Host.RegisterScene("UpdatePage", BuildUpdatePage);
+		Host.RegisterScene("MainPage", BuildMainPage);
 	}
 
 	/// <summary>A UI root with its panel, and the UpdatePage behaviour pointing at that panel.</summary>
@@ -14,6 +15,18 @@ public static class Scenes
 		GameObject go = new GameObject("UpdatePage");
 		go.SetActive(false);
 		go.AddComponent<UpdatePage>().rootPanel = rootPanel;
+		go.SetActive(true);
+	}
+
+	/// <summary>A UI root with its panel and the background under it, and the Main behaviour with its defaults.</summary>
+	static void BuildMainPage() {
+		UIPanel rootPanel = new GameObject("UI Root").AddComponent<UIPanel>();
+		GameObject background = new GameObject("Background");
+		background.AddComponent<UISprite>().spriteName = "main_bg";
+		background.transform.parent = rootPanel.transform;
+		GameObject go = new GameObject("Main");
+		go.SetActive(false);
+		go.AddComponent<Main>().rootPanel = rootPanel;
 		go.SetActive(true);
 	}
 }

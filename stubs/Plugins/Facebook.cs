@@ -25,6 +25,12 @@ public static class FB
 	public static void ActivateApp() {
 	}
 
+	/// <summary>The post is only logged: there is no feed to post to.</summary>
+	public static void Feed(string link, string message, FacebookDelegate callback) {
+		UnityEngine.Debug.Log("FB.Feed: " + message + " " + link);
+		if (callback != null) callback(new FBResult());
+	}
+
 	public static void Login(string scope, FacebookDelegate callback) {
 		SignIn.Later(() => {
 			FBResult result = new FBResult();

@@ -187,11 +187,14 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Does what the UI camera does on a tap of the front-most object of that name or path (the
-		/// last in the hierarchy, as it is drawn last): OnPress(true), OnPress(false), OnClick.
+		/// last in the hierarchy, as it is drawn last): OnPress(true), OnPress(false), OnClick. An
+		/// object whose collider is off is not hit.
 		/// </summary>
 		public static bool Tap(string target) {
 			GameObject go = FindFront(target);
 			if (go == null) return false;
+			Collider collider = go.GetComponent<Collider>();
+			if (collider != null && !collider.enabled) return false;
 			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);

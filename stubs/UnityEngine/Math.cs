@@ -1,4 +1,4 @@
-// Stand-in for Unity's value types: Vector2, Vector3, Quaternion, Rect, Color.
+// Stand-in for Unity's value types: Vector2, Vector3, Quaternion, Rect, Color, and Mathf.
 namespace UnityEngine
 {
 	public struct Vector2
@@ -93,5 +93,13 @@ namespace UnityEngine
 		public static Color green { get { return new Color(0f, 1f, 0f); } }
 		public static Color yellow { get { return new Color(1f, 0.92f, 0.016f); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
+	}
+
+	public static class Mathf
+	{
+		public static int Max(int a, int b) { return a > b ? a : b; }
+		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
+		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
+		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	}
 }

@@ -117,6 +117,7 @@ namespace UnityEngine
 
 		public Transform transform { get { return trans; } }
 		public GameObject gameObject { get { return this; } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
 
 		public bool activeSelf { get { return active; } }
 
@@ -247,6 +248,8 @@ namespace UnityEngine
 			set { if (owner != null) owner.name = value; }
 		}
 
+		public Animation animation { get { return owner.GetComponent<Animation>(); } }
+
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public Component GetComponent(string type) { return owner.GetComponent(type); }
@@ -271,6 +274,30 @@ namespace UnityEngine
 				isEnabled = value;
 				if (owner != null) Host.Refresh(owner);
 			}
+		}
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled = true;
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 size = Vector3.one;
+	}
+
+	/// <summary>Holds its clips by name; Play names the one playing (nothing moves).</summary>
+	public class Animation : Behaviour
+	{
+		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+
+		public void AddClip(AnimationClip clip, string newName) {
+			clips[newName] = clip;
+		}
+
+		public bool Play(string animation) {
+			return clips.ContainsKey(animation);
 		}
 	}
 

@@ -22,7 +22,7 @@ public abstract class GameTest
 	protected GameTest() {
 		Server.Reset();
 		Host.Reset();
-		foreach (Type t in new[] { typeof(GameApp), typeof(CommonData), typeof(CrossSceneDataModel) })
+		foreach (Type t in new[] { typeof(GameApp), typeof(CommonData), typeof(CrossSceneDataModel), typeof(CourseManager), typeof(Main) })
 			t.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		foreach (string p in new[] { "IsLoggedIn", "UserId", "AccessToken" })
 			typeof(FB).GetProperty(p).SetValue(null, p == "IsLoggedIn" ? (object)false : null);
@@ -64,5 +64,8 @@ public abstract class GameTest
 		Tap("StartButton");
 	}
 
-	protected const string MainPageAsked = "Level 'MainPage' (-1) couldn't be loaded";
+	/// <summary>The data load has ended in the main scene.</summary>
+	protected static bool InMainScene() {
+		return Main.Instance != null;
+	}
 }

@@ -6,7 +6,7 @@ using Xunit;
 public class LoginTests : GameTest
 {
 	static void SignedIn() {
-		RunUntil(() => Logged(MainPageAsked));
+		RunUntil(() => InMainScene());
 		Assert.NotEqual(string.Empty, GameApp.Instance.SelfData.AccountID);
 	}
 
@@ -46,9 +46,9 @@ public class LoginTests : GameTest
 		TapStart();
 		UILabel label = GameObject.Find("LoginPagePanelContents/BottomLeft/SimpleLabel(Clone)").GetComponent<UILabel>();
 		HashSet<string> seen = new HashSet<string>();
-		for (int i = 0; i < 80; ++i) {
+		for (int i = 0; i < 6; ++i) {
 			seen.Add(label.text);
-			Host.Frame();
+			Host.Frame(0.35f);
 		}
 		Assert.Equal(new HashSet<string> { "Loading", "Loading.", "Loading..", "Loading..." }, seen);
 	}
@@ -143,7 +143,7 @@ public class LoginTests : GameTest
 		RunUntil(() => Shows("Could not reach the server."));
 		Host.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Tap("OKButton");
-		RunUntil(() => Logged(MainPageAsked));
+		RunUntil(() => InMainScene());
 
 		Host.LoadScene("UpdatePage");
 		Host.Frame();
@@ -181,7 +181,7 @@ public class LoginTests : GameTest
 		TapStart();
 		RunUntil(() => Shows("Sign-in failed."));
 		Assert.Equal(string.Empty, GameApp.Instance.SelfData.AccountID);
-		Assert.False(Logged(MainPageAsked));
+		Assert.False(InMainScene());
 
 		Server.Closed.Clear();
 		Tap("OKButton");

@@ -24,7 +24,7 @@ public class NameInputTests : GameTest
 		Host.Frame();
 		UpdatePage.Instance.SpecificLogin = LoginKind.Guest;
 		TapStart();
-		RunUntil(() => Logged(MainPageAsked));
+		RunUntil(() => InMainScene());
 		string taken = GameApp.Instance.SelfData.Name;
 
 		Server.Playerless = true;

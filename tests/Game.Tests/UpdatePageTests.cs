@@ -101,9 +101,8 @@ public class UpdatePageTests : GameTest
 		Host.Frame();
 		UpdatePage.Instance.StepRecord = "StepEnterBattle";
 		UpdatePage.Instance.EnterMainScene();
-		Host.Frame();
-		Assert.Equal(CourseManager.StartStep, UpdatePage.Instance.StepRecord);
-		Assert.True(Logged(MainPageAsked));
+		RunUntil(() => InMainScene());
+		Assert.Equal(CourseManager.StartStep, CourseManager.Instance.StepRecord);
 	}
 }
 
@@ -112,7 +111,9 @@ public class TrainingBattleTests : GameTest
 	[Fact]
 	public void EnteringTheTrainingBattleHandsItsDataToTheBattleScene() {
 		TapStart();
-		RunUntil(() => Logged(MainPageAsked));
+		RunUntil(() => InMainScene());
+		Host.LoadScene("UpdatePage");
+		Host.Frame();
 		PlayerData self = GameApp.Instance.SelfData;
 
 		UpdatePage.Instance.EnterTrainingBattle();
@@ -131,7 +132,9 @@ public class TrainingBattleTests : GameTest
 	[Fact]
 	public void AFailedEnterLevelDropsTheBattleData() {
 		TapStart();
-		RunUntil(() => Logged(MainPageAsked));
+		RunUntil(() => InMainScene());
+		Host.LoadScene("UpdatePage");
+		Host.Frame();
 		CrossSceneDataModel.Instance.objectTable["BattleData"] = new BattleInputData();
 		Host.Reachability = NetworkReachability.NotReachable;
 
