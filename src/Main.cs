@@ -264,6 +264,11 @@ public class Main : MonoBehaviour
 		{
 			CourseManager.Instance.NextStepForSendMessage();
 		}
+		else
+		{
+			// The error dialog is up and the server made no instance: there is no battle to enter.
+			return;
+		}
 		if(CourseManager.Instance != null && CourseManager.Instance.TrainingEnable)
 		{
 			List<int> trainingLevelGroupID = CommonData.Instance.GameSettings.GetTrainingLevelGroupID(GameApp.Instance.PlayerTrainingDataKey);

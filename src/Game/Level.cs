@@ -134,9 +134,12 @@ namespace Game
 			get { return true; }
 		}
 
-		/// <summary>It starts and ends at midnight, so it runs whole days.</summary>
+		/// <summary>It starts and ends at the server's midnight, so it runs whole days.</summary>
 		public bool IsWholeDay {
-			get { return StartTime.TimeOfDay == TimeSpan.Zero && EndTime.TimeOfDay == TimeSpan.Zero; }
+			get {
+				TimeSpan offset = ServerTime.Now.Offset;
+				return StartTime.ToOffset(offset).TimeOfDay == TimeSpan.Zero && EndTime.ToOffset(offset).TimeOfDay == TimeSpan.Zero;
+			}
 		}
 
 		public DateTimeOffset NextStartTime {

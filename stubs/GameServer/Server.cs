@@ -420,7 +420,7 @@ public class GameServer
 		DateTimeOffset today = new DateTimeOffset(DateTimeOffset.UtcNow.ToOffset(offset).Date, offset);
 		foreach (JsonData e in data[table]) {
 			JsonData d = JsonMapper.ToObject(e.ToJson());
-			d["start"] = today.AddDays((int)e["startDay"]).ToString("o");
+			d["start"] = today.AddDays(e["startDay"].IsDouble ? (double)e["startDay"] : (int)e["startDay"]).ToString("o");
 			d["end"] = today.AddDays((int)e["endDay"]).ToString("o");
 			d.Remove("startDay");
 			d.Remove("endDay");
