@@ -1,13 +1,50 @@
+using System.Collections.Generic;
+using UnityEngine;
+
 /// <summary>
-/// The asset bundles being downloaded and the assets loaded from them. This program loads its assets
-/// from Resources, so no download is ever started: CancelAll has nothing to cancel and a model holds
-/// nothing to unload.
+/// Assets by their bare name. This program has no asset bundles to download: a task loads each path
+/// from Resources at once, and art that Resources does not hold (textures) is a blank placeholder.
+/// So no download is ever pending and CancelAll has nothing to cancel.
 /// </summary>
 public class ABAssetModel
 {
+	public class Listener
+	{
+		public System.Action<int, string> onLoadError;
+		public System.Action<int> onLoadComplete;
+	}
+
+	readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+
 	public static void CancelAll() {
 	}
 
+	/// <summary>Forgets the loaded assets.</summary>
 	public void UnloadAllAsset(bool unloadAllLoadedObjects) {
+		assets.Clear();
+	}
+
+	/// <summary>Loads the paths; the listener hears of each, by its index in the list.</summary>
+	public void InceptTask(List<string> paths, Listener listener) {
+		for (int i = 0; i < paths.Count; ++i) {
+			string name = paths[i].Substring(paths[i].LastIndexOf('/') + 1);
+			Object asset = Resources.Load(paths[i]);
+			if (asset == null && paths[i].StartsWith("Texture/")) {
+				asset = new Texture();
+				asset.name = name;
+			}
+			if (asset == null) {
+				if (listener != null && listener.onLoadError != null) listener.onLoadError(i, "no asset at " + paths[i]);
+				continue;
+			}
+			assets[name] = asset;
+			if (listener != null && listener.onLoadComplete != null) listener.onLoadComplete(i);
+		}
+	}
+
+	/// <summary>A loaded asset by its bare name, or null.</summary>
+	public Object GetAsset(string name) {
+		Object asset;
+		return assets.TryGetValue(name, out asset) ? asset : null;
 	}
 }

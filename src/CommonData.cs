@@ -45,6 +45,8 @@ public class CommonData
 		GameSettings = new GameSettings(Table("GameSettings"));
 		PlayerLevelDataTable = new PlayerLevelDataTable(Table("PlayerLevels"));
 		ReadLevels(Table("Levels"));
+		CardInfoTable = Game.CardInfo.ReadTable(Table("Cards"));
+		SkillTable = Game.SkillLvInfo.ReadTable(Table("Skills"));
 	}
 
 	void ReadLevels(JsonData table) {
@@ -60,6 +62,12 @@ public class CommonData
 			LevelGroupTable[level.LevelGroupID].m_LevelIDs.Add(level.m_ID);
 		}
 	}
+
+	/// <summary>The card table by card info id.</summary>
+	public Dictionary<int, Game.CardInfo> CardInfoTable { get; private set; }
+
+	/// <summary>The skill table by skill id, then level.</summary>
+	public Dictionary<int, Dictionary<int, Game.SkillLvInfo>> SkillTable { get; private set; }
 
 	static string Lookup(Dictionary<int, string> table, int id) {
 		string text;

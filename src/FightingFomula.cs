@@ -178,7 +178,7 @@ public class FightingFomula
         // 打ち上げ
         case 2: 
             {
-				if (frame_data.IP3 > defer_attr.HitUpResistace)		pHurtValue.m_HurtState = CHurtInfo.HurtState.HITFLY;
+				if (frame_data.IP3 > defer_attr.HitFlyResistace)		pHurtValue.m_HurtState = CHurtInfo.HurtState.HITFLY;
             }
             break;
 		// 地震
@@ -190,8 +190,7 @@ public class FightingFomula
 		// ノイズ状態
 		case 5: 
 			{
-				// Noise is checked against the earth-shock resistance.
-				if (frame_data.IP3 > defer_attr.EarthShockResistace)		pHurtValue.m_HurtState = CHurtInfo.HurtState.NOIZE;
+				if (frame_data.IP3 > defer_attr.NoiseResistace)		pHurtValue.m_HurtState = CHurtInfo.HurtState.NOIZE;
 			}
 			break;
 		// 炎攻撃状態

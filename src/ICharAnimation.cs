@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDataEnums;
 
 /// <summary>
 /// Animation queries that describe the last played clip.

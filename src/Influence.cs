@@ -32,7 +32,8 @@ public class Influence : MonoBehaviour {
 		_iCardIndex = card_index;
 		//AddInfluence
 		_AddInfluence(battle_data.Characters[0].GetSkillLevelInfo(0));
-        if(battle_data.helperInfo.IsFriend){
+        // The training battle has no helper (helperInfo is null).
+        if(battle_data.helperInfo != null && battle_data.helperInfo.IsFriend){
             _AddInfluence(battle_data.Characters[3].GetSkillLevelInfo(0));
         }
 		for(int i=0; i!=4; ++i)
@@ -400,8 +401,6 @@ public class Influence : MonoBehaviour {
                 // and applies against a threshold of 500. The cast truncates toward zero.
                 if(skill_info.m_Codition[0] == 80 && (int)(parameter*1000f) <= skill_info.m_Codition[1]){
 					_ApplyInfluence(skill_info, type, null);
-                }else if(skill_info.m_Codition[0] == 80 && (int)(parameter*1000f) > skill_info.m_Codition[1]){
-					_RemoveInfluence(skill_info, type);
                 }
 			}
 		}

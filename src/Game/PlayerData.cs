@@ -250,6 +250,74 @@ namespace Game
 			card.Exp = (int)d["exp"];
 			return card;
 		}
+
+		// ---- the card's kind, stats and skills (the card and skill tables) ----
+
+		public CardInfo Info {
+			get { return CommonData.Instance.CardInfoTable[InfoID]; }
+		}
+
+		/// <summary>The level of each skill slot (CardInfo.SkillType).</summary>
+		public List<int> SkillLevelList = new List<int> { 1, 1 };
+
+		static int AtLevel(int[] stat, int level) {
+			return stat[0] + stat[1] * (level - 1);
+		}
+
+		public int HealthPoint { get { return AtLevel(Info.HealthPoint, Level); } }
+		public int AttackValue { get { return AtLevel(Info.AttackValue, Level); } }
+		public int SKillPoint { get { return AtLevel(Info.SkillPoint, Level); } }
+		public int IntPoint { get { return AtLevel(Info.IntPoint, Level); } }
+
+		public bool IsSpear() { return Info.Weapon == "spear"; }
+		public bool IsSword() { return Info.Weapon == "sword"; }
+		public bool IsPunch() { return Info.Weapon == "punch"; }
+		public bool IsHeavy() { return Info.Weapon == "heavy"; }
+		public bool IsPair() { return Info.Weapon == "pair"; }
+
+		/// <summary>The skill of the slot at its level, or null when the card has none there.</summary>
+		public SkillLvInfo GetSkillLevelInfo(int index) {
+			Dictionary<int, SkillLvInfo> levels;
+			SkillLvInfo info;
+			if (index >= Info.Skills.Length || !CommonData.Instance.SkillTable.TryGetValue(Info.Skills[index], out levels)) return null;
+			return levels.TryGetValue(SkillLevelList[index], out info) ? info : null;
+		}
+
+		/// <summary>Whether a skill with this m_Target serves this card.</summary>
+		bool IsSkillTarget(int target) {
+			switch (target) {
+			case 0: return true;
+			case 1: case 2: case 3: case 4: return Info.Camp == target - 1;
+			case 5: return Info.Type == CardType.Equipment;
+			case 6: return IsSpear();
+			case 7: return IsSword();
+			case 8: return IsPunch();
+			case 9: return IsHeavy();
+			case 10: return IsPair();
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// What the skill's stat functions (ids 1 and 2) add to this card, when the card is the
+		/// skill's target; the condition under which it is applied is the caller's to check.
+		/// </summary>
+		public CardDataUpgrade CaculateSkillUpdrade(SkillLvInfo skill, SkillLvInfo.CoditionType type) {
+			CardDataUpgrade upgrade = new CardDataUpgrade();
+			if (!IsSkillTarget(skill.m_Target)) return upgrade;
+			foreach (SkillLvInfo.Function f in skill.m_Function) {
+				if (f.id != 1 && f.id != 2) continue;
+				int[] own = { HealthPoint, AttackValue, IntPoint, SKillPoint };
+				int gain = f.id == 1 ? own[f.parameter[0]] * f.parameter[1] / 100 : f.parameter[1];
+				switch (f.parameter[0]) {
+				case 0: upgrade.m_HealthPoint += gain; break;
+				case 1: upgrade.m_AttackValue += gain; break;
+				case 2: upgrade.m_IntValue += gain; break;
+				case 3: upgrade.m_SkillPoint += gain; break;
+				}
+			}
+			return upgrade;
+		}
 	}
 
 	public class ContactInfo
@@ -260,6 +328,10 @@ namespace Game
 		public ContactType Type = ContactType.undefined;
 		/// <summary>The contact's leader card, the one lent as a helper.</summary>
 		public Card CardInfo;
+
+		public bool IsFriend {
+			get { return Type == ContactType.Friend; }
+		}
 
 		public static ContactInfo FromJson(JsonData d) {
 			if (d == null) return null;

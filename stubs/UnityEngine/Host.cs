@@ -279,6 +279,21 @@ namespace UnityEngine
 			return null;
 		}
 
+		internal static List<Component> FindComponents(Type type) {
+			List<Component> found = new List<Component>();
+			foreach (GameObject root in roots.ToArray())
+				foreach (Component c in root.GetComponentsInChildren<Component>())
+					if (type.IsInstanceOfType(c)) found.Add(c);
+			return found;
+		}
+
+		internal static GameObject FindTagged(string tag) {
+			foreach (GameObject root in roots.ToArray())
+				foreach (Transform t in root.GetComponentsInChildren<Transform>())
+					if (t.gameObject.tag == tag) return t.gameObject;
+			return null;
+		}
+
 		internal static void AddRoot(GameObject go) {
 			if (!go.asset && !roots.Contains(go)) roots.Add(go);
 		}

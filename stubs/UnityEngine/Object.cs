@@ -74,6 +74,18 @@ namespace UnityEngine
 			return Host.FindComponent(type);
 		}
 
+		/// <summary>Every active component of the type, in an array of that type.</summary>
+		public static Object[] FindObjectsOfType(Type type) {
+			List<Component> found = Host.FindComponents(type);
+			Array array = Array.CreateInstance(type, found.Count);
+			for (int i = 0; i < found.Count; ++i) array.SetValue(found[i], i);
+			return (Object[])array;
+		}
+
+		public static void DestroyObject(Object obj) {
+			Destroy(obj);
+		}
+
 		public static Object Instantiate(Object original) {
 			if (original is GameObject) return Host.Clone((GameObject)original);
 			Component c = original as Component;
@@ -229,6 +241,13 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
+
+		/// <summary>The first active object with the tag, or null.</summary>
+		public static GameObject FindGameObjectWithTag(string tag) {
+			return Host.FindTagged(tag);
+		}
+
+		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		/// <summary>Finds an active object by name, or by path from a root when the name holds '/'.</summary>
 		public static GameObject Find(string name) {
@@ -401,6 +420,9 @@ namespace UnityEngine
 				localPosition = new Vector3(Div(d.x, s.x), Div(d.y, s.y), Div(d.z, s.z));
 			}
 		}
+
+		/// <summary>Rotation is not simulated: every transform faces +z.</summary>
+		public Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 
 		public Transform root {
 			get { return parentTransform == null ? this : parentTransform.root; }
