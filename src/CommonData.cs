@@ -90,8 +90,8 @@ public class CommonData
 }
 
 /// <summary>
-/// The game settings table: for each training key, the training level, its level groups and the
-/// cards the player fights it with; the quick battle threshold.
+/// The game settings table: for each training key, the training level, its level groups, the
+/// cards the player fights it with and the course teacher's icon; the quick battle threshold.
 /// </summary>
 public class GameSettings
 {
@@ -113,6 +113,11 @@ public class GameSettings
 		List<int> groups = new List<int>();
 		foreach (JsonData id in training[key]["levelGroups"]) groups.Add((int)id);
 		return groups;
+	}
+
+	/// <summary>The file name of the teacher's icon (under Texture/Icon) the course dialog shows.</summary>
+	public string GetTrainingTeacherIconName(string key) {
+		return (string)training[key]["teacherIcon"];
 	}
 
 	public int GetTrainingLevelID(string key) {

@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Taps its target when its key is pressed, as a tap on the button would. Of the buttons bound to
-/// one key, only the last one still active answers, so a dialog's Escape closes the dialog alone.
+/// Taps the button it is on when its key is pressed, while its target (the screen the button
+/// belongs to) is there. Of the buttons bound to one key, only the last one still active answers,
+/// so a dialog's Escape closes the dialog alone.
 /// </summary>
 public class KeyBindButton : MonoBehaviour
 {
@@ -20,7 +21,7 @@ public class KeyBindButton : MonoBehaviour
 
 	void Update() {
 		if (target != null && Input.GetKeyDown(key) && UIKeyBindManager.Instance.IsFront(this))
-			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 
 	void OnDestroy() {

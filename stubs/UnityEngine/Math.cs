@@ -1,4 +1,4 @@
-// Stand-in for Unity's value types: Vector2, Vector3, Quaternion, Rect, Color, and Mathf.
+// Stand-in for Unity's value types: Vector2, Vector3, Bounds, Quaternion, Rect, Color, and Mathf.
 namespace UnityEngine
 {
 	public struct Vector2
@@ -27,6 +27,9 @@ namespace UnityEngine
 			this.z = z;
 		}
 
+		public Vector3(float x, float y) : this(x, y, 0f) {
+		}
+
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 
@@ -45,6 +48,27 @@ namespace UnityEngine
 
 		public override string ToString() {
 			return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
+		}
+	}
+
+	/// <summary>An axis-aligned box.</summary>
+	public struct Bounds
+	{
+		public Vector3 center, size;
+
+		public Bounds(Vector3 center, Vector3 size) {
+			this.center = center;
+			this.size = size;
+		}
+
+		/// <summary>Grows to hold the other box.</summary>
+		public void Encapsulate(Bounds other) {
+			Vector3 lo = center - size * 0.5f, hi = center + size * 0.5f;
+			Vector3 olo = other.center - other.size * 0.5f, ohi = other.center + other.size * 0.5f;
+			lo = new Vector3(System.Math.Min(lo.x, olo.x), System.Math.Min(lo.y, olo.y), System.Math.Min(lo.z, olo.z));
+			hi = new Vector3(System.Math.Max(hi.x, ohi.x), System.Math.Max(hi.y, ohi.y), System.Math.Max(hi.z, ohi.z));
+			center = (lo + hi) * 0.5f;
+			size = hi - lo;
 		}
 	}
 

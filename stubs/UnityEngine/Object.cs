@@ -367,6 +367,8 @@ namespace UnityEngine
 
 		public Vector3 localPosition = Vector3.zero;
 		public Quaternion localRotation = Quaternion.identity;
+		/// <summary>Kept, not applied.</summary>
+		public Vector3 localEulerAngles = Vector3.zero;
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent {
