@@ -1,6 +1,7 @@
 using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
+using Game;
 
 public class ArenaRankRewardPageItem : MonoBehaviour 
 {
@@ -25,7 +26,7 @@ public class ArenaRankRewardPageItem : MonoBehaviour
 	
 	void SetupReward(CardButton _cardBtn, PVPReward _reward, StringBuilder stringBuilder)
 	{
-		if (_reward.attchmentKind == AttachmentType.None)
+		if (_reward.attchmentKind == AttachmentKind.None)
 		{
 			Debug.LogWarning("Reward Kind :" + _reward.attchmentKind.ToString() + ", Please Check Your Reward Table");
 			return;

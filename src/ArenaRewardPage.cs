@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Game;
 
 /// <summary>
 /// Arena reward menu: four buttons, each of which plays the leave animation and then pushes its

@@ -129,4 +129,16 @@ public class GameSettings
 		foreach (JsonData id in training[key]["cards"]) cards.Add((int)id);
 		return cards;
 	}
+
+	/// <summary>The most honor a player can hold.</summary>
+	public int GetMaxHonorValue() {
+		return (int)table["arena"]["maxHonorValue"];
+	}
+
+	/// <summary>The arena score each designation needs, lowest first; the first needs 0.</summary>
+	public List<int> GetDesignationScores() {
+		List<int> scores = new List<int>();
+		foreach (JsonData score in table["arena"]["designationScores"]) scores.Add((int)score);
+		return scores;
+	}
 }

@@ -91,6 +91,11 @@ public class MessageHandler
 		SendToListener(new GetPlayerMsg(), () => listener.OnPlayerEnter);
 	}
 
+	/// <summary>Stores the given card groups (by group index) and makes groupID the current group.</summary>
+	public void FormCardGroup(int groupID, Dictionary<int, List<string>> groups) {
+		SendToListener(new FormCardGroupMsg(groupID, groups), () => listener.OnFormCardGroup);
+	}
+
 	public void ValidateName(string name, Action<WebMsg> callback) {
 		Send(new ValidateNameMsg(name), callback);
 	}

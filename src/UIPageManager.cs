@@ -6,7 +6,8 @@ using UnityEngine;
 /// <summary>
 /// A stack of pages. PushPage makes a page from its view (Resources/UILocal/Pages/&lt;name&gt;) and
 /// shows it on the page beneath; popping hides and destroys the top pages and shows again the page
-/// that is then on top. Below every page lies the root page, whose panel is the root panel.
+/// that is then on top; a page that IsEnding is told to End first. Below every page lies the root
+/// page, whose panel is the root panel.
 /// </summary>
 public class UIPageManager : MonoBehaviour
 {
@@ -18,6 +19,9 @@ public class UIPageManager : MonoBehaviour
 		public abstract void Show(UIPage topPage);
 		public abstract void Hide();
 		public abstract void Initialize(UIPageManager manager);
+		/// <summary>True while the page has work to finish (End) before it is left.</summary>
+		public virtual bool IsEnding { get { return false; } }
+		public virtual void End() { }
 	}
 
 	class RootPage : UIPage
@@ -76,6 +80,7 @@ public class UIPageManager : MonoBehaviour
 	void RemoveTop() {
 		UIPage page = pages[pages.Count - 1];
 		pages.RemoveAt(pages.Count - 1);
+		if (page.IsEnding) page.End();
 		page.Hide();
 		Destroy(page.gameObject);
 	}

@@ -35,6 +35,7 @@ public class MsgListener
 {
 	public delegate void Callback(WebMsg msg);
 
+	public Callback OnFormCardGroup;
 	public Callback OnPlayerEnter;
 	public Callback OnEnterLevel;
 	public Callback OnLeaveLevel;

@@ -20,7 +20,8 @@ namespace Game
 		public List<TimedEvent> StoreEvents = new List<TimedEvent>();
 		public List<TimedEvent> PrepaidEvents = new List<TimedEvent>();
 		public int PrepaidTotal;
-		public List<TimedEvent> PVPEvents = new List<TimedEvent>();
+		/// <summary>This week's arena event and the ones before it.</summary>
+		public List<PVPEvent> PVPEvents = new List<PVPEvent>();
 
 		static void ReadEvents(JsonData list, List<TimedEvent> into) {
 			into.Clear();
@@ -63,7 +64,6 @@ namespace Game
 		public void ReadBulletins(JsonData d) { ReadEvents(d["bulletins"], Bulletins); }
 		public void ReadStoreEvents(JsonData d) { ReadEvents(d["events"], StoreEvents); }
 		public void ReadPrepaidEvents(JsonData d) { ReadEvents(d["events"], PrepaidEvents); }
-		public void ReadPVPEvents(JsonData d) { ReadEvents(d["events"], PVPEvents); }
 
 		public void ReadActivityRecords(JsonData d) {
 			ActivityRecords.Clear();
@@ -77,6 +77,32 @@ namespace Game
 
 		public void ReadPrepaidRecord(JsonData d) {
 			PrepaidTotal = (int)d["total"];
+		}
+
+		public void ReadPVPEvents(JsonData d) {
+			PVPEvents.Clear();
+			foreach (JsonData e in d["events"]) PVPEvents.Add(PVPEvent.FromJson(e));
+		}
+
+		/// <summary>The arena event running now, or null.</summary>
+		public PVPEvent GetAvailablePVPEvent() {
+			DateTimeOffset now = ServerTime.Now;
+			foreach (PVPEvent e in PVPEvents)
+				if (e.m_StartTime <= now && now < e.m_EndTime) return e;
+			return null;
+		}
+
+		/// <summary>The arena event that ended last, or null.</summary>
+		public PVPEvent GetLastPVPEvent() {
+			DateTimeOffset now = ServerTime.Now;
+			PVPEvent last = null;
+			foreach (PVPEvent e in PVPEvents)
+				if (e.m_EndTime <= now && (last == null || e.m_EndTime > last.m_EndTime)) last = e;
+			return last;
+		}
+
+		public bool PVPEventsIsEmpty() {
+			return PVPEvents.Count == 0;
 		}
 	}
 

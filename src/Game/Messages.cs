@@ -151,6 +151,34 @@ namespace Game
 	{
 		public override string ActionUrl { get { return "player/logout"; } }
 	}
+
+	/// <summary>Sends card groups, each a list of card ids ("" for an empty slot), and the current group.</summary>
+	public class FormCardGroupMsg : WebMsg
+	{
+		readonly int groupID;
+		readonly Dictionary<int, List<string>> groups;
+
+		public FormCardGroupMsg(int groupID, Dictionary<int, List<string>> groups) {
+			this.groupID = groupID;
+			this.groups = groups;
+		}
+
+		public override string ActionUrl { get { return "player/formCardGroup"; } }
+
+		public override bool Serialize(GUtJsSerializer serial) {
+			serial.Add("groupID", groupID);
+			JsonData all = new JsonData();
+			all.SetJsonType(JsonType.Object);
+			foreach (KeyValuePair<int, List<string>> g in groups) {
+				JsonData ids = new JsonData();
+				ids.SetJsonType(JsonType.Array);
+				foreach (string id in g.Value) ids.Add(id);
+				all[g.Key.ToString()] = ids;
+			}
+			serial.Data["groups"] = all;
+			return true;
+		}
+	}
 }
 
 namespace Game

@@ -17,6 +17,8 @@ namespace Game
 		public int Exp;
 		public int GoldCoin;
 		public int SilverCoin;
+		/// <summary>The arena's currency.</summary>
+		public int HonorValue;
 		public List<string> Flags = new List<string>();
 
 		/// <summary>The stamina as the server counted it at StaminaUpdateTime (seconds since 1970).</summary>
@@ -40,7 +42,10 @@ namespace Game
 		public bool NewbieGachaRecord;
 		public Dictionary<int, Mail> Inbox = new Dictionary<int, Mail>();
 		public Dictionary<string, bool> Settings = new Dictionary<string, bool>();
-		public List<PVPRecord> PVPRecords = new List<PVPRecord>();
+		/// <summary>The player's arena records, one per event.</summary>
+		public List<GladiatorInfo> PVPRecords = new List<GladiatorInfo>();
+		/// <summary>The first rank of each arena rank bracket, then the rank after the last bracket.</summary>
+		public List<int> PVPTopRange = new List<int>();
 
 		/// <summary>The cards of each card group, from the album; an empty slot is null.</summary>
 		public List<List<Card>> CardGroupDataList {
@@ -98,6 +103,7 @@ namespace Game
 			Exp = (int)p["exp"];
 			GoldCoin = (int)p["goldCoin"];
 			SilverCoin = (int)p["silverCoin"];
+			HonorValue = (int)p["honorValue"];
 			Flags.Clear();
 			foreach (JsonData flag in p["flags"]) Flags.Add((string)flag);
 			ReadStamina(p);
@@ -159,13 +165,6 @@ namespace Game
 			if (index >= 0 && index < ids.Count)
 				groups.Add(new LevelGroup(CommonData.Instance.LevelGroupTable[ids[index]], GameApp.Instance.ActivityData.GetActivities()));
 			return groups;
-		}
-
-		/// <summary>The player's record in the arena event, or null.</summary>
-		public PVPRecord GetPVPScoreRecord(int eventID) {
-			foreach (PVPRecord r in PVPRecords)
-				if (r.EventID == eventID) return r;
-			return null;
 		}
 
 		/// <summary>The time the inbox was last fetched; the inbox is fetched again once it is this many minutes old.</summary>
@@ -230,7 +229,17 @@ namespace Game
 
 		public void ReadPVPRecords(JsonData d) {
 			PVPRecords.Clear();
-			foreach (JsonData r in d["records"]) PVPRecords.Add(new PVPRecord { EventID = (int)r["eventID"], Score = (int)r["score"], HonorValue = (int)r["honor"] });
+			foreach (JsonData r in d["records"])
+				PVPRecords.Add(new GladiatorInfo { EventID = (int)r["eventID"], Score = (int)r["score"], BattleCount = (int)r["battles"], Victory = (int)r["victories"], Rank = (int)r["rank"] });
+			PVPTopRange.Clear();
+			foreach (JsonData rank in d["topRange"]) PVPTopRange.Add((int)rank);
+		}
+
+		/// <summary>The player's record in the arena event; an empty record when the player has not fought in it.</summary>
+		public GladiatorInfo GetPVPScoreRecord(int eventID) {
+			foreach (GladiatorInfo r in PVPRecords)
+				if (r.EventID == eventID) return r;
+			return new GladiatorInfo { EventID = eventID };
 		}
 	}
 
@@ -414,13 +423,6 @@ namespace Game
 			mail.AttachmentGot = (bool)d["attachmentGot"];
 			return mail;
 		}
-	}
-
-	public class PVPRecord
-	{
-		public int EventID;
-		public int Score;
-		public int HonorValue;
 	}
 
 	public enum BattleStateKind

@@ -337,7 +337,6 @@ public class GameServer
 		p["newbieGachaDrawn"] = false;
 		p["activityRecords"] = Obj();
 		p["prepaidTotal"] = 0;
-		p["pvpRecords"] = Arr();
 		p["promoReceived"] = Arr();
 		p["staminaTime"] = Now();
 		p["vitalityTime"] = Now();
@@ -366,7 +365,7 @@ public class GameServer
 
 	static JsonData Profile(JsonData p) {
 		JsonData d = Obj();
-		foreach (string key in new[] { "id", "name", "level", "exp", "stamina", "staminaTime", "vitality", "vitalityTime", "goldCoin", "silverCoin", "flags" })
+		foreach (string key in new[] { "id", "name", "level", "exp", "stamina", "staminaTime", "vitality", "vitalityTime", "goldCoin", "silverCoin", "flags", "honorValue" })
 			d[key] = p[key];
 		return d;
 	}
@@ -494,8 +493,9 @@ public class GameServer
 				d["events"] = Events("pvpEvents");
 				return d;
 			case "pvp/getEventRecord":
-				d["records"] = p["pvpRecords"];
-				return d;
+				return PVPRecords(p);
+			case "player/formCardGroup":
+				return FormCardGroup(request, p);
 			case "level/enter":
 				return EnterLevel(request, p);
 			case "level/leave":
@@ -642,12 +642,15 @@ public class GameServer
 				record = Obj();
 				record["eventID"] = running["id"];
 				record["score"] = 0;
-				record["honor"] = 0;
+				record["battles"] = 0;
+				record["victories"] = 0;
 				p["pvpRecords"].Add(record);
 			}
 			record["score"] = (int)record["score"] + score;
-			record["honor"] = (int)record["honor"] + honor;
+			record["battles"] = (int)record["battles"] + 1;
+			record["victories"] = (int)record["victories"] + (win ? 1 : 0);
 		}
+		p["honorValue"] = (int)p["honorValue"] + honor;
 		p["instance"] = null;
 		d["honor"] = honor;
 		d["score"] = score;
@@ -655,7 +658,9 @@ public class GameServer
 		d["eventAvailable"] = running != null;
 		d["eventID"] = running == null ? 0 : (int)running["id"];
 		d["player"] = Profile(p);
-		d["records"] = p["pvpRecords"];
+		JsonData records = PVPRecords(p);
+		d["records"] = records["records"];
+		d["topRange"] = records["topRange"];
 		return d;
 	}
 
@@ -687,5 +692,51 @@ public class GameServer
 	/// <summary>The player of the account with that player id, for a test to set up what the client cannot.</summary>
 	public JsonData PlayerOf(string id) {
 		lock (gate) return FindPlayer(id);
+	}
+
+	// ---- arena and card groups ----
+
+	/// <summary>
+	/// The player's arena records, each ranked among all players' records of its event by score
+	/// (rank 0 before a first battle), and the first rank of each reward bracket.
+	/// </summary>
+	JsonData PVPRecords(JsonData p) {
+		JsonData records = Arr();
+		foreach (JsonData r in p["pvpRecords"]) {
+			JsonData record = JsonMapper.ToObject(r.ToJson());
+			int rank = 0;
+			if ((int)r["battles"] > 0) {
+				rank = 1;
+				foreach (JsonData other in Players())
+					foreach (JsonData o in other["pvpRecords"])
+						if (other != p && (int)o["eventID"] == (int)r["eventID"] && (int)o["battles"] > 0 && (int)o["score"] > (int)r["score"]) ++rank;
+			}
+			record["rank"] = rank;
+			records.Add(record);
+		}
+		JsonData d = Obj();
+		d["records"] = records;
+		d["topRange"] = data["pvpTopRange"];
+		return d;
+	}
+
+	/// <summary>Stores each group sent (card ids of the player's own cards, "" for an empty slot) and the current group.</summary>
+	JsonData FormCardGroup(JsonData request, JsonData p) {
+		JsonData groups = request["groups"];
+		foreach (string key in groups.Keys) {
+			int index = int.Parse(key);
+			if (index < 0 || index >= p["groups"].Count) return Error(3, "no group " + key);
+			foreach (JsonData id in groups[key])
+				if ((string)id != string.Empty && !OwnsCard(p, (string)id)) return Error(3, "not the player's card " + id);
+		}
+		foreach (string key in groups.Keys) p["groups"][int.Parse(key)] = groups[key];
+		p["currentGroup"] = (int)request["groupID"];
+		return Obj();
+	}
+
+	static bool OwnsCard(JsonData p, string id) {
+		foreach (JsonData card in p["cards"])
+			if ((string)card["id"] == id) return true;
+		return false;
 	}
 }
