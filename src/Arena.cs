@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using Game;
 
 /// <summary>
-/// The arena (PVP) battles.
+/// The arena (PVP) battles and designations; the main scene holds one.
 /// </summary>
+[System.Serializable]
 public class Arena
 {
 	/// <summary>Hands the arena card group to the battle scene as its battle data.</summary>

@@ -11,8 +11,63 @@ public class CardButton : MonoBehaviour
 	{
 		public Card card;
 		public string displayPic = string.Empty;
+		public CardEnable enableState;
+		public bool isUsing;
+		/// <summary>The card's value that the bottom label shows.</summary>
+		public SortType sortType = SortType.LV;
+		/// <summary>Whether a lock would show; these buttons draw no lock.</summary>
+		public bool isLockShow;
+		public bool isBottomShow = true;
 	}
 
 	/// <summary>The assets the card buttons load.</summary>
 	public static readonly ABAssetModel AssetModel = new ABAssetModel();
+
+	// ---- a card with its state: the arena team, the card selector, the rewards ----
+
+	public UISprite face;
+	public UILabel nameLabel;
+	public UILabel bottomLabel;
+	public UITweener bottomTween;
+	public GameObject usingMark;
+	public GameObject disableMark;
+
+	Property property;
+
+	/// <summary>The card's picture and name (or displayPic), its sortType value below, and whether it is in use or disabled.</summary>
+	public void ShowCardButton(Property p) {
+		property = p;
+		Card card = p.card;
+		face.spriteName = card != null ? "card_" + card.InfoID : p.displayPic;
+		nameLabel.text = card != null ? card.Info.Name : string.Empty;
+		bottomLabel.text = card != null && p.isBottomShow ? SortValue(card, p.sortType).ToString() : string.Empty;
+		NGUITools.SetActive(usingMark, p.isUsing);
+		NGUITools.SetActive(disableMark, p.enableState == CardEnable.Disable);
+	}
+
+	static int SortValue(Card card, SortType type) {
+		switch (type) {
+			case SortType.HP: return card.HealthPoint;
+			case SortType.SP: return card.SKillPoint;
+			case SortType.STR: return card.AttackValue;
+			case SortType.INT: return card.IntPoint;
+			case SortType.Rank: return card.Info.Rank;
+		}
+		return card.Level;
+	}
+
+	/// <summary>As a team slot: an empty slot shows the empty-slot picture.</summary>
+	public void DisplayEquiCard() {
+		if (property.card == null) face.spriteName = "card_slot_empty";
+	}
+
+	/// <summary>Shows an amount in the bottom label.</summary>
+	public void SetBottomNumber(int number) {
+		bottomLabel.text = "x" + number;
+	}
+
+	/// <summary>Whether the bottom label blinks.</summary>
+	public bool BottomTweenEnabled {
+		set { bottomTween.enabled = value; }
+	}
 }

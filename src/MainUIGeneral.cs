@@ -25,6 +25,25 @@ public static class MainUIGeneral
 		return card;
 	}
 
+	/// <summary>The player's cards.</summary>
+	public static System.Collections.Generic.List<Card> GetCardAlbumList() {
+		return new System.Collections.Generic.List<Card>(GameApp.Instance.SelfData.CardAlbum.Values);
+	}
+
+	/// <summary>
+	/// What the group's cards' normal skills that always hold (AllPass) add to the card, which is the
+	/// skill's target or not as each skill says.
+	/// </summary>
+	public static CardDataUpgrade CaculateGroupCardUpgrade(Card card, System.Collections.Generic.List<Card> group) {
+		CardDataUpgrade upgrade = new CardDataUpgrade();
+		foreach (Card member in group) {
+			SkillLvInfo skill = member != null ? member.GetSkillLevelInfo((int)CardInfo.SkillType.Normal) : null;
+			if (skill != null && skill.m_Codition[0] == (int)SkillLvInfo.CoditionType.AllPass)
+				upgrade.Add(card.CaculateSkillUpdrade(skill, SkillLvInfo.CoditionType.AllPass));
+		}
+		return upgrade;
+	}
+
 	public static void AddUIButtonMessage(GameObject button, GameObject target, string functionName, UIButtonMessage.Trigger trigger) {
 		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
 		message.target = target;

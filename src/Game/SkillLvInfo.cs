@@ -42,6 +42,9 @@ namespace Game
 
 		public int m_ID;
 		public int m_Level;
+		public string m_Name = string.Empty;
+		/// <summary>What the skill does, as the skill bars show it.</summary>
+		public string m_Description = string.Empty;
 		public int[] m_Codition;
 		/// <summary>0 all, 1 Wei, 2 Shu, 3 Wu, 4 Han, 5 equipment, 6 spear, 7 sword, 8 punch, 9 heavy, 10 pair.</summary>
 		public int m_Target;
@@ -54,6 +57,8 @@ namespace Game
 				SkillLvInfo info = new SkillLvInfo();
 				info.m_ID = (int)r["id"];
 				info.m_Level = (int)r["level"];
+				info.m_Name = (string)r["name"];
+				info.m_Description = (string)r["desc"];
 				info.m_Codition = CardInfo.Ints(r["condition"]);
 				info.m_Target = (int)r["target"];
 				foreach (JsonData f in r["functions"])

@@ -26,7 +26,9 @@ public static class Scenes
 		background.transform.parent = rootPanel.transform;
 		GameObject go = new GameObject("Main");
 		go.SetActive(false);
-		go.AddComponent<Main>().rootPanel = rootPanel;
+		Main main = go.AddComponent<Main>();
+		main.rootPanel = rootPanel;
+		main.arena = new Arena();
 		go.SetActive(true);
 	}
 }
