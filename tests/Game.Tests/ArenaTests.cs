@@ -102,14 +102,14 @@ public class ArenaTests : GameTest
 		OpenArena();
 		Tap("ArenaInfoPageBtn");
 		RunUntil(() => Shows("Title  \"This week's arena\""));
-		Assert.True(Shows("\"Designation: Fighter\""));   // score 120: past 100, 180 short of 300
-		Assert.True(Shows("\"Battles: 3 Wins: 2\""));
-		Assert.True(Shows("\"Rank: 1\""));
-		Assert.True(Shows("\"Score: 120\""));
-		Assert.True(Shows("\"Next designation in 180\""));
+		Assert.True(Shows("\"Designation: Novice\""));   // no battle yet this week
+		Assert.True(Shows("\"Battles: 0 Wins: 0\""));
+		Assert.True(Shows("\"Rank: none\""));
+		Assert.True(Shows("\"Score: 0\""));
+		Assert.True(Shows("\"Next designation in 100\""));
 		Assert.True(Shows("\"Honor: 100\""));
 		Assert.True(Shows("\"Most honor: 9999\""));
-		Assert.Equal(0.1f, GameObject.Find("ScoreBox/Progress").GetComponent<UISlider>().sliderValue, 3);
+		Assert.Equal(0f, GameObject.Find("ScoreBox/Progress").GetComponent<UISlider>().sliderValue);
 
 		Tap("ArenaInfoPageContents(Clone)/GameObject");
 		RunUntil(() => Shows("ArenaPageContents"));
@@ -125,6 +125,7 @@ public class ArenaTests : GameTest
 		RunUntil(() => Shows("Title  \"Last week's arena\""));
 		Assert.True(Shows("\"Designation: Champion\""));  // score 350
 		Assert.True(Shows("\"Battles: 12 Wins: 8\""));
+		Assert.True(Shows("\"Rank: 1\""));
 		Assert.False(Shows("ScoreBox"));
 		Tap("Ani_Top/LeftButton");
 		RunUntil(() => Shows("ArenaRewardPageButton_0"));

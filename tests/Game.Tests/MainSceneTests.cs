@@ -319,7 +319,7 @@ public class MainSceneTests : GameTest
 		Assert.Equal(20, CrossSceneDataModel.Instance.intTable["HonorPoint"]);
 		Assert.Equal(1, CrossSceneDataModel.Instance.intTable["Win"]);
 		Assert.Equal(1, CrossSceneDataModel.Instance.intTable["IsEventAvailable"]);
-		PVPRecord record = (PVPRecord)CrossSceneDataModel.Instance.objectTable["GladiatorInfo"];
+		GladiatorInfo record = (GladiatorInfo)CrossSceneDataModel.Instance.objectTable["GladiatorInfo"];
 		Assert.Equal(10, record.Score);
 	}
 
