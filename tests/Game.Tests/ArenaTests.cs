@@ -39,6 +39,8 @@ public class ArenaTests : GameTest
 		RunUntil(() => Shows("Title  \"Choose the leader\""));
 		Assert.False(Shows("RemoveButton"));
 		Assert.True(Shows("Card3/Disable"));     // equipment
+		Tap("Card3");
+		Assert.False(Shows("CardSampleInfoPage"));
 		Tap("Card0");
 		Assert.True(Shows("CardSampleInfoPage(Clone)/Name  \"Spear Captain\""));
 		Tap("OKButton");
@@ -82,6 +84,14 @@ public class ArenaTests : GameTest
 		Tap("ResetBtn");
 		Assert.False(Shows("Jade Charm"));
 		Assert.True(Shows("Values/ATK(Clone)  \"(+0)\""));
+	}
+
+	[Fact]
+	public void EditTeamAsksForTheDeckEditorOnTheTeamPage() {
+		OpenTeam();
+		Tap("EditGroupBtn");
+		RunUntil(() => Logged("no page \"UIEditGroup\"") || Main.Instance.PageManager.Peek().Name == "UIEditGroup");
+		Assert.False(Shows("LeaderCaption"));
 	}
 
 	[Fact]
