@@ -41,6 +41,10 @@ public class ArenaTests : GameTest
 		Assert.True(Shows("Card3/Disable"));     // equipment
 		Tap("Card3");
 		Assert.False(Shows("CardSampleInfoPage"));
+		Tap("BackButton");
+		RunUntil(() => Shows("LeaderCaption"));
+		Tap("Leader/CardButton(Clone)");
+		RunUntil(() => Shows("CardSelector(Clone)/Title"));
 		Tap("Card0");
 		Assert.True(Shows("CardSampleInfoPage(Clone)/Name  \"Spear Captain\""));
 		Tap("OKButton");
