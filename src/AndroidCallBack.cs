@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AOT;
 using UnityEngine;
 using Game;
 

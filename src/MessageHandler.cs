@@ -124,4 +124,9 @@ public class MessageHandler
 	public void GetSettings(Action<WebMsg> cb) { Load("player/getSettings", (d) => Self.ReadSettings(d), cb); }
 	public void GetPVPEvents(Action<WebMsg> cb) { Load("pvp/getTodayPVPEvent", (d) => Activity.ReadPVPEvents(d), cb); }
 	public void GetPVPEventRecords(Action<WebMsg> cb) { Load("pvp/getEventRecord", (d) => Self.ReadPVPRecords(d), cb); }
+
+	public void ReadMail(int mailID) { Send(new MailMsg("mail/read", mailID), null); }
+	public void GetAttachment(int mailID) { SendToListener(new GetAttachmentMsg(mailID), () => listener.OnGetAttachment); }
+	public void DeleteMail(int mailID) { Send(new MailMsg("mail/delete", mailID), null); }
+	public void Receive_ACupOfCoffee() { SendToListener(new Game.Receive_ACupOfCoffee(), () => listener.OnReceive_ACupOfCoffee); }
 }

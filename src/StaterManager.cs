@@ -53,15 +53,17 @@ public class StaterManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Mail: the mails whose attachment is not taken. Battle: the new groups of the battle page's
-	/// mode; ActBattle: the activities that open a group now. StoreActivity: a store event runs. This
-	/// fragment holds no friend requests or friend points, so Friend and FriendGacha stay empty.
+	/// Mail: the mails whose attachment is not taken, and those counted as sent since the inbox was
+	/// fetched. Battle: the new groups of the battle page's mode; ActBattle: the activities that open
+	/// a group now. StoreActivity: a store event runs. This fragment holds no friend requests or
+	/// friend points, so Friend and FriendGacha stay empty.
 	/// </summary>
 	static string Value(Type type) {
 		PlayerData self = GameApp.Instance.SelfData;
 		int n = 0;
 		switch (type) {
 			case Type.Mail:
+				n = self.SimulationMailCount;
 				foreach (Mail m in self.Inbox.Values)
 					if (!m.AttachmentGot) ++n;
 				return Count(n);

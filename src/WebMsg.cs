@@ -40,4 +40,6 @@ public class MsgListener
 	public Callback OnEnterLevel;
 	public Callback OnLeaveLevel;
 	public Callback OnGetPromoReward;
+	public Callback OnGetAttachment;
+	public Callback OnReceive_ACupOfCoffee;
 }

@@ -104,6 +104,30 @@ namespace Game
 		public bool PVPEventsIsEmpty() {
 			return PVPEvents.Count == 0;
 		}
+
+		/// <summary>The store event that runs now by the server's clock, or null.</summary>
+		public StoreEvent GetAvailableStoreEvent() {
+			DateTimeOffset now = ServerTime.Now;
+			foreach (TimedEvent e in StoreEvents)
+				if (e.StartTime <= now && now < e.EndTime)
+					return new StoreEvent { startTime = e.StartTime, endTime = e.EndTime, ratio = e.Ratio, kind = (StoreEvent.Kind)e.Kind };
+			return null;
+		}
+	}
+
+	/// <summary>A store event: coins are sold with a discount or a bonus of ratio (0.2 = 20%).</summary>
+	public class StoreEvent
+	{
+		public enum Kind
+		{
+			Discount,
+			Bonus,
+		}
+
+		public DateTime startTime;
+		public DateTime endTime;
+		public double ratio;
+		public Kind kind;
 	}
 
 	/// <summary>

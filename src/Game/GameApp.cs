@@ -35,6 +35,8 @@ namespace Game
 		public bool IsOnNet { get; private set; }
 		public bool IsUC { get; private set; }
 		public bool IsBaidu { get; private set; }
+		/// <summary>Whether the store offers the "a cup of coffee" event.</summary>
+		public bool Event_ACupOfCoffee { get; private set; }
 
 		public RemoteNotification.Settings RemoteNotificationSettings { get; private set; }
 		/// <summary>The key of the training battle in CommonData's game settings.</summary>
@@ -51,6 +53,7 @@ namespace Game
 			IsOnNet = (bool)s["onNet"];
 			IsUC = (bool)s["uc"];
 			IsBaidu = (bool)s["baidu"];
+			Event_ACupOfCoffee = (bool)s["aCupOfCoffee"];
 			flags.Clear();
 			foreach (JsonData flag in s["flags"]) flags.Add((string)flag);
 			appPageURL = (string)s["appPageURL"];

@@ -243,3 +243,59 @@ namespace Game
 		}
 	}
 }
+
+namespace Game
+{
+	/// <summary>A request about one mail of the inbox.</summary>
+	public class MailMsg : WebMsg
+	{
+		readonly string actionUrl;
+		protected readonly int mailID;
+
+		public MailMsg(string actionUrl, int mailID) {
+			this.actionUrl = actionUrl;
+			this.mailID = mailID;
+		}
+
+		public override string ActionUrl { get { return actionUrl; } }
+
+		public override bool Serialize(GUtJsSerializer serial) {
+			serial.Add("mailID", mailID);
+			return true;
+		}
+	}
+
+	/// <summary>
+	/// Takes a mail's attachment: the server moves it to the player and answers with the player's
+	/// coins and the card the mail carried, if any. m_Result tells why a take was refused.
+	/// </summary>
+	public class GetAttachmentMsg : MailMsg
+	{
+		public AttachmentResult m_Result = AttachmentResult.OtherFault;
+
+		public GetAttachmentMsg(int mailID) : base("mail/getAttachment", mailID) {
+		}
+
+		public override void Deserialize(CJsonValue json) {
+			m_Result = (AttachmentResult)json.Get<int>("result");
+			PlayerData self = GameApp.Instance.SelfData;
+			self.ReadProfile(json.Data["player"]);
+			Card card = Card.FromJson(json.Data["card"]);
+			if (card != null) self.CardAlbum[card.ID] = card;
+			Mail mail;
+			if (self.Inbox.TryGetValue(mailID, out mail)) mail.AttachmentGot = true;
+		}
+	}
+
+	/// <summary>The "a cup of coffee" event: the server answers the page to open.</summary>
+	public class Receive_ACupOfCoffee : WebMsg
+	{
+		public string ResultURl = string.Empty;
+
+		public override string ActionUrl { get { return "event/aCupOfCoffee"; } }
+
+		public override void Deserialize(CJsonValue json) {
+			ResultURl = json.Get<string>("url");
+		}
+	}
+}

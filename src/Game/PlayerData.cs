@@ -41,6 +41,10 @@ namespace Game
 		public Dictionary<int, int> LevelRecords = new Dictionary<int, int>();
 		public bool NewbieGachaRecord;
 		public Dictionary<int, Mail> Inbox = new Dictionary<int, Mail>();
+		/// <summary>Time.time of the last inbox fetch; the mail page fetches again 30 seconds later.</summary>
+		public float MailLastGotTime;
+		/// <summary>Mails counted as arrived on this device since the inbox was last fetched.</summary>
+		public int SimulationMailCount;
 		public Dictionary<string, bool> Settings = new Dictionary<string, bool>();
 		/// <summary>The player's arena records, one per event.</summary>
 		public List<GladiatorInfo> PVPRecords = new List<GladiatorInfo>();
@@ -167,15 +171,14 @@ namespace Game
 			return groups;
 		}
 
-		/// <summary>The time the inbox was last fetched; the inbox is fetched again once it is this many minutes old.</summary>
-		public DateTime MailLastGotTime;
-
-		/// <summary>Makes the inbox due to be fetched again in the given minutes.</summary>
-		public void ResetMailGotTime(int minutes) {
-			MailLastGotTime = DateTime.Now.AddMinutes(minutes - MailRefreshMinutes);
+		/// <summary>
+		/// Counts mails the server sent since the inbox was fetched, for the mail badge, and makes the
+		/// mail page fetch the inbox again.
+		/// </summary>
+		public void ResetMailGotTime(int newMails) {
+			SimulationMailCount += newMails;
+			MailLastGotTime = float.NegativeInfinity;
 		}
-
-		public const int MailRefreshMinutes = 10;
 
 		public void ReadCardAlbum(JsonData d) {
 			CardCapacity = (int)d["capacity"];
@@ -220,6 +223,11 @@ namespace Game
 				Mail mail = Mail.FromJson(m);
 				Inbox[mail.m_MailID] = mail;
 			}
+			MailLastGotTime = UnityEngine.Time.time;
+		}
+
+		public void ResetSimulationMailCount() {
+			SimulationMailCount = 0;
 		}
 
 		public void ReadSettings(JsonData d) {
@@ -337,6 +345,10 @@ namespace Game
 		public ContactType Type = ContactType.undefined;
 		/// <summary>The contact's leader card, the one lent as a helper.</summary>
 		public Card CardInfo;
+		/// <summary>Server time (seconds) of the contact's last sign-in.</summary>
+		public long LastAliveTime;
+		/// <summary>Whether the friend points for choosing this contact as helper were already got today.</summary>
+		public bool IsValueGotToday;
 
 		public bool IsFriend {
 			get { return Type == ContactType.Friend; }
@@ -349,6 +361,7 @@ namespace Game
 			info.Name = (string)d["name"];
 			info.Level = (int)d["level"];
 			if (d.ContainsKey("card")) info.CardInfo = Card.FromJson(d["card"]);
+			if (d.ContainsKey("lastAlive")) info.LastAliveTime = (long)d["lastAlive"];
 			return info;
 		}
 
@@ -410,6 +423,11 @@ namespace Game
 		public string Title = string.Empty;
 		public string Content = string.Empty;
 		public DateTime SendTime;
+		/// <summary>What the mail carries (None for a plain mail): a card's info id, or an amount of coins or points.</summary>
+		public AttachmentKind AttachmentKind;
+		public int AttachmentID;
+		public int AttachmentAmount;
+		/// <summary>Set once the mail was opened and its attachment, if any, taken.</summary>
 		public bool AttachmentGot;
 
 		public static Mail FromJson(JsonData d) {
@@ -421,6 +439,12 @@ namespace Game
 			mail.Content = (string)d["content"];
 			mail.SendTime = DateTimeOffset.Parse((string)d["sendTime"]).LocalDateTime;
 			mail.AttachmentGot = (bool)d["attachmentGot"];
+			JsonData a = d.ContainsKey("attachment") ? d["attachment"] : null;
+			if (a != null) {
+				mail.AttachmentKind = (AttachmentKind)(int)a["kind"];
+				mail.AttachmentID = (int)a["id"];
+				mail.AttachmentAmount = (int)a["amount"];
+			}
 			return mail;
 		}
 	}

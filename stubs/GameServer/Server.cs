@@ -102,6 +102,10 @@ public class GameServer
 			SignIn(context, path.Substring("signin/".Length));
 			return;
 		}
+		if (path.StartsWith("coffee/")) {
+			Write(context, "text/html", "A cup of coffee for player " + path.Substring("coffee/".Length) + ".");
+			return;
+		}
 		JsonData request;
 		using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
 			request = JsonMapper.ToObject(reader.ReadToEnd());
@@ -238,6 +242,7 @@ public class GameServer
 			if (!Playerless) account.Player = NewPlayer();
 			accounts[key] = account;
 		}
+		if (account.Player != null) account.Player["lastAlive"] = Now();
 		string session = Guid.NewGuid().ToString("N");
 		sessions[session] = account;
 		context.Response.AppendHeader("Set-Cookie", "session=" + session + "; Path=/");
@@ -344,7 +349,10 @@ public class GameServer
 		foreach (JsonData m in seed["mails"]) {
 			JsonData mail = JsonMapper.ToObject(m.ToJson());
 			mail["id"] = mails.Count + 1;
-			mail["sendTime"] = DateTimeOffset.UtcNow.ToString("o");
+			mail["sendTime"] = DateTimeOffset.UtcNow.AddMinutes(-(int)m["ageMinutes"]).ToString("o");
+			mail.Remove("ageMinutes");
+			if (!mail.ContainsKey("attachment")) mail["attachment"] = null;
+			mail["read"] = false;
 			mail["attachmentGot"] = false;
 			mails.Add(mail);
 		}
@@ -376,6 +384,7 @@ public class GameServer
 		d["name"] = p["name"];
 		d["level"] = p["level"];
 		d["card"] = Leader(p);
+		if (p.ContainsKey("lastAlive")) d["lastAlive"] = p["lastAlive"];
 		return d;
 	}
 
@@ -504,6 +513,11 @@ public class GameServer
 				return LeavePVPLevel(request, p);
 			case "promo/getPromoReward":
 				return GetPromoReward(Str(request, "kind"), p);
+			case "mail/read": case "mail/getAttachment": case "mail/delete":
+				return MailAnswer(action, (int)request["mailID"], p);
+			case "event/aCupOfCoffee":
+				d["url"] = baseURL + "coffee/" + p["id"];
+				return d;
 		}
 		return Error(4, "unknown action " + action);
 	}
@@ -738,5 +752,61 @@ public class GameServer
 		foreach (JsonData card in p["cards"])
 			if ((string)card["id"] == id) return true;
 		return false;
+	}
+
+	// ---- the inbox ----
+
+	/// <summary>Reads, deletes or takes the attachment of one of the player's mails.</summary>
+	JsonData MailAnswer(string action, int mailID, JsonData p) {
+		JsonData mails = p["mails"], mail = null, d;
+		int index = 0;
+		for (int i = 0; i < mails.Count; ++i)
+			if ((int)mails[i]["id"] == mailID) { mail = mails[i]; index = i; }
+		if (mail == null) {
+			d = Error(3, "no mail " + mailID);
+			d["result"] = 2; // AttachmentResult.NotExist
+			return d;
+		}
+		d = Obj();
+		if (action == "mail/read") {
+			mail["read"] = true;
+			return d;
+		}
+		if (action == "mail/delete") {
+			((System.Collections.IList)mails).RemoveAt(index);
+			return d;
+		}
+		if ((bool)mail["attachmentGot"]) {
+			d = Error(3, "attachment already got");
+			d["result"] = 3; // AttachmentResult.AlreadyGot
+			return d;
+		}
+		JsonData a = mail["attachment"], card = null;
+		if (a != null) {
+			int amount = (int)a["amount"];
+			switch ((int)a["kind"]) { // AttachmentKind
+				case 1:
+					if (p["cards"].Count >= (int)p["capacity"]) {
+						d = Error(3, "card album full");
+						d["result"] = 4; // AttachmentResult.CardAlbumFull
+						return d;
+					}
+					card = NewCard(p, (int)a["id"]);
+					break;
+				case 2: Add(p, "friendshipValue", amount); break;
+				case 3: Add(p, "silverCoin", amount); break;
+				case 4: Add(p, "goldCoin", amount); break;
+				case 5: Add(p, "honorValue", amount); break;
+			}
+		}
+		mail["attachmentGot"] = true;
+		d["result"] = 0; // AttachmentResult.OK
+		d["player"] = Profile(p);
+		d["card"] = card;
+		return d;
+	}
+
+	static void Add(JsonData p, string key, int amount) {
+		p[key] = (p.ContainsKey(key) ? (int)p[key] : 0) + amount;
 	}
 }

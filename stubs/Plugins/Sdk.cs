@@ -1,5 +1,5 @@
 // Stand-ins for the platform SDKs that only take the game's calls: billing key selection
-// (GooglePlay, AppleStore), analytics and ads (UmengWrapper, Igaworks, ITapjoyAD) and push
+// (GooglePlay, AppleStore), analytics, ads and offer walls (UmengWrapper, Igaworks, ITapjoyAD) and push
 // registration (RemoteNotification). Each logs what it is told; none reaches an outside service.
 using UnityEngine;
 
@@ -29,6 +29,18 @@ public static class Igaworks
 	public static void setSensorLandscapeEnable(bool isEnable) {
 		Debug.Log("Igaworks: sensor landscape " + isEnable);
 	}
+
+	static System.Action onClosedOfferWallPage;
+
+	public static void setEventListener(System.Action onClosed) {
+		onClosedOfferWallPage = onClosed;
+	}
+
+	/// <summary>There is no offer wall here: it is logged and closes at once.</summary>
+	public static void openOfferWall() {
+		Debug.Log("Igaworks: offer wall");
+		if (onClosedOfferWallPage != null) onClosedOfferWallPage();
+	}
 }
 
 public static class ITapjoyAD
@@ -40,6 +52,18 @@ public static class ITapjoyAD
 	public static void SetUserID(string userId) {
 		Debug.Log("Tapjoy: user " + userId);
 	}
+
+	public static void ShowOffers() {
+		Debug.Log("Tapjoy: offer wall");
+	}
+}
+
+public class TapjoyEvent
+{
+}
+
+public class TapjoyEventRequest
+{
 }
 
 public class RemoteNotification

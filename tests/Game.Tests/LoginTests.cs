@@ -34,7 +34,7 @@ public class LoginTests : GameTest
 		PlayerData self = GameApp.Instance.SelfData;
 		Assert.Equal(5, self.CardAlbum.Count);
 		Assert.Equal(self.AccountID + "-c1", self.CardGroupDataList[self.CurrentGroupID][0].ID);
-		Assert.Single(self.Inbox);
+		Assert.Equal(8, self.Inbox.Count);
 		Assert.Single(GameApp.Instance.ActivityData.PrepaidEvents);
 		Assert.True(GameApp.Instance.ActivityData.BulletinsDirty);
 		Assert.False(GameApp.Instance.MsgHandler.HandleErrorByCallback);
