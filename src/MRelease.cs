@@ -7,7 +7,7 @@ using UnityEngine;
 public static class MRelease
 {
 	/// <summary>Sets every field of the owner that holds an engine object to null.</summary>
-	public static void ClearAllObjectPoint(object owner) {
+	public static void ClearAllObjectPoint(this object owner) {
 		for (System.Type t = owner.GetType(); t != null && t.Assembly == typeof(MRelease).Assembly; t = t.BaseType) {
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				if (typeof(Object).IsAssignableFrom(f.FieldType) && !f.IsInitOnly) f.SetValue(owner, null);

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Game;
-using Config;
-using Protocol;
 
 // Mail's page after entering the content.
 public class MailContentPage : UIPageManager.UIPage
@@ -218,7 +216,7 @@ public class MailContentPage : UIPageManager.UIPage
 	{
 		// The second action is null, so cancelling only closes the box without deleting.
 		UIMessageBox.Show(new UIMessageBoxInfo(){
-			title = CurrentMail.m_Sender + delMailTitle,
+			title = CurrentMail.Sender + delMailTitle,
 			infomation = delMailInfo,
 			okString = okBtnStr,
 			cancelBtnstring = cancelBtnStr

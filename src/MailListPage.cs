@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Config;
 using Game;
 
 // Image's mail list page which can enter.
@@ -110,8 +109,9 @@ public class MailListPage : UIPageManager.UIPage
 		enableClick = false;
 		Invoke("DelayForEnable", 0.3f);
 		
-		// The clicked source is a child button, so the item is found through its parent.
-		MailPageItem mailSelected = src.transform.parent.GetComponentInChildren<MailPageItem>();
+		// The clicked source is the item itself or its take button.
+		MailPageItem mailSelected = src.GetComponent<MailPageItem>();
+		if (mailSelected == null) mailSelected = src.transform.parent.GetComponent<MailPageItem>();
 		
 		CurrentMail = mailSelected.MailItem;
 
