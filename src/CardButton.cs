@@ -70,4 +70,9 @@ public class CardButton : MonoBehaviour
 	public bool BottomTweenEnabled {
 		set { bottomTween.enabled = value; }
 	}
+
+	/// <summary>Shows the store's item icon in place of a card.</summary>
+	public void ShowISPIconButton() {
+		face.spriteName = "ISP_icon";
+	}
 }

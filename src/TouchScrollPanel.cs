@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// A list shown a page at a time: the page's items are made from one set of itemsPerPage objects,
-/// laid out once, and filled by the caller's makeItem with the page's data (null past the end),
-/// once the caller has the panel: when it sets the data or the page, or else on the first frame.
+/// laid out once, and filled by the caller's makeItem with the page's data (the items past the
+/// end are hidden), once the caller has the panel: when it sets the data or the page, or else on
+/// the first frame.
 /// A tap on an item's button, whose message goes to callbackAdapter on this panel, is handed to
 /// btnClicked; each page set, by the caller or the arrows, to pageChanged.
 /// </summary>
@@ -61,6 +62,10 @@ public class TouchScrollPanel : MonoBehaviour
 		}
 	}
 
+	public int ItemsPerPage {
+		get { return props.itemsPerPage; }
+	}
+
 	public int PageCount {
 		get { return Mathf.Max(1, (data.Length + props.itemsPerPage - 1) / props.itemsPerPage); }
 	}
@@ -94,7 +99,8 @@ public class TouchScrollPanel : MonoBehaviour
 		filled = true;
 		for (int i = 0; i < items.Length; ++i) {
 			int index = page * props.itemsPerPage + i;
-			props.makeItemCallback(items[i], index < data.Length ? data[index] : null, "OnItemClicked");
+			items[i].SetActive(index < data.Length);
+			if (index < data.Length) props.makeItemCallback(items[i], data[index], "OnItemClicked");
 		}
 		if (pageIdxLabel != null) pageIdxLabel.text = (page + 1) + "/" + PageCount;
 	}

@@ -304,6 +304,7 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 size = Vector3.one;
+		public Vector3 center = Vector3.zero;
 	}
 
 	/// <summary>Holds its clips by name; Play names the one playing (nothing moves).</summary>
