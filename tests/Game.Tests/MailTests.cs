@@ -126,6 +126,20 @@ public class MailTests : GameTest
 	}
 
 	[Fact]
+	public void AMailSentOnAPromotionCountsOnTheBadgeUntilTheInboxIsFetchedAgain() {
+		SignIn();
+		Main.Instance.ShowAppraiseScoreBox(null);
+		Tap("CancelButton");
+		RunUntil(() => Shows("The reward was sent to your mailbox."));
+		Assert.True(Shows("01_p15_1/BottomStater(Clone)/Label  \"9\""));
+		Tap("OKButton");
+		OpenInbox();
+		RunUntil(() => Shows(Row + "Item0/Info  \"Reward\""));
+		Assert.True(Shows("01_p15_1/BottomStater(Clone)/Label  \"9\""));
+		Assert.Equal(0, Self.SimulationMailCount);
+	}
+
+	[Fact]
 	public void ThePrepaidGiftButtonLeavesForTheGiftPage() {
 		SignIn();
 		OpenInbox();

@@ -58,7 +58,7 @@ public class MainSceneTests : GameTest
 		Assert.True(Shows("TopInfoBar/LV  \"LV1\""));
 		Assert.True(Shows("TopInfoBar/Coin  \"1000\""));
 		Assert.True(Shows("TopInfoBar/GoodsStatus  \"30/30\""));
-		Assert.True(Shows("01_p15_1/BottomStater(Clone)/Label  \"1\""));
+		Assert.True(Shows("01_p15_1/BottomStater(Clone)/Label  \"8\""));
 		Assert.True(Shows("01_p09_1/LogoStater(Clone)/Logo"));
 		Assert.False(Shows("01_p10_1/LogoStater(Clone)/Logo"));
 		Assert.True(Logged("no page \"DailyRewardPage\""));
