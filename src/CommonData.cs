@@ -27,6 +27,8 @@ public class CommonData
 	public LevelTable LevelTable { get; private set; }
 	public Dictionary<int, Game.LevelGroupInfo> LevelGroupTable { get; private set; }
 	public PlayerLevelDataTable PlayerLevelDataTable { get; private set; }
+	public RankupDataTable RankupDataTable { get; private set; }
+	public SurpassDataTable SurpassDataTable { get; private set; }
 
 	static JsonData Table(string name) {
 		return JsonMapper.ToObject(((TextAsset)Resources.Load("Data/" + name)).text);
@@ -43,6 +45,8 @@ public class CommonData
 		tips.Clear();
 		foreach (JsonData tip in Table("Tips")) tips.Add((string)tip);
 		GameSettings = new GameSettings(Table("GameSettings"));
+		RankupDataTable = new RankupDataTable(Table("RankupData"));
+		SurpassDataTable = new SurpassDataTable(Table("SurpassData"));
 		PlayerLevelDataTable = new PlayerLevelDataTable(Table("PlayerLevels"));
 		ReadLevels(Table("Levels"));
 		CardInfoTable = Game.CardInfo.ReadTable(Table("Cards"));

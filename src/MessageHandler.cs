@@ -129,4 +129,21 @@ public class MessageHandler
 	public void GetAttachment(int mailID) { SendToListener(new GetAttachmentMsg(mailID), () => listener.OnGetAttachment); }
 	public void DeleteMail(int mailID) { Send(new MailMsg("mail/delete", mailID), null); }
 	public void Receive_ACupOfCoffee() { SendToListener(new Game.Receive_ACupOfCoffee(), () => listener.OnReceive_ACupOfCoffee); }
+
+	/// <summary>Sends the card locks changed in the card bag; nothing waits for the answer.</summary>
+	public void LockCard(System.Collections.Generic.List<string> ids, System.Collections.Generic.List<bool> values) {
+		Send(new LockCardMsg(ids, values), null);
+	}
+
+	public void RankupCard(string cardID, Action<WebMsg> callback) {
+		Send(new CardRankupMsg(cardID), callback);
+	}
+
+	public void SellCard(System.Collections.Generic.List<string> ids, Action<WebMsg> callback) {
+		Send(new SellCardMsg(ids), callback);
+	}
+
+	public void FeedCard(string cardID, System.Collections.Generic.List<string> feedIDs, Action<WebMsg> callback) {
+		Send(new FeedCardMsg(cardID, feedIDs), callback);
+	}
 }

@@ -9,7 +9,7 @@ using System.Net;
 using System.Text;
 using LitJson;
 
-public class GameServer
+public partial class GameServer
 {
 	class Account
 	{
@@ -518,6 +518,10 @@ public class GameServer
 			case "event/aCupOfCoffee":
 				d["url"] = baseURL + "coffee/" + p["id"];
 				return d;
+			case "card/lock": return LockCard(request, p);
+			case "card/rankup": return RankupCard(request, p);
+			case "card/sell": return SellCard(request, p);
+			case "card/feed": return FeedCard(request, p);
 		}
 		return Error(4, "unknown action " + action);
 	}
