@@ -75,4 +75,28 @@ public class CardButton : MonoBehaviour
 	public void ShowISPIconButton() {
 		face.spriteName = "ISP_icon";
 	}
+
+	// ---- the card pages' buttons ----
+
+	public GameObject lockMark;
+	public GameObject surpassPoints;
+
+	/// <summary>
+	/// Shows the card's picture, or displayPic when one is given, without the labels; the lock mark
+	/// when isLockShow and the card is locked.
+	/// </summary>
+	public void ShowNonLabelButton(Card card, string displayPic, bool isLockShow) {
+		face.spriteName = !string.IsNullOrEmpty(displayPic) ? displayPic : card != null ? "card_" + card.InfoID : string.Empty;
+		NGUITools.SetActive(lockMark, isLockShow && card != null && card.IsLock);
+	}
+
+	/// <summary>A button that is off takes no taps: its collider is off.</summary>
+	public bool isEnabled {
+		get { return GetComponent<Collider>().enabled; }
+		set { GetComponent<Collider>().enabled = value; }
+	}
+
+	public void EnableSurpassPoint(bool enable) {
+		NGUITools.SetActive(surpassPoints, enable);
+	}
 }

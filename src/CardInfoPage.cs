@@ -2,9 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Catalog;
-using Manager;
-using Module.Log;
 using Game;
 
 public class CardInfoPage : UIPageControl

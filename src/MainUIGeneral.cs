@@ -8,6 +8,11 @@ public static class MainUIGeneral
 {
 	/// <summary>The sound of a button that agrees.</summary>
 	public static string SoundAgree = "se_agree";
+	/// <summary>The sound of a button that cancels or goes back.</summary>
+	public static string SoundCancel = "se_cancel";
+	/// <summary>The colours of titles and of the text under them.</summary>
+	public static Color TitleColor = new Color(1f, 0.85f, 0.4f);
+	public static Color ContentColor = Color.white;
 
 	/// <summary>Turns the escaped line breaks of the string tables into line breaks.</summary>
 	public static string FormatString(string text) {
@@ -42,6 +47,43 @@ public static class MainUIGeneral
 				upgrade.Add(card.CaculateSkillUpdrade(skill, SkillLvInfo.CoditionType.AllPass));
 		}
 		return upgrade;
+	}
+
+	/// <summary>
+	/// The cards as card buttons under parent, ten a page; each button is named by its card's id, and
+	/// a tap on one hands the button to clicked. isLockShow shows the locked cards' lock marks.
+	/// </summary>
+	public static TouchScrollPanel ShowCardList(GameObject parent, System.Collections.Generic.List<Card> cards, bool isLockShow, TouchScrollPanel.BtnClicked clicked) {
+		TouchScrollPanel.Properties props = new TouchScrollPanel.Properties();
+		props.itemPrefab = Resources.Load("UILocal/Prefabs/CardButton") as GameObject;
+		props.itemsPerPage = 10;
+		props.Data = cards.ToArray();
+		props.layoutCallback = (items) => {
+			for (int i = 0; i < items.Length; ++i) items[i].transform.localPosition = new Vector3(-360f + 180f * (i % 5), 100f - 200f * (i / 5), 0f);
+		};
+		props.makeItemCallback = (item, data, callbackAdapter) => {
+			Card card = data as Card;
+			NGUITools.SetActive(item, card != null);
+			if (card == null) return;
+			item.name = card.ID;
+			item.GetComponent<CardButton>().ShowNonLabelButton(card, string.Empty, isLockShow);
+			if (item.GetComponent<UIButtonMessage>() == null)
+				AddUIButtonMessage(item, item.transform.parent.gameObject, callbackAdapter, UIButtonMessage.Trigger.OnClick);
+		};
+		props.btnClickedCallback = clicked;
+		props.pageIdxLabelPrefab = Resources.Load("UILocal/Prefabs/SimpleLabel") as GameObject;
+		props.pageIdxPosition = new Vector3(0f, -300f, -1f);
+		return TouchScrollPanel.CreatePanel(parent, Resources.Load("UILocal/Prefabs/SimpleScrollPanel") as GameObject, props);
+	}
+
+	/// <summary>Tells that the silver coins do not reach the cost; OK goes to buy some (onBuy).</summary>
+	public static UIMessageBox ShowNotEnoughMoney(GameObject parent, int cost, System.Action onBuy) {
+		UIMessageBoxInfo info = new UIMessageBoxInfo();
+		info.title = FormatString(5009103);
+		info.infomation = string.Format(FormatString(5009104), cost);
+		info.okString = FormatString(5000014);
+		info.cancelBtnstring = FormatString(5000011);
+		return UIMessageBox.Show(info, parent, onBuy, null);
 	}
 
 	public static void AddUIButtonMessage(GameObject button, GameObject target, string functionName, UIButtonMessage.Trigger trigger) {

@@ -162,7 +162,7 @@ public class UICardInfoPage : UIPageManager.UIPage
         // Clears the whole page stack down to the first page, then opens the card system, which
         // moves on to feeding with CardForJump.
         mainPageManager.PopPagesTo(0);
-        CardSystemPage card_sys = mainPageManager.PushPage("CardSystemPage") as CardSystemPage;
+        UICardMenu card_sys = mainPageManager.PushPage("UICardMenu") as UICardMenu;
         card_sys.LeaveTo("UIFeedCardPage");
     }
 
@@ -171,7 +171,7 @@ public class UICardInfoPage : UIPageManager.UIPage
         // CardForJump is taken and cleared by UICardRankUp.Show, which opens the card to rank up.
         Main.Instance.CardForJump = card;
         mainPageManager.PopPagesTo( 0 );
-        CardSystemPage card_sys = mainPageManager.PushPage("CardSystemPage") as CardSystemPage;
+        UICardMenu card_sys = mainPageManager.PushPage("UICardMenu") as UICardMenu;
         card_sys.LeaveTo("UICardRankUp");
     }
 

@@ -182,6 +182,24 @@ public class UICardMenu : UIPageManager.UIPage
         }
     }
 
+    /// <summary>
+    /// Leaves the menu to the page, as the menu's own buttons do (the card info page's feed and
+    /// rank-up buttons come this way).
+    /// </summary>
+    public void LeaveTo(string pageName)
+    {
+        pushPage = pageName;
+        if (cardMenu.GetComponent<CardMenuManager>().CurrentMenu != null)
+        {
+            cardMenu.GetComponent<CardMenuManager>().CurrentMenu.GetComponent<CardMenu>().LeaveCardMenuPage(PushSubPage);
+        }
+        else
+        {
+            FakeHiding();
+            mainPageManager.PushPage(pushPage);
+        }
+    }
+
     private void PushSubPage(UIPageAnimation uiPageAnim)
     {
         FakeHiding();

@@ -180,6 +180,13 @@ namespace Game
 			MailLastGotTime = float.NegativeInfinity;
 		}
 
+		/// <summary>Whether the card stands in one of the card groups.</summary>
+		public bool IsCardInGroup(string cardID) {
+			foreach (List<string> group in AllCardGroupList)
+				if (group.Contains(cardID)) return true;
+			return false;
+		}
+
 		public void ReadCardAlbum(JsonData d) {
 			CardCapacity = (int)d["capacity"];
 			CardAlbum.Clear();
@@ -257,6 +264,8 @@ namespace Game
 		public int InfoID;
 		public int Level = 1;
 		public int Exp;
+		/// <summary>A locked card cannot be sold or fed.</summary>
+		public bool IsLock;
 
 		public static Card FromJson(JsonData d) {
 			if (d == null) return null;
@@ -265,6 +274,7 @@ namespace Game
 			card.InfoID = (int)d["infoID"];
 			card.Level = (int)d["level"];
 			card.Exp = (int)d["exp"];
+			card.IsLock = d.ContainsKey("locked") && (bool)d["locked"];
 			return card;
 		}
 
