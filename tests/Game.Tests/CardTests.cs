@@ -46,4 +46,12 @@ public class CardTests : GameTest
 		Assert.True(Self.CardAlbum[id].IsLock);
 		Assert.False(Self.CardAlbum[Self.AccountID + "-c5"].IsLock);
 	}
+
+	[Fact]
+	public void TheEquipmentStripLaysOutFourCardButtons() {
+		TeamEquipment strip = TeamEquipment.Show(new GameObject("Parent"), new Vector3(0f, 100f, 0f));
+		Assert.Equal(100f, strip.transform.localPosition.y);
+		Assert.Equal(new[] { -189f, -64f, 62f, 187f }, strip.CardBtns.ConvertAll(b => b.transform.localPosition.x));
+		Assert.All(strip.CardBtns, b => Assert.Equal(strip.transform, b.transform.parent));
+	}
 }
