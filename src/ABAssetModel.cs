@@ -47,4 +47,10 @@ public class ABAssetModel
 		Object asset;
 		return assets.TryGetValue(name, out asset) ? asset : null;
 	}
+
+	/// <summary>Loads the path and hands the asset (null when there is none) to onLoaded.</summary>
+	public void GetAsset(string path, System.Action<Object> onLoaded) {
+		InceptTask(new List<string> { path }, null);
+		onLoaded(GetAsset(path.Substring(path.LastIndexOf('/') + 1)));
+	}
 }

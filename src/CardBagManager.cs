@@ -18,7 +18,7 @@ public class CardBagManager : MonoBehaviour
 	TouchScrollPanel panel;
 
 	void Start() {
-		panel = MainUIGeneral.ShowCardList(cardList, new List<Card>(GameApp.Instance.SelfData.CardAlbum.Values), true, OnCardClick);
+		panel = MainUIGeneral.ShowCardList(cardList, MainUIGeneral.GetCardAlbumList(), true, OnCardClick);
 	}
 
 	void OnCardClick(GameObject button) {

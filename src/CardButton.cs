@@ -15,7 +15,7 @@ public class CardButton : MonoBehaviour
 		public bool isUsing;
 		/// <summary>The card's value that the bottom label shows.</summary>
 		public SortType sortType = SortType.LV;
-		/// <summary>Whether a lock would show; these buttons draw no lock.</summary>
+		/// <summary>Whether a locked card shows the lock mark.</summary>
 		public bool isLockShow;
 		public bool isBottomShow = true;
 	}
@@ -43,6 +43,7 @@ public class CardButton : MonoBehaviour
 		bottomLabel.text = card != null && p.isBottomShow ? SortValue(card, p.sortType).ToString() : string.Empty;
 		NGUITools.SetActive(usingMark, p.isUsing);
 		NGUITools.SetActive(disableMark, p.enableState == CardEnable.Disable);
+		NGUITools.SetActive(lockMark, p.isLockShow && card != null && card.IsLock);
 	}
 
 	static int SortValue(Card card, SortType type) {

@@ -32,7 +32,7 @@ public class EditGroupManager : MonoBehaviour
 		groupLabel.text = arena ? MainUIGeneral.FormatString(5009102) : string.Format(MainUIGeneral.FormatString(5009101), currentGroup + 1);
 		for (int i = 0; i < slots.Count; ++i)
 			MainUIGeneral.AddUIButtonMessage(slots[i].gameObject, gameObject, "OnSlotClick", UIButtonMessage.Trigger.OnClick);
-		MainUIGeneral.ShowCardList(cardList, new List<Card>(GameApp.Instance.SelfData.CardAlbum.Values), false, OnCardClick);
+		MainUIGeneral.ShowCardList(cardList, MainUIGeneral.GetCardAlbumList(), false, OnCardClick);
 		ShowSlots();
 	}
 

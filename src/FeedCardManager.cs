@@ -43,7 +43,7 @@ public class FeedCardManager : MonoBehaviour
 	}
 
 	void Start() {
-		panel = MainUIGeneral.ShowCardList(cardList, new List<Card>(GameApp.Instance.SelfData.CardAlbum.Values), true, OnCardClick);
+		panel = MainUIGeneral.ShowCardList(cardList, MainUIGeneral.GetCardAlbumList(), true, OnCardClick);
 		ShowFeed();
 	}
 
@@ -94,7 +94,7 @@ public class FeedCardManager : MonoBehaviour
 			if (msg.ErrorCode != ErrorCode.OK) return;
 			feedCard = new List<Card>();
 			IncreaseCard = GameApp.Instance.SelfData.CardAlbum[increaseCard.ID];
-			panel.Data = new List<Card>(GameApp.Instance.SelfData.CardAlbum.Values).ToArray();
+			panel.Data = MainUIGeneral.GetCardAlbumList().ToArray();
 			Main.Instance.RefreshUserInfo();
 		});
 	}

@@ -30,6 +30,13 @@ public static class MainUIGeneral
 		return card;
 	}
 
+	/// <summary>As GenerateDefaultCard(infoID); at the card's highest level when maxLevel.</summary>
+	public static Card GenerateDefaultCard(int infoID, bool maxLevel) {
+		Card card = GenerateDefaultCard(infoID);
+		if (maxLevel && card.Info != null) card.Level = card.Info.MaxLevel;
+		return card;
+	}
+
 	/// <summary>The player's cards.</summary>
 	public static System.Collections.Generic.List<Card> GetCardAlbumList() {
 		return new System.Collections.Generic.List<Card>(GameApp.Instance.SelfData.CardAlbum.Values);
@@ -50,8 +57,9 @@ public static class MainUIGeneral
 	}
 
 	/// <summary>
-	/// The cards as card buttons under parent, ten a page; each button is named by its card's id, and
-	/// a tap on one hands the button to clicked. isLockShow shows the locked cards' lock marks.
+	/// The cards as card buttons under parent, ten a page, with the value of the player's card sort;
+	/// each button is named by its card's id, and a tap on one hands the button to clicked.
+	/// isLockShow shows the locked cards' lock marks.
 	/// </summary>
 	public static TouchScrollPanel ShowCardList(GameObject parent, System.Collections.Generic.List<Card> cards, bool isLockShow, TouchScrollPanel.BtnClicked clicked) {
 		TouchScrollPanel.Properties props = new TouchScrollPanel.Properties();
@@ -66,7 +74,7 @@ public static class MainUIGeneral
 			NGUITools.SetActive(item, card != null);
 			if (card == null) return;
 			item.name = card.ID;
-			item.GetComponent<CardButton>().ShowNonLabelButton(card, string.Empty, isLockShow);
+			item.GetComponent<CardButton>().ShowCardButton(new CardButton.Property { card = card, isLockShow = isLockShow, sortType = Main.Instance.CardSort });
 			if (item.GetComponent<UIButtonMessage>() == null)
 				AddUIButtonMessage(item, item.transform.parent.gameObject, callbackAdapter, UIButtonMessage.Trigger.OnClick);
 		};

@@ -10,7 +10,7 @@ public static class PacketFullDialog
 		info.okString = MainUIGeneral.FormatString(5100003);
 		UIMessageBox.Show(info, parent, () => {
 			manager.PopPagesTo(0);
-			manager.PushPage("CardSystemPage");
+			manager.PushPage("UICardMenu");
 		});
 	}
 }

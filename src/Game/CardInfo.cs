@@ -38,6 +38,10 @@ namespace Game
 		public string Weapon = string.Empty;
 		public AppearanceInfo Appearance = new AppearanceInfo();
 		public int[] HealthPoint, AttackValue, SkillPoint, IntPoint;
+		/// <summary>The experience each level needs to rise, as the stats: level 1's, then the gain a level.</summary>
+		public int[] LevelExp;
+		/// <summary>What selling the card pays, the experience it gives when fed to another card, and what feeding it costs (silver coins).</summary>
+		public int Price, FeedExp, FeedCost;
 		public float Defence;
 		/// <summary>The skill id of each SkillType slot; 0 is none.</summary>
 		public int[] Skills;
@@ -70,6 +74,10 @@ namespace Game
 				info.IntPoint = Ints(r["int"]);
 				info.Defence = (int)r["def"];
 				info.Skills = Ints(r["skills"]);
+				info.LevelExp = Ints(r["levelExp"]);
+				info.Price = (int)r["price"];
+				info.FeedExp = (int)r["feedExp"];
+				info.FeedCost = (int)r["feedCost"];
 				infos[info.ID] = info;
 			}
 			return infos;

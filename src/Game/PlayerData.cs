@@ -275,13 +275,19 @@ namespace Game
 			card.Level = (int)d["level"];
 			card.Exp = (int)d["exp"];
 			card.IsLock = d.ContainsKey("locked") && (bool)d["locked"];
+			if (d.ContainsKey("surpassTimes")) card.SurpassTimes = (int)d["surpassTimes"];
+			if (d.ContainsKey("surpassLevel")) card.SurpassLevel = (int)d["surpassLevel"];
 			return card;
 		}
 
 		// ---- the card's kind, stats and skills (the card and skill tables) ----
 
+		/// <summary>The card's row of the card table, or null when the table has none.</summary>
 		public CardInfo Info {
-			get { return CommonData.Instance.CardInfoTable[InfoID]; }
+			get {
+				CardInfo info;
+				return CommonData.Instance.CardInfoTable.TryGetValue(InfoID, out info) ? info : null;
+			}
 		}
 
 		/// <summary>The level of each skill slot (CardInfo.SkillType).</summary>
@@ -344,6 +350,60 @@ namespace Game
 				}
 			}
 			return upgrade;
+		}
+
+		// ---- level, experience and limit breaks (the card pages) ----
+
+		/// <summary>How often the card's limit was broken, and the levels the breaks added.</summary>
+		public int SurpassTimes;
+		public int SurpassLevel;
+
+		/// <summary>The card's highest level: its kind's, raised by the limit breaks.</summary>
+		public int MaxLV {
+			get { return Info.MaxLevel + SurpassLevel; }
+		}
+
+		public bool IsMaxLevel {
+			get { return Level >= MaxLV; }
+		}
+
+		/// <summary>The experience the level needs to rise; Exp counts toward it.</summary>
+		public int RequiredExp {
+			get { return AtLevel(Info.LevelExp, Level); }
+		}
+
+		public int ExpToNextLV {
+			get { return RequiredExp - Exp; }
+		}
+
+		/// <summary>The highest level of the skill in the slot (0 when the card has none there).</summary>
+		public int GetMaxSkillLevel(int index) {
+			Dictionary<int, SkillLvInfo> levels;
+			if (index >= Info.Skills.Length || !CommonData.Instance.SkillTable.TryGetValue(Info.Skills[index], out levels)) return 0;
+			int max = 0;
+			foreach (int level in levels.Keys) max = Math.Max(max, level);
+			return max;
+		}
+
+		public int GetSkillLevel(int index) {
+			return SkillLevelList[index];
+		}
+
+		public bool IsSkillMaxLevel(int index) {
+			return GetSkillLevel(index) >= GetMaxSkillLevel(index);
+		}
+
+		/// <summary>Skills are not trained by experience in this program: none is held or needed.</summary>
+		public int GetSkillExp(int index) {
+			return 0;
+		}
+
+		public int GetSkillRequiredExp(int index) {
+			return 0;
+		}
+
+		public int GetSkillExpToNextLV(int index) {
+			return GetSkillRequiredExp(index) - GetSkillExp(index);
 		}
 	}
 

@@ -116,7 +116,7 @@ public partial class GameServer
 
 	/// <summary>The card table's row of the card's info.</summary>
 	JsonData CardRow(JsonData card) {
-		foreach (JsonData row in Table("CardData"))
+		foreach (JsonData row in Table("Cards"))
 			if ((int)row["id"] == (int)card["infoID"]) return row;
 		return null;
 	}
@@ -125,13 +125,18 @@ public partial class GameServer
 		return (int)CardRow(card)[field];
 	}
 
-	/// <summary>Adds the experience; each level's required experience, to the card's maximum level, raises it a level.</summary>
+	/// <summary>
+	/// Adds the experience: each time it reaches what the level needs (levelExp: level 1's, then the
+	/// gain a level), the card rises a level, up to its highest (maxLevel and the limit breaks').
+	/// </summary>
 	void GainExp(JsonData card, int exp) {
 		JsonData row = CardRow(card);
-		int level = (int)card["level"], maxLevel = (int)row["maxLevel"];
+		int level = (int)card["level"], maxLevel = (int)row["maxLevel"] + (card.ContainsKey("surpassLevel") ? (int)card["surpassLevel"] : 0);
 		exp += (int)card["exp"];
-		while (level < maxLevel && exp >= (int)row["levelExp"][level - 1]) {
-			exp -= (int)row["levelExp"][level - 1];
+		while (level < maxLevel) {
+			int need = (int)row["levelExp"][0] + (int)row["levelExp"][1] * (level - 1);
+			if (exp < need) break;
+			exp -= need;
 			++level;
 		}
 		card["level"] = level;
