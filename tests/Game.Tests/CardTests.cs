@@ -85,6 +85,15 @@ public class CardTests : GameTest
 		RunUntil(() => !Shows("CardInfoPageGeneral"));
 	}
 
+	[Fact]
+	public void TheCardInfoPagesFeedButtonOpensTheFeedingPageOnTheCard() {
+		SignIn();
+		ShowCardInfo(Self.CardAlbum[Self.AccountID + "-c1"]);
+		Tap("Active0");
+		RunUntil(() => Shows("TargetInfo  \"Spear Captain Lv 1/30\""));
+		Assert.Null(Main.Instance.CardForJump);
+	}
+
 	static JsonData Stored { get { return Server.PlayerOf(Self.AccountID); } }
 
 	[Fact]
@@ -106,7 +115,7 @@ public class CardTests : GameTest
 		RunUntil(() => Shows("EditGroupManager") && Shows("Deck 1"));
 		Tap("Slot4");
 		TapCard(Self.AccountID + "-c1");
-		Assert.True(Shows("Slot4/Face  [card_1001]") == false, "a general does not go to an equipment slot");
+		Assert.False(Shows("Slot4/Face  [card_1001]"), "a general does not go to an equipment slot");
 		TapCard(Self.AccountID + "-c5");
 		Assert.True(Shows("Slot4/Face  [card_2002]"));
 		Tap("BackButton");
