@@ -8,7 +8,7 @@ using Game;
 /// shows the teacher's dialog with a tip and an arrow on a course button, and waits for a course
 /// button (buttons are named by group and id, as MainUIGeneral.AddCourseButton names them) or, with
 /// none named, for a server answer; then the course moves to the next step, and after the last it
-/// ends. The step reached is kept per account, under the key UpdatePage's StepRecord uses.
+/// ends. The step reached is kept per account; UpdatePage's StepRecord is this one.
 /// </summary>
 public class CourseManager
 {

@@ -343,18 +343,10 @@ public class UpdatePage : MonoBehaviour {
 			return "EnterLevel_1";
 		}
 	}
+	/// <summary>The course's step record: one value, which CourseManager keeps.</summary>
 	public string StepRecord {
-		get {
-			string key = GameApp.Instance.SelfData.AccountID + "TrainingStep";
-			return PlayerPrefs.HasKey(key) ?  PlayerPrefs.GetString(key) : string.Empty;
-		}
-		set {
-			string key = GameApp.Instance.SelfData.AccountID + "TrainingStep";
-			if (string.IsNullOrEmpty(value))
-				PlayerPrefs.DeleteKey(key);
-			else
-				PlayerPrefs.SetString(key, value);
-		}
+		get { return CourseManager.Instance.StepRecord; }
+		set { CourseManager.Instance.StepRecord = value; }
 	}
 
 	public UIMessageBox ShowNetworkErrorDialog(UIMessageBoxInfo info, params System.Action[] callbacks) {
