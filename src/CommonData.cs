@@ -29,6 +29,8 @@ public class CommonData
 	public PlayerLevelDataTable PlayerLevelDataTable { get; private set; }
 	public RankupDataTable RankupDataTable { get; private set; }
 	public SurpassDataTable SurpassDataTable { get; private set; }
+	public OptionInfoTable OptionInfoTable { get; private set; }
+	readonly Dictionary<Game.GachaType, GachaItemData> gachaTable = new Dictionary<Game.GachaType, GachaItemData>();
 
 	static JsonData Table(string name) {
 		return JsonMapper.ToObject(((TextAsset)Resources.Load("Data/" + name)).text);
@@ -51,6 +53,9 @@ public class CommonData
 		ReadLevels(Table("Levels"));
 		CardInfoTable = Game.CardInfo.ReadTable(Table("Cards"));
 		SkillTable = Game.SkillLvInfo.ReadTable(Table("Skills"));
+		OptionInfoTable = new OptionInfoTable(Table("OptionInfo"));
+		JsonData gacha = Table("Gacha");
+		foreach (string type in gacha.Keys) gachaTable[(Game.GachaType)System.Enum.Parse(typeof(Game.GachaType), type)] = new GachaItemData(gacha[type]);
 	}
 
 	void ReadLevels(JsonData table) {
@@ -86,6 +91,10 @@ public class CommonData
 
 	public string TranslatedString(int id) {
 		return Lookup(strings, id);
+	}
+
+	public GachaItemData GetGachaData(Game.GachaType type) {
+		return gachaTable[type];
 	}
 
 	public string GetRandomTip() {
@@ -144,5 +153,15 @@ public class GameSettings
 		List<int> scores = new List<int>();
 		foreach (JsonData score in table["arena"]["designationScores"]) scores.Add((int)score);
 		return scores;
+	}
+}
+
+/// <summary>The option texts the system page shows ("About", "FAQ", "GuideBook"), by key.</summary>
+public class OptionInfoTable
+{
+	public readonly Dictionary<string, string> Data = new Dictionary<string, string>();
+
+	public OptionInfoTable(JsonData table) {
+		foreach (string key in table.Keys) Data[key] = (string)table[key];
 	}
 }

@@ -14,3 +14,14 @@ public static class MRelease
 		}
 	}
 }
+
+namespace MTools
+{
+	public static class MonoBehaviourRelease
+	{
+		/// <summary>MRelease.ClearAllObjectPoint of the script itself.</summary>
+		public static void ClearAllObjectPoint(this MonoBehaviour owner) {
+			MRelease.ClearAllObjectPoint(owner);
+		}
+	}
+}

@@ -100,6 +100,14 @@ public class MessageHandler
 		Send(new ValidateNameMsg(name), callback);
 	}
 
+	public void BindFbUser(string fbUserId, string accessToken, Action<WebMsg> callback) {
+		Send(new BindFbUserMsg(fbUserId, accessToken), callback);
+	}
+
+	public void BuyGacha(GachaType type, int count) {
+		SendToListener(new BuyGachaMsg(type, count), () => listener.OnBuyGacha);
+	}
+
 	static PlayerData Self { get { return GameApp.Instance.SelfData; } }
 	static ActivityData Activity { get { return GameApp.Instance.ActivityData; } }
 

@@ -42,4 +42,5 @@ public class MsgListener
 	public Callback OnGetPromoReward;
 	public Callback OnGetAttachment;
 	public Callback OnReceive_ACupOfCoffee;
+	public Callback OnBuyGacha;
 }

@@ -105,6 +105,15 @@ namespace Game
 			return PVPEvents.Count == 0;
 		}
 
+		/// <summary>The bulletins of the kind that run now, or, with includeExpired, all of that kind.</summary>
+		public List<TimedEvent> GetKindOfBulletins(AnnouncementKind kind, bool includeExpired) {
+			List<TimedEvent> list = new List<TimedEvent>();
+			DateTime now = ServerTime.Now.LocalDateTime;
+			foreach (TimedEvent b in Bulletins)
+				if (b.Kind == (int)kind && (includeExpired || (b.StartTime <= now && now < b.EndTime))) list.Add(b);
+			return list;
+		}
+
 		/// <summary>The store event that runs now by the server's clock, or null.</summary>
 		public StoreEvent GetAvailableStoreEvent() {
 			DateTimeOffset now = ServerTime.Now;

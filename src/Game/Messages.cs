@@ -299,3 +299,72 @@ namespace Game
 		}
 	}
 }
+
+namespace Game
+{
+	/// <summary>
+	/// Binds the signed-in account to a Facebook user. When result is false, error says why
+	/// ("FbAccessToken", "AlreadyBind", "AlreadyBindSameId", "FbUserExists", "AccountType", ...).
+	/// </summary>
+	public class BindFbUserMsg : WebMsg
+	{
+		readonly string fbUserId, accessToken;
+		public bool result;
+		public string error = string.Empty;
+
+		public BindFbUserMsg(string fbUserId, string accessToken) {
+			this.fbUserId = fbUserId;
+			this.accessToken = accessToken;
+		}
+
+		public override string ActionUrl { get { return "player/bindFbUser"; } }
+
+		public override bool Serialize(GUtJsSerializer serial) {
+			serial.Add("fbUserId", fbUserId);
+			serial.Add("accessToken", accessToken);
+			return true;
+		}
+
+		public override void Deserialize(CJsonValue json) {
+			result = json.Get<bool>("result");
+			error = json.Get<string>("error", string.Empty);
+		}
+	}
+
+	/// <summary>
+	/// Draws count cards of a gacha: the server takes the charge in the gacha's currency and answers
+	/// with the cards, which join the album, and the player's new balances.
+	/// </summary>
+	public class BuyGachaMsg : WebMsg
+	{
+		readonly GachaType type;
+		readonly int count;
+		public double m_Charge;
+		public System.Collections.Generic.List<Card> m_CardList = new System.Collections.Generic.List<Card>();
+
+		public BuyGachaMsg(GachaType type, int count) {
+			this.type = type;
+			this.count = count;
+		}
+
+		public override string ActionUrl { get { return "card/buyGacha"; } }
+
+		public override bool Serialize(GUtJsSerializer serial) {
+			serial.Add("type", (int)type);
+			serial.Add("count", count);
+			return true;
+		}
+
+		public override void Deserialize(CJsonValue json) {
+			PlayerData self = GameApp.Instance.SelfData;
+			m_Charge = json.Get<double>("charge");
+			foreach (LitJson.JsonData c in json.Data["cards"]) {
+				Card card = Card.FromJson(c);
+				self.CardAlbum[card.ID] = card;
+				m_CardList.Add(card);
+			}
+			self.ReadBalances(json.Data);
+			self.NewbieGachaRecord = json.Get<bool>("newbieGachaDrawn");
+		}
+	}
+}

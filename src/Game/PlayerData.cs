@@ -105,7 +105,7 @@ namespace Game
 			Name = (string)p["name"];
 			Level = (int)p["level"];
 			Exp = (int)p["exp"];
-			GoldCoin = (int)p["goldCoin"];
+			ReadBalances(p);
 			SilverCoin = (int)p["silverCoin"];
 			HonorValue = (int)p["honorValue"];
 			Flags.Clear();
@@ -185,6 +185,15 @@ namespace Game
 			foreach (List<string> group in AllCardGroupList)
 				if (group.Contains(cardID)) return true;
 			return false;
+		}
+
+		public int FriendshipValue;
+
+		/// <summary>The gacha currencies: gold, friendship points and honor.</summary>
+		public void ReadBalances(JsonData d) {
+			GoldCoin = (int)d["goldCoin"];
+			FriendshipValue = (int)d["friendshipValue"];
+			HonorValue = (int)d["honorValue"];
 		}
 
 		public void ReadCardAlbum(JsonData d) {

@@ -96,6 +96,13 @@ namespace UnityEngine
 		public static int height { get { return 640; } }
 	}
 
+	/// <summary>The machine the host runs on.</summary>
+	public static class SystemInfo
+	{
+		public static string deviceModel { get { return Environment.MachineName; } }
+		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+	}
+
 	/// <summary>Writes to the console and keeps every line in Host.Log.</summary>
 	public static class Debug
 	{
