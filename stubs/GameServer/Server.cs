@@ -2,7 +2,7 @@
 // seeded from ServerData.json; the gacha table is the game's own (Resources/Data/Gacha.json). Every
 // answer is computed from the request and that state.
 // Game requests are JSON posts to /<action>; the session is the "session" cookie that login/login
-// sets. The sign-in service answers under /signin/.
+// sets. The sign-in service answers under /signin/, the coupon portal under /portal/.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -108,6 +108,10 @@ public partial class GameServer
 		}
 		if (path.StartsWith("coffee/")) {
 			Write(context, "text/html", "A cup of coffee for player " + path.Substring("coffee/".Length) + ".");
+			return;
+		}
+		if (path.StartsWith("portal/")) {
+			CouponPortal(context);
 			return;
 		}
 		JsonData request;
@@ -918,5 +922,37 @@ public partial class GameServer
 			}
 		}
 		return d;
+	}
+
+	/// <summary>
+	/// The coupon portal: asks for a code; a code sent as "input" is redeemed once per player (uid),
+	/// its gift mailed to the player, and the page redirects to redirect_uri with the outcome as code:
+	/// "OK", "NotFound", "Redeemed" or "PlayerNotFound".
+	/// </summary>
+	void CouponPortal(HttpListenerContext context) {
+		var query = context.Request.QueryString;
+		string input = query["input"];
+		if (input == null) {
+			Write(context, "text/html", "Enter your coupon code.");
+			return;
+		}
+		JsonData p = FindPlayer(query["uid"] ?? string.Empty);
+		string outcome = "OK";
+		if (!data["coupons"].ContainsKey(input)) outcome = "NotFound";
+		else if (p == null) outcome = "PlayerNotFound";
+		else {
+			if (!p.ContainsKey("coupons")) p["coupons"] = Arr();
+			foreach (JsonData used in p["coupons"]) if ((string)used == input) outcome = "Redeemed";
+		}
+		if (outcome == "OK") {
+			p["coupons"].Add(input);
+			JsonData mail = JsonMapper.ToObject(data["coupons"][input].ToJson());
+			mail["id"] = p["mails"].Count + 1;
+			mail["sendTime"] = DateTimeOffset.UtcNow.ToString("o");
+			mail["attachmentGot"] = false;
+			p["mails"].Add(mail);
+		}
+		context.Response.StatusCode = 302;
+		context.Response.RedirectLocation = query["redirect_uri"] + "?code=" + outcome;
 	}
 }

@@ -1,8 +1,12 @@
 // Stand-in for the in-app web view plugin: it loads pages from the given URL (the sign-in pages of
 // stubs/GameServer), follows redirects, raises its events, and when a page redirects with a code,
-// calls back with that code instead of loading the redirect. Nothing is drawn.
+// calls back with that code instead of loading the redirect. Nothing is drawn. Outside sites that
+// Resources/Plugins/WebView.json names are loaded from this machine instead. Typed text ('\n' sends
+// it) goes to the page as its "input"; a tap on the view is a tap on its close button, when it has
+// one, and calls back with "close".
 using System;
 using System.Collections;
+using LitJson;
 using UnityEngine;
 
 public class WebViewObject : MonoBehaviour, Host.IScreenText
@@ -13,6 +17,8 @@ public class WebViewObject : MonoBehaviour, Host.IScreenText
 		FinishLoading,
 		ConntectionError,
 		CloseWebView,
+		/// <summary>The same event as ConntectionError, under the other name the scripts use.</summary>
+		FailLoad = ConntectionError,
 	}
 
 	public delegate void WebEvent(webEvent e, string url);
@@ -21,7 +27,10 @@ public class WebViewObject : MonoBehaviour, Host.IScreenText
 
 	Action<string> onCode;
 	bool visible = true;
+	bool closeButton;
 	string page = string.Empty;
+	string pageURL = string.Empty;
+	string input = string.Empty;
 
 	public static WebViewObject OpenWebView(Rect rect, string url, Action<string> onCode) {
 		WebViewObject view = new GameObject("WebViewObject").AddComponent<WebViewObject>();
@@ -30,15 +39,37 @@ public class WebViewObject : MonoBehaviour, Host.IScreenText
 		return view;
 	}
 
+	/// <summary>The view keeps no cookies between pages, so there are none to clear.</summary>
+	public static void ClearCookies() {
+	}
+
 	public void SetVisibility(bool visibility) {
 		visible = visibility;
 	}
 
 	public void EnableCloseButton(bool enable) {
+		closeButton = enable;
 	}
 
 	public void LoadURL(string url) {
+		JsonData hosts = JsonMapper.ToObject(((TextAsset)Resources.Load("Plugins/WebView")).text)["hosts"];
+		foreach (string site in hosts.Keys)
+			if (url.StartsWith(site)) url = (string)hosts[site] + url.Substring(site.Length);
 		StartCoroutine(Load(url));
+	}
+
+	void OnInput(string text) {
+		foreach (char c in text) {
+			if (c != '\n') input += c;
+			else {
+				LoadURL(pageURL + (pageURL.Contains("?") ? "&" : "?") + "input=" + Uri.EscapeDataString(input));
+				input = string.Empty;
+			}
+		}
+	}
+
+	void OnClick() {
+		if (closeButton) onCode("close");
 	}
 
 	void Raise(webEvent e, string url) {
@@ -62,6 +93,7 @@ public class WebViewObject : MonoBehaviour, Host.IScreenText
 			yield break;
 		}
 		page = www.text;
+		pageURL = url;
 		Raise(webEvent.FinishLoading, url);
 	}
 
@@ -74,6 +106,6 @@ public class WebViewObject : MonoBehaviour, Host.IScreenText
 	}
 
 	public string ScreenText {
-		get { return visible ? "web page \"" + page + "\"" : null; }
+		get { return visible ? "web page \"" + page + "\"" + (closeButton ? "  [close]" : string.Empty) : null; }
 	}
 }
