@@ -44,3 +44,11 @@ public class ConfigurationDialog : MonoBehaviour
 		if (onBack != null) onBack();
 	}
 }
+
+/// <summary>The notification settings: the settings dialog, which holds the push setting.</summary>
+public static class NotificationConfig
+{
+	public static void Show(GameObject parent, Action onBack) {
+		ConfigurationDialog.ShowV2(parent, onBack);
+	}
+}

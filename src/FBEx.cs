@@ -42,6 +42,11 @@ public static class FBEx
 		FB.Feed(withLink ? info.link : string.Empty, info.message, callback);
 	}
 
+	/// <summary>The build offers Facebook: the "facebook" flag of the app settings.</summary>
+	public static bool Enabled() {
+		return Game.GameApp.Instance.CheckFlag("facebook");
+	}
+
 	public static void Init(Action onInit, Action<bool> onHideUnity) {
 		FB.Init(() => onInit(), (shown) => onHideUnity(shown));
 	}

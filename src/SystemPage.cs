@@ -88,7 +88,7 @@ public class SystemPage : UIPageManager.UIPage, AnnouncementPage.Caller {
 
     public override void Hide() {
         if( webView != null) {
-            Destroy(webView);
+            Destroy(webView.gameObject);
         }
         DestroyImmediate(panel);
         CleanUp();
@@ -222,7 +222,7 @@ public class SystemPage : UIPageManager.UIPage, AnnouncementPage.Caller {
 		
 		this.webView.eventHandler += (WebViewObject.webEvent e, string msg) =>{
 			if (e == WebViewObject.webEvent.FailLoad) {
-				Destroy(this.webView);
+				Destroy(this.webView.gameObject);
 				this.webView = null;
 			}
 			
@@ -317,8 +317,8 @@ public class SystemPage : UIPageManager.UIPage, AnnouncementPage.Caller {
 	}
 
 	void Announcement() {
-        List<Bulletin> bulletins =
-            Game.GameApp.Instance.ActivityData.GetKindOfBulletins(Bulletin.Kind.Common, false);
+        List<Game.TimedEvent> bulletins =
+            Game.GameApp.Instance.ActivityData.GetKindOfBulletins(AnnouncementKind.Common, false);
 
         if (bulletins.Count <= 0) {
             UIMessageBox.Show(PagePanel, string.Empty, MainUIGeneral.FormatString(5021001),
@@ -622,7 +622,7 @@ public class SystemPage : UIPageManager.UIPage, AnnouncementPage.Caller {
 
 	void FakeHiding() {
 		if (webView != null) {
-			Destroy(webView);
+			Destroy(webView.gameObject);
 		}
 		DestroyImmediate(contents);
 		CleanPart();

@@ -50,6 +50,15 @@ public class UIMessageBox : MonoBehaviour
 		            panel.gameObject, onOk, onCancel);
 	}
 
+	public static UIMessageBox Show(UIPanel panel, string title, string msg, string ok) {
+		return Show(panel, title, msg, ok, null);
+	}
+
+	/// <summary>The texts are string ids.</summary>
+	public static UIMessageBox Show(UIPanel panel, int title, int msg, int ok) {
+		return Show(panel, title, msg, ok, null);
+	}
+
 	/// <summary>The texts are string ids.</summary>
 	public static UIMessageBox Show(UIPanel panel, int title, int msg, int ok, Action onOk) {
 		return Show(panel, MainUIGeneral.FormatString(title), MainUIGeneral.FormatString(msg), MainUIGeneral.FormatString(ok), onOk);

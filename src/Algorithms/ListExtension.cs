@@ -10,5 +10,17 @@ namespace Algorithms
 			foreach (List<int> list in lists) all.Add(list ?? new List<int>());
 			return all;
 		}
+
+		static readonly System.Random random = new System.Random();
+
+		/// <summary>Puts the list in a random order, in place.</summary>
+		public static void Shuffle<T>(this List<T> list) {
+			for (int i = list.Count - 1; i > 0; --i) {
+				int j = random.Next(i + 1);
+				T t = list[i];
+				list[i] = list[j];
+				list[j] = t;
+			}
+		}
 	}
 }

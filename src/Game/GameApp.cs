@@ -46,6 +46,18 @@ namespace Game
 		/// <summary>Where the pelvoNo web sign-in sends its code.</summary>
 		public string PelvoNoRedirectUri { get; private set; }
 
+		/// <summary>The game's own server, whose accounts bind to pelvoNo.</summary>
+		public bool IsInterServ { get; private set; }
+		public bool IsDorreNix { get { return Operator == OperatorKind.DorreNix; } }
+		public bool IsUnityGame { get { return Operator == OperatorKind.UnityGame; } }
+		public PlatformKind Platform { get { return IsUC ? PlatformKind.UC : IsBaidu ? PlatformKind.Baidu : PlatformKind.GooglePlay; } }
+		public string Language { get; private set; }
+		/// <summary>The game server's address.</summary>
+		public string GameURL { get; private set; }
+		/// <summary>Customer service: a web address, or else a mail address.</summary>
+		public string ReportIssue { get; private set; }
+		public string SurveyURL { get; private set; }
+
 		public void Initialize() {
 			JsonData s = JsonMapper.ToObject(((TextAsset)Resources.Load("Config/AppSettings")).text);
 			Operator = (OperatorKind)Enum.Parse(typeof(OperatorKind), (string)s["operator"]);
@@ -60,6 +72,11 @@ namespace Game
 			FanPageURL = (string)s["fanPageURL"];
 			PlayerTrainingDataKey = (string)s["trainingDataKey"];
 			PelvoNoRedirectUri = (string)s["pelvoNoRedirectUri"];
+			IsInterServ = (bool)s["interServ"];
+			Language = (string)s["language"];
+			GameURL = (string)s["serverURL"];
+			ReportIssue = (string)s["reportIssue"];
+			SurveyURL = (string)s["surveyURL"];
 			if (s.ContainsKey("remoteNotification")) {
 				RemoteNotificationSettings = new RemoteNotification.Settings();
 				RemoteNotificationSettings.SenderID = (string)s["remoteNotification"]["senderID"];

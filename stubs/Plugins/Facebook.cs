@@ -31,6 +31,12 @@ public static class FB
 		if (callback != null) callback(new FBResult());
 	}
 
+	public static void Logout() {
+		IsLoggedIn = false;
+		UserId = null;
+		AccessToken = null;
+	}
+
 	public static void Login(string scope, FacebookDelegate callback) {
 		SignIn.Later(() => {
 			FBResult result = new FBResult();
