@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Shows drawn cards over the screen, side by side, each by its name. A tap on the screen leaves: the
-/// display goes and OnScreenClick gets it.
+/// display goes and OnScreenClick gets it. While it shows, the bottom buttons show as bootomBtnState says.
 /// </summary>
 public class CardTextureDisplay : UIPageControl
 {
@@ -29,6 +29,7 @@ public class CardTextureDisplay : UIPageControl
 		go.transform.localPosition = position;
 		CardTextureDisplay display = go.GetComponent<CardTextureDisplay>();
 		display.properties = properties;
+		Main.Instance.HideBottomButtons(!properties.bootomBtnState);
 		for (int i = 0; i < properties.card.Length; i++) {
 			GameObject card = NGUITools.AddChild(go, display.cardPrefab);
 			card.name = "Card" + (i + 1);
@@ -40,7 +41,7 @@ public class CardTextureDisplay : UIPageControl
 
 	/// <summary>The name a card is shown by.</summary>
 	public static string CardName(Card card) {
-		return "No." + card.InfoID;
+		return card.Info.Name;
 	}
 
 	void OnClick() {

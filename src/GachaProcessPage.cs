@@ -661,7 +661,7 @@ public class GachaProcessPage : UIPageManager.UIPage {
 			return;
 		}
 		BuyGachaMsg bgm = msg as BuyGachaMsg;
-		if (bgm.ErrorCode == Message.MsgEnum.ErrorCode.EC_OK) {
+		if (bgm.ErrorCode == ErrorCode.OK) {
 			if (engine.Type != GachaType.General) {
 				ValuePotion.Instance.TrackEvent("purchase_gacha", bgm.m_Charge);
 			}
@@ -904,7 +904,7 @@ public class GachaProcessPage : UIPageManager.UIPage {
 	{
 		int index = 0;
 
-		switch (card.Info.Rank)
+		switch ((CardRank)card.Info.Rank)
 		{
 		case CardRank.None:
 		case CardRank.White:
