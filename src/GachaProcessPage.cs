@@ -673,6 +673,7 @@ public class GachaProcessPage : UIPageManager.UIPage {
 			PlayAnimation("leave", "OnLeaveCompleted");
 		} else {
 			Debug.LogError("Error: " + bgm.ErrorCode);
+			EnableButton(true);
 		}
 	}
 

@@ -54,6 +54,12 @@ public class UIMessageBox : MonoBehaviour
 		return Show(panel, title, msg, ok, null);
 	}
 
+	/// <summary>The texts are string ids; the cancel button only closes the box.</summary>
+	public static UIMessageBox Show(UIPanel panel, int title, int msg, int ok, Action onOk, int cancel) {
+		return Show(panel, MainUIGeneral.FormatString(title), MainUIGeneral.FormatString(msg), MainUIGeneral.FormatString(ok), onOk,
+		            MainUIGeneral.FormatString(cancel), null);
+	}
+
 	/// <summary>The texts are string ids.</summary>
 	public static UIMessageBox Show(UIPanel panel, int title, int msg, int ok) {
 		return Show(panel, title, msg, ok, null);
