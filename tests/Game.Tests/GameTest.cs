@@ -68,4 +68,18 @@ public abstract class GameTest
 	protected static bool InMainScene() {
 		return Main.Instance != null;
 	}
+
+	/// <summary>The name of the main scene's top page.</summary>
+	protected static string MainTopPage() {
+		return Main.Instance.PageManager.Peek().Name;
+	}
+
+	/// <summary>Signs in, enters the main scene and taps a tab's bottom button until its page is on top, showing the object.</summary>
+	protected static void OpenTab(string button, string page, string shown) {
+		TapStart();
+		RunUntil(() => InMainScene());
+		Host.Frame();
+		Tap(button);
+		RunUntil(() => MainTopPage() == page && Shows(shown));
+	}
 }

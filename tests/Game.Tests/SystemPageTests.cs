@@ -7,17 +7,8 @@ using Xunit;
 /// <summary>The system tab of the main scene, as the login loads it, against the server stand-in.</summary>
 public class SystemPageTests : GameTest
 {
-	static string TopPage() {
-		return Main.Instance.PageManager.Peek().Name;
-	}
-
-	/// <summary>Signs in, enters the main scene and opens the system tab.</summary>
 	static void OpenSystemPage() {
-		TapStart();
-		RunUntil(() => InMainScene());
-		Host.Frame();
-		Tap("01_p17_1");
-		RunUntil(() => TopPage() == "SystemPage" && Shows("Item0/Label"));
+		OpenTab("01_p17_1", "SystemPage", "Item0/Label");
 	}
 
 	/// <summary>Taps the item, once the buttons take taps again (a tap holds them off for a moment).</summary>
@@ -90,16 +81,16 @@ public class SystemPageTests : GameTest
 	public void TheGuideAndAboutShowOnTheAnnouncementPageAndBackReturns() {
 		OpenSystemPage();
 		TapItem("Strategy guide");
-		RunUntil(() => TopPage() == "AnnouncementPage");
+		RunUntil(() => MainTopPage() == "AnnouncementPage");
 		Assert.True(Shows("AnnouncementPagePanel/TopTitle(Clone)/Title  \"Strategy guide\""));
 		UILabel contents = GameObject.Find("AnnouncementPagePanel/Contents").GetComponent<UILabel>();
 		Assert.StartsWith("Lead three characters and four equipments into battle.\nFeed cards", contents.text);
 		Assert.Equal(UIWidget.Pivot.TopLeft, contents.pivot);
 		Tap("LeftButton");
-		RunUntil(() => TopPage() == "SystemPage" && Shows("Item0/Label"));
+		RunUntil(() => MainTopPage() == "SystemPage" && Shows("Item0/Label"));
 
 		TapItem("About");
-		RunUntil(() => TopPage() == "AnnouncementPage");
+		RunUntil(() => MainTopPage() == "AnnouncementPage");
 		contents = GameObject.Find("AnnouncementPagePanel/Contents").GetComponent<UILabel>();
 		Assert.Equal("GooglePlay Ver. 1.0.0\nLanguage: English\nThank you for playing.", contents.text);
 		Assert.Equal(UIWidget.Pivot.Top, contents.pivot);
@@ -181,7 +172,7 @@ public class SystemPageTests : GameTest
 		RunUntil(() => InMainScene());
 		Host.Frame();
 		Tap("01_p17_1");
-		RunUntil(() => TopPage() == "SystemPage" && Shows("Item0/Label"));
+		RunUntil(() => MainTopPage() == "SystemPage" && Shows("Item0/Label"));
 		Assert.Equal(string.Empty, pelvoNo.UID);
 
 		TapItem("Bind account");
