@@ -42,12 +42,6 @@ public class ABAssetModel
 		}
 	}
 
-	/// <summary>Loads the path, as a task does, and hands its asset (or null) to done.</summary>
-	public void GetAsset(string path, System.Action<Object> done) {
-		InceptTask(new List<string> { path }, null);
-		done(GetAsset(path.Substring(path.LastIndexOf('/') + 1)));
-	}
-
 	/// <summary>A loaded asset by its bare name, or null.</summary>
 	public Object GetAsset(string name) {
 		Object asset;
