@@ -49,7 +49,9 @@ public class GachaTests : GameTest
 		Assert.Equal(6, Self.CardAlbum.Count);
 		Assert.Equal(5, (int)Server.PlayerOf(Self.AccountID)["goldCoin"]);
 		Tap("CardTextureDisplay(Clone)");
-		RunUntil(() => MainTopPage() == "UICardInfoPage");
+		RunUntil(() => MainTopPage() == "UICardInfoPage" && Shows("\"Halberd Lord\""));
+		Tap("BackButton");
+		RunUntil(() => MainTopPage() == "GachaGeneralPage" && Shows("Balance  \"You have [00DFFF]5[-] gold\""));
 	}
 
 	[Fact]
