@@ -124,8 +124,9 @@ public partial class GameServer
 		if (outcome == "OK") {
 			p["coupons"].Add(input);
 			JsonData mail = JsonMapper.ToObject(data["coupons"][input].ToJson());
-			mail["id"] = p["mails"].Count + 1;
+			mail["id"] = p["mails"].Count == 0 ? 1 : (int)p["mails"][p["mails"].Count - 1]["id"] + 1;
 			mail["sendTime"] = DateTimeOffset.UtcNow.ToString("o");
+			mail["read"] = false;
 			mail["attachmentGot"] = false;
 			p["mails"].Add(mail);
 		}

@@ -197,6 +197,8 @@ public class SystemPageTests : GameTest
 		Assert.False(Shows("\"Quit the game?\""));
 		Host.Type("WebViewObject", "WELCOME\n");
 		RunUntil(() => Shows("\"Your gift is in your mailbox.\""));
+		LitJson.JsonData mails = Server.PlayerOf(GameApp.Instance.SelfData.AccountID)["mails"];
+		Assert.Equal("Coupon gift", (string)mails[mails.Count - 1]["title"]);
 		Assert.False(Shows("WebViewObject"));
 		Tap("OKButton");
 
