@@ -129,7 +129,8 @@ namespace Game
 		}
 
 		readonly string kind;
-		public eActivityReward eResult;
+		/// <summary>Neither value until the server answers.</summary>
+		public eActivityReward eResult = (eActivityReward)(-1);
 
 		public GetPromoReward(string kind) {
 			this.kind = kind;

@@ -337,5 +337,14 @@ public class MainSceneTests : GameTest
 		Main.Instance.ShowAppraiseScoreBox(null);
 		Tap("CancelButton");
 		RunUntil(() => Shows("You have already received this reward."));
+		Tap("OKButton");
+
+		Server.Closed.Add("promo/getPromoReward");
+		Main.Instance.ShowAppraiseScoreBox(null);
+		Tap("CancelButton");
+		RunUntil(() => Shows("Something went wrong."));
+		Host.Frame();
+		Assert.False(Shows("You have already received this reward."));
+		Assert.False(Shows("The reward was sent to your mailbox."));
 	}
 }
