@@ -175,12 +175,6 @@ public class ArenaRankRewardPage : UIPageManager.UIPage
 	
 	void MakeItem(GameObject item, object data, string callbackAdapter)
 	{
-		// The scroller hands null past the last bracket: that item is hidden.
-		NGUITools.SetActive(item, data != null);
-		if (data == null)
-		{
-			return;
-		}
 		ArenaRankRewardPageItem libs = item.GetComponent<ArenaRankRewardPageItem>();
 		libs.SetupCardBtn(data as Data);
 	}

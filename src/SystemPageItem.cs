@@ -24,9 +24,8 @@ public class SystemPageItem : MonoBehaviour {
         set
         {
             this.itemData = value;
-            // Setting Data also refreshes the label; a cell past the last item gets null and hides.
-            gameObject.SetActive(itemData != null);
-            if (itemData == null) return;
+            // Setting Data also refreshes the label, so Data must never be assigned null: the
+            // translation lookup reads itemData.labelID and would throw.
             this.label.text = CommonData.Instance.TranslatedString(itemData.labelID);
         }
     }
