@@ -24,6 +24,7 @@ public partial class GameServer
 	readonly string baseURL;
 
 	JsonData data;
+	JsonData playerLevels;   // the game's own player level table
 	Dictionary<string, Account> accounts;
 	Dictionary<string, Account> sessions;
 	Dictionary<string, string> codes;        // one-time sign-in code -> pelvoNo uid
@@ -50,6 +51,7 @@ public partial class GameServer
 	public void Reset() {
 		lock (gate) {
 			data = JsonMapper.ToObject(File.ReadAllText(dataFile));
+			playerLevels = Table("PlayerLevels");
 			accounts = new Dictionary<string, Account>();
 			sessions = new Dictionary<string, Account>();
 			codes = new Dictionary<string, string>();
@@ -579,7 +581,7 @@ public partial class GameServer
 
 	JsonData LevelRow(JsonData p) {
 		JsonData last = null;
-		foreach (JsonData row in data["playerLevels"]) {
+		foreach (JsonData row in playerLevels) {
 			last = row;
 			if ((int)row["level"] == (int)p["level"]) break;
 		}
@@ -587,8 +589,7 @@ public partial class GameServer
 	}
 
 	int MaxLevel() {
-		JsonData rows = data["playerLevels"];
-		return (int)rows[rows.Count - 1]["level"];
+		return (int)playerLevels[playerLevels.Count - 1]["level"];
 	}
 
 	/// <summary>
