@@ -61,7 +61,7 @@ public class CardTests : GameTest
 		UICardInfoPage page = Main.Instance.PageManager.PushPage("UICardInfoPage") as UICardInfoPage;
 		page.SetBottomBtnState(false);
 		page.DisplayCardInfo(card);
-		RunUntil(() => Shows("BackButton/Label  \"Cancel\""));
+		RunUntil(() => Shows("BackButton/Label  \"Back\""));
 	}
 
 	[Fact]
@@ -83,6 +83,19 @@ public class CardTests : GameTest
 		ShowCardInfo(Self.CardAlbum[Self.AccountID + "-c1"]);
 		Host.PressKey(KeyCode.Escape);
 		RunUntil(() => !Shows("CardInfoPageGeneral"));
+	}
+
+	[Fact]
+	public void TheEvolvePreviewShowsTheEvolvedCardAndBackReturnsToTheCard() {
+		SignIn();
+		ShowCardInfo(Self.CardAlbum[Self.AccountID + "-c1"]);
+		Host.Run(0.2f);
+		Tap("Card/CardButton(Clone)");
+		RunUntil(() => Shows("\"Spear General\""));
+		Assert.True(Shows("\"HP 3640\""));  // 1300 + 60 a level, at its level 40
+		Tap("BackButton");
+		RunUntil(() => !Shows("Spear General"));
+		Assert.True(Shows("\"Spear Captain\""));
 	}
 
 	[Fact]
