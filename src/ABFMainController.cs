@@ -35,10 +35,14 @@ public class ABFMainController : MonoBehaviour
 			process(player.gameObject);
 	}
 
-	/// <summary>Adds to the main player character's HP and SP, within their maximums.</summary>
-	public void ModifyMainPlayerState(int hp, int sp)
+	/// <summary>
+	/// Gives the main player character the HP and SP a fighter's skill gave that fighter, within
+	/// their maximums; when that fighter is the main character, it has them already.
+	/// </summary>
+	public void ModifyMainPlayerState(int hp, int sp, CharacterAttribute gainer)
 	{
 		CharacterAttribute attr = MainPC.GetComponent<CharacterAttribute>();
+		if (attr == gainer) return;
 		attr.HP = Mathf.Clamp(attr.HP + hp, 0, attr.MaxHP);
 		attr.SP = Mathf.Clamp(attr.SP + sp, 0, attr.MaxSP);
 	}

@@ -507,7 +507,7 @@ public class Influence : MonoBehaviour {
 						ABFMainController mcrl_ = obj_main_control_.GetComponent<ABFMainController>();
 						if(mcrl_ != null)
 						{
-							mcrl_.ModifyMainPlayerState(Mathf.RoundToInt(_pCharacterAttribute.Int * skill.parameter[1] * 0.01f) + skill.parameter[2], 0);
+							mcrl_.ModifyMainPlayerState(Mathf.RoundToInt(_pCharacterAttribute.Int * skill.parameter[1] * 0.01f) + skill.parameter[2], 0, _pCharacterAttribute);
 						}
 					}
 				}
@@ -522,7 +522,7 @@ public class Influence : MonoBehaviour {
 					ABFMainController mcrl_ = obj_main_control_.GetComponent<ABFMainController>();
 					if(mcrl_ != null)
 					{
-						mcrl_.ModifyMainPlayerState(0,Mathf.RoundToInt(_pCharacterAttribute.Int * skill.parameter[1] * 0.01f) + skill.parameter[2]);
+						mcrl_.ModifyMainPlayerState(0,Mathf.RoundToInt(_pCharacterAttribute.Int * skill.parameter[1] * 0.01f) + skill.parameter[2], _pCharacterAttribute);
 					}
 				}
 			}

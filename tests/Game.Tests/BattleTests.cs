@@ -280,6 +280,15 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AChangeOfCharacterRaisesTheMainCharactersSkillPointsOnce() {
+		ABFMainController main = MainControl();
+		CharacterAttribute attr = Fighter(Battle(Team, new[] { 2004 }));
+		main.MainPC = attr.gameObject;
+		attr.GetComponent<Influence>().OnChangePC();
+		Assert.Equal(Mathf.RoundToInt(attr.Int * 0.2f) + 10, attr.SP);
+	}
+
+	[Fact]
 	public void SceneSkillsHoldInTheirScene() {
 		ABFMainController main = MainControl();
 		main.SceneDayTime = 1;
