@@ -5,7 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// The settings the player data holds (music, sound, push, as the server sent them), one button
-/// each that turns it on or off; the back button closes the dialog and runs onBack.
+/// each that turns it on or off; the back button sends them to the server to keep, closes the
+/// dialog and runs onBack.
 /// </summary>
 public class ConfigurationDialog : MonoBehaviour
 {
@@ -37,9 +38,11 @@ public class ConfigurationDialog : MonoBehaviour
 		Dictionary<string, bool> settings = GameApp.Instance.SelfData.Settings;
 		settings[item.name] = !settings[item.name];
 		ShowItem(item);
+		if (item.name == "music" && settings[item.name]) GameAudioManager.ReplayMusic();
 	}
 
 	void OnBackClicked(GameObject button) {
+		GameApp.Instance.MsgHandler.SetSettings(GameApp.Instance.SelfData.Settings);
 		Destroy(gameObject);
 		if (onBack != null) onBack();
 	}

@@ -133,6 +133,8 @@ public class MessageHandler
 	public void GetPVPEvents(Action<WebMsg> cb) { Load("pvp/getTodayPVPEvent", (d) => Activity.ReadPVPEvents(d), cb); }
 	public void GetPVPEventRecords(Action<WebMsg> cb) { Load("pvp/getEventRecord", (d) => Self.ReadPVPRecords(d), cb); }
 
+	public void SetSettings(Dictionary<string, bool> settings) { Send(new SetSettingsMsg(settings), null); }
+
 	public void ReadMail(int mailID) { Send(new MailMsg("mail/read", mailID), null); }
 	public void GetAttachment(int mailID) { SendToListener(new GetAttachmentMsg(mailID), () => listener.OnGetAttachment); }
 	public void DeleteMail(int mailID) { Send(new MailMsg("mail/delete", mailID), null); }

@@ -247,6 +247,26 @@ namespace Game
 
 namespace Game
 {
+	/// <summary>Sends the player's settings for the server to keep; player/getSettings gives them back.</summary>
+	public class SetSettingsMsg : WebMsg
+	{
+		readonly Dictionary<string, bool> settings;
+
+		public SetSettingsMsg(Dictionary<string, bool> settings) {
+			this.settings = settings;
+		}
+
+		public override string ActionUrl { get { return "player/setSettings"; } }
+
+		public override bool Serialize(GUtJsSerializer serial) {
+			JsonData d = new JsonData();
+			d.SetJsonType(JsonType.Object);
+			foreach (KeyValuePair<string, bool> s in settings) d[s.Key] = s.Value;
+			serial.Data["settings"] = d;
+			return true;
+		}
+	}
+
 	/// <summary>A request about one mail of the inbox.</summary>
 	public class MailMsg : WebMsg
 	{

@@ -505,6 +505,12 @@ public partial class GameServer
 			case "player/getSettings":
 				d["settings"] = p["settings"];
 				return d;
+			case "player/setSettings":
+				foreach (string key in new List<string>(p["settings"].Keys))
+					if (request["settings"].ContainsKey(key) && request["settings"][key].IsBoolean)
+						p["settings"][key] = (bool)request["settings"][key];
+				d["settings"] = p["settings"];
+				return d;
 			case "pvp/getTodayPVPEvent":
 				d["events"] = Events("pvpEvents");
 				return d;

@@ -119,7 +119,7 @@ public class SystemPageTests : GameTest
 	}
 
 	[Fact]
-	public void SettingsTurnOnAndOffAndBackReturns() {
+	public void SettingsTurnOnAndOffAreKeptAndMusicPlaysOnlyWhileOn() {
 		OpenSystemPage();
 		TapItem("Settings");
 		RunUntil(() => Shows("ConfigurationDialog(Clone)/Items/music  \"music: On\""));
@@ -129,6 +129,16 @@ public class SystemPageTests : GameTest
 		Tap("BackButton");
 		Assert.True(Shows("Item3/Label  \"Settings\""));
 		Assert.False(Shows("ConfigurationDialog"));
+
+		// The server keeps them: the next login reads music off, and the main scene plays none.
+		Host.LoadScene("UpdatePage");
+		Host.Log.Clear();
+		OpenSystemPage();
+		Assert.False(Logged("Music: "));
+		TapItem("Settings");
+		RunUntil(() => Shows("\"music: Off\""));
+		Tap("music");
+		Assert.True(Logged("Music: Sound/bgm/bgm_03"));
 	}
 
 	[Fact]
