@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
@@ -74,10 +75,20 @@ public class CourseManager
 		Show();
 	}
 
-	/// <summary>Goes on from the step kept; the step is shown now when display is set.</summary>
+	/// <summary>
+	/// Goes on from the step kept; the step is shown now when display is set, else once the page
+	/// the main scene leads to (after a battle, the battle page) is up.
+	/// </summary>
 	public void ContinuPlayerTraining(bool display) {
 		TrainingEnable = true;
 		if (display) Show();
+		else if (Main.Instance != null) Main.Instance.StartCoroutine(ShowOnBattlePage());
+	}
+
+	IEnumerator ShowOnBattlePage() {
+		while (Main.Instance.PageManager.Peek() == null || Main.Instance.PageManager.Peek().Name != "BattlePage")
+			yield return null;
+		Show();
 	}
 
 	public void StartTestPlayerTraining() {

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Game;
 using UnityEngine;
 using Xunit;
 
@@ -6,7 +8,7 @@ using Xunit;
 /// </summary>
 public class CourseTests : GameTest
 {
-	const string TeamButton = "BottomButtons/01_p11_1", GachaButton = "BottomButtons/01_p14_1";
+	const string TeamButton = "BottomButtons/01_p11_1", GachaButton = "BottomButtons/01_p14_1", BattleButton = "BottomButtons/01_p09_1";
 	const string Screen = "TrainingAVGContents/GameObject";
 
 	/// <summary>Signs in, then enters the main scene with the step record the login gives a new player.</summary>
@@ -23,7 +25,7 @@ public class CourseTests : GameTest
 	}
 
 	[Fact]
-	public void ANewPlayersCourseShowsTheTeacherAndTheArrowAndMovesOnWithTheMarkedButton() {
+	public void ANewPlayersCourseShowsTheTeacherAndTheArrowAndMovesOnWithTheMarkedButtonOrTheLevelEntered() {
 		EnterAsNewPlayer();
 		RunUntil(() => Shows("tap Team below.") && Arrow(TeamButton));
 		Assert.True(Shows("AVGDialog(Clone)/Title  \"Instructor\""));
@@ -31,17 +33,50 @@ public class CourseTests : GameTest
 
 		Tap(Screen);
 		Host.Run(0.6f);
-		Assert.Equal("Step1_Team", CourseManager.Instance.StepRecord);
+		Assert.Equal("StepEnterBattle", CourseManager.Instance.StepRecord);
 		Assert.False(Shows("Welcome, commander!"));
-		Assert.True(Arrow(TeamButton));
+		Assert.True(Arrow(BattleButton));
 
-		// A button the step does not wait for leaves the course where it is.
+		// A button the step does not wait for leaves the course where it is; entering a level moves it on.
 		Tap(GachaButton);
+		Host.Run(0.6f);
+		Assert.Equal("StepEnterBattle", CourseManager.Instance.StepRecord);
+		Main main = Main.Instance;
+		main.CurrentLevel = new Level(CommonData.Instance.LevelTable.Data[100101]);
+		main.CurrentGroupID = GameApp.Instance.SelfData.CurrentGroupID;
+		main.CurrentGroup = GameApp.Instance.SelfData.CardGroupDataList[main.CurrentGroupID];
+		main.HelperInfo = new ContactInfo { ID = string.Empty, Name = "nobody" };
+		main.EnterBattle();
+		RunUntil(() => Logged("Level 'FightingPage' (-1) couldn't be loaded"));
+		Assert.Equal("Step0_1", CourseManager.Instance.StepRecord);
+	}
+
+	[Fact]
+	public void BackFromTheTrainingBattleTheCourseGoesOnOnTheBattlePageAndAfterARelogin() {
+		TapStart();
+		RunUntil(() => InMainScene());
+		Host.LoadScene("UpdatePage");
+		Host.Frame();
+		UpdatePage.Instance.EnterTrainingBattle();
+		RunUntil(() => Logged("Level 'FightingPage' (-1) couldn't be loaded"));
+		// The battle leaves its step and its result for the main scene.
+		CourseManager.Instance.StepRecord = "Step0_1";
+		CrossSceneDataModel.Instance.intTable["BattleLeavelResult"] = (int)BattleResult.WIN;
+		foreach (string drops in new[] { "BattleDrop", "ChestDrop", "RandomMobDrop" })
+			CrossSceneDataModel.Instance.objectTable[drops] = new List<int>();
+		Host.LoadScene("MainPage");
+		RunUntil(() => Shows("ConfirmButton"));
+		Host.Run(1f);
+		Assert.Equal("Step0_TextureDisplay1", CourseManager.Instance.StepRecord);
+		Assert.False(Shows("AVGDialog"));
+
+		Tap("ConfirmButton");
+		RunUntil(() => Shows("tap Team below.") && Arrow(TeamButton));
+		Tap(Screen);
 		Host.Run(0.6f);
 		Assert.Equal("Step1_Team", CourseManager.Instance.StepRecord);
 		CourseManager.Instance.NextStepForSendMessage();
 		Assert.Equal("Step1_Team", CourseManager.Instance.StepRecord);
-
 		Tap(TeamButton);
 		RunUntil(() => Shows("Tap Gacha to see it.") && Arrow(GachaButton));
 		Assert.Equal("Step2_Gacha", CourseManager.Instance.StepRecord);
