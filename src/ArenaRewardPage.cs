@@ -125,6 +125,7 @@ public class ArenaRewardPage : UIPageManager.UIPage, ArenaInfoPage.Arg
 	{
 		if (left == true)
 		{
+			EnableButton(false);
 			PlayLeave("PopPage");
 		}
 	}

@@ -149,6 +149,19 @@ public class ArenaTests : GameTest
 	}
 
 	[Fact]
+	public void BackFromTheRewardMenuTakesNoOtherTapDuringTheLeave() {
+		OpenArena();
+		Tap("ArenaRewardPageBtn");
+		RunUntil(() => Shows("ArenaRewardPageButton_3"));
+		Tap("Ani_Top/LeftButton");
+		Assert.False(Host.Tap("Ani_Top/LeftButton"));
+		Assert.False(Host.Tap("ArenaRewardPageButton_3"));
+		RunUntil(() => Shows("ArenaPageContents"));
+		Host.Run(1f);
+		Assert.Equal("ArenaPage", MainTopPage());
+	}
+
+	[Fact]
 	public void TheRankRewardsListTheBracketsTwoAPageWithTheArrows() {
 		OpenArena();
 		Tap("ArenaRewardPageBtn");
