@@ -202,6 +202,8 @@ public class BattlePageItem : MonoBehaviour
                 clearNew.enabled = false;
             }
 
+            // A reused slot may have been disabled by a level group whose activity was closed.
+            button.isEnabled = true;
             button.target.color = GameApp.Instance.SelfData.Stamina >= level.StaminaCost ? Color.white : this.bottomLabelColor[3];
         }
     }
