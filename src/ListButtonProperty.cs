@@ -55,7 +55,8 @@ public class ListButtonProperty : MonoBehaviour {
 
 	private void AddSubLabelTween() {
 		// Any old tween is replaced so that repeated DisplayInfo calls do not stack pulses. The
-		// target is the same colour with zero alpha, so the text fades in and out.
+		// tween goes from the colour at full alpha, whatever alpha the old tween left, to the same
+		// colour with zero alpha, so the text fades in and out.
 		TweenColor tc = subLabel.gameObject.GetComponent<TweenColor>();
 		if (tc != null) {
 			Destroy(tc);
@@ -63,8 +64,9 @@ public class ListButtonProperty : MonoBehaviour {
 		tc = subLabel.gameObject.AddComponent<TweenColor>();
 		tc.style = UITweener.Style.PingPong;
 		tc.method = UITweener.Method.EaseInOut;
-		tc.from = subLabel.color;
 		Color color = subLabel.color;
+		color.a = 1;
+		tc.from = color;
 		color.a = 0;
 		tc.to = color;
 		tc.Reset();
