@@ -163,9 +163,8 @@ public class MailContentPage : UIPageManager.UIPage
 	
 	void SetupMailContentBox()
 	{
-		// This aliases the shared field array, so blanking the write slot below stays in effect
-		// for later Shows of this page instance.
-		string[] btnStrs = boxBtnStrs;
+		// A copy of the field array, so blanking the write slot below holds for this mail alone.
+		string[] btnStrs = (string[])boxBtnStrs.Clone();
 		List<MailContentBox.MailBoxDelegate> mailDelegates = new List<MailContentBox.MailBoxDelegate>();
 		mailDelegates.Add(DeleteMail);
 		mailDelegates.Add(WriteMail);
