@@ -91,8 +91,8 @@ public class TrainingAVGManager : MonoBehaviour
 
     IEnumerator WaitDisplay(AVGType type, int tipID)
     {
-        // Display waits until the icon asset has loaded. If loading fails, _assetLoadOK stays
-        // false and this coroutine polls every frame with nothing shown.
+        // Display waits until the icon asset has loaded, or has failed to load: then the dialog
+        // shows without the icon.
         while (_assetLoadOK == false)
         {
             yield return null;
@@ -168,6 +168,7 @@ public class TrainingAVGManager : MonoBehaviour
     void _LoadIconAssetErroe(int index, string error)
     {
         Debug.LogWarning("Icon Asset" + _tracherName + "Load error : " + error);
+        _assetLoadOK = true;
     }
 
     void _LoadIconAssetComplete(int index)
