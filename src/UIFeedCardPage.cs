@@ -88,10 +88,9 @@ public class UIFeedCardPage : UIPageManager.UIPage
 
     public override void Hide()
     {
-        // currentFeeds is left as it is here, so a feed list kept for a store visit is still
-        // handed over by the next Show.
+        // currentIncress and currentFeeds are left as they are here, so the target card and the
+        // feed list kept for a store visit are still handed over by the next Show.
         feedCardPage = null;
-        currentIncress = null;
         if( panel != null )
         {
             DestroyImmediate( panel );
