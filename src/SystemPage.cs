@@ -303,7 +303,7 @@ public class SystemPage : UIPageManager.UIPage, AnnouncementPage.Caller {
 	void FAQ() {
 		title = CommonData.Instance.TranslatedString(5001207);
 		CommonData.Instance.OptionInfoTable.Data.TryGetValue("FAQ", out announcements);
-		announcements = announcements.Replace("<br>", "\n");
+		announcements = (announcements ?? string.Empty).Replace("<br>", "\n");
 		pivot = UIWidget.Pivot.TopLeft;
 		PlayAnimation("leave", "OnLeaveCompleted");
 	}
@@ -311,7 +311,7 @@ public class SystemPage : UIPageManager.UIPage, AnnouncementPage.Caller {
 	void Strategy() {
 		title = CommonData.Instance.TranslatedString(5001203);
 		CommonData.Instance.OptionInfoTable.Data.TryGetValue("GuideBook", out announcements);
-		announcements = announcements.Replace("<br>", "\n");
+		announcements = (announcements ?? string.Empty).Replace("<br>", "\n");
 		pivot = UIWidget.Pivot.TopLeft;
 		PlayAnimation("leave", "OnLeaveCompleted");
 	}
@@ -572,7 +572,7 @@ public class SystemPage : UIPageManager.UIPage, AnnouncementPage.Caller {
 	
 	void SetupAnimations() {
 		if (contentsAni != null
-		    && contentsAni.Length > 0
+		    && contentsAni.Length > 1
 		    && contents.animation == null) {
 			contents.AddComponent<Animation>();
 			contents.animation.AddClip(contentsAni[0], "enter");
