@@ -77,14 +77,15 @@ public class TrainingMarkManager : MonoBehaviour
     }
 
     /// <summary>
-    /// NonDisplay only removes the contents object; arrows already in markObjs stay until
-    /// ClearOldMark runs.
+    /// NonDisplay cancels an arrow still waiting for its delay and removes the contents object;
+    /// arrows already in markObjs stay until ClearOldMark runs.
     /// </summary>
     public void DisplayTrainingMark(MarkTpye type, UnityEngine.GameObject markBtn)
     {
         // 關閉的情況
         if (MarkTpye.NonDisplay == type)
         {
+            CancelInvoke("ShowContent");
             if (contents != null)
             {
                 FakeHiding();
