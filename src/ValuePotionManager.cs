@@ -405,8 +405,7 @@ public class ValuePotionManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Values are appended with default double formatting, which follows the current culture and is
-    /// not escaped.
+    /// Values are appended in the invariant culture, so the decimal separator is always a point.
     /// </summary>
     public static string SerializeDictionary(Dictionary<string, double> dictionary)
     {
@@ -418,11 +417,11 @@ public class ValuePotionManager : MonoBehaviour
             {
                 if (jsonData.Length == 0)
                 {
-                    jsonData += WWW.EscapeURL(pair.Key) + '=' + pair.Value;
+                    jsonData += WWW.EscapeURL(pair.Key) + '=' + pair.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    jsonData += '&' + WWW.EscapeURL(pair.Key) + '=' + pair.Value;
+                    jsonData += '&' + WWW.EscapeURL(pair.Key) + '=' + pair.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 }
                 
             }
