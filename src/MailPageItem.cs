@@ -190,7 +190,8 @@ public class MailPageItem : MonoBehaviour
 		TweenAlpha _newLabelAlpha = newLabel.GetComponent<TweenAlpha>();
 		if(_newLabelAlpha != null)
 		{
-			Destroy(_newLabelAlpha);
+			// At once, so that TweenAlpha.Begin below makes a new tween instead of taking this one.
+			DestroyImmediate(_newLabelAlpha);
 		}
 		
 		if (!attachmentGot)
