@@ -652,6 +652,8 @@ public class TopFrame : UIPageManager.UIPage {
         CancelInvoke("ViewGoods");
         StopCoroutine("GoodsTimeCountDown");
         StopCoroutine("VitalityTimeCountDown");
+        CancelInvoke("continuePvpBar");
+        canUpdateBar = true;
         panel = null;
         widgetCollector = null;
         pageBtns = null;
