@@ -843,6 +843,10 @@ public class GachaProcessPage : UIPageManager.UIPage {
 
 	private void OnTextureLoaded(UnityEngine.Object texture) {
 		assetModel = null;
+		// The contents may have been torn down while the texture loaded.
+		if (widgetCollector == null) {
+			return;
+		}
 		Girgle.enabled = true;
 		Girgle.mainTexture = texture as Texture;
 	}
