@@ -539,7 +539,7 @@ public class ArenaGroupPage : UIPageManager.UIPage
 			"OnResetBtnClicked",
 		};
 
-        string[] damber = new string[]
+        string[] btnNames = new string[]
 		{
             "EditGroupBtn",
             "ResetBtn"
@@ -553,14 +553,14 @@ public class ArenaGroupPage : UIPageManager.UIPage
         for (int i = 0; i < 2; ++i)
         {
             GameObject btn = NGUITools.AddChild(btnParent, prefab);
-            btn.name = damber[i];
+            btn.name = btnNames[i];
             btn.transform.localPosition = localPosition;
             localPosition.y += -78.7f;          //layout of buttons
 
             (btn.GetComponent<WidgetsCollector>().collects[0] as GameObject).GetComponent<UILabel>().text
                 = CommonData.Instance.TranslatedString((int)StringDefine.ID.ArenaGroup1 + i);
 
-            _SetupBtn(btn, callback[i], damber[i]);
+            _SetupBtn(btn, callback[i], btnNames[i]);
         }
     }
 
@@ -628,8 +628,8 @@ public class ArenaGroupPage : UIPageManager.UIPage
     /// </summary>
     void ChangeMemberProcess(string cardID)
     {
-        List<List<string>> temp = GameApp.Instance.SelfData.AllCardGroupList;
-        temp[ArenaGroupIdx][selectGroupIdx] = cardID;
+        List<List<string>> allGroups = GameApp.Instance.SelfData.AllCardGroupList;
+        allGroups[ArenaGroupIdx][selectGroupIdx] = cardID;
         
         // 记录到变更队伍ID的List
         if (!changeGroup.Contains(5)) changeGroup.Add(5);

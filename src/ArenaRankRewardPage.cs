@@ -175,8 +175,8 @@ public class ArenaRankRewardPage : UIPageManager.UIPage
 	
 	void MakeItem(GameObject item, object data, string callbackAdapter)
 	{
-		ArenaRankRewardPageItem libs = item.GetComponent<ArenaRankRewardPageItem>();
-		libs.SetupCardBtn(data as Data);
+		ArenaRankRewardPageItem pageItem = item.GetComponent<ArenaRankRewardPageItem>();
+		pageItem.SetupCardBtn(data as Data);
 	}
 	
 	/// <summary>

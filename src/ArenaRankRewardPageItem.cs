@@ -34,7 +34,7 @@ public class ArenaRankRewardPageItem : MonoBehaviour
 		
 		CardButton.Property prop = Main.Instance.GenerateMailAttatchmentProp(_reward.attchmentKind, _reward.attchmentID, _reward.attchmentAmount);
 		prop.isBottomShow = false;
-		int type = 5001574;
+		int formatID = 5001574;
 		// Indexed by (int)attchmentKind, so it needs one entry per kind up to 5. Index 1 is the
 		// card name, or empty when prop.card is null.
 		string[] rewardTypes = new string[]
@@ -46,7 +46,7 @@ public class ArenaRankRewardPageItem : MonoBehaviour
 			CommonData.Instance.TranslatedString(5),
 			CommonData.Instance.TranslatedString(32)
 		};
-		stringBuilder.Append(string.Format(MainUIGeneral.FormatString(type), rewardTypes[(int)_reward.attchmentKind], _reward.attchmentAmount));
+		stringBuilder.Append(string.Format(MainUIGeneral.FormatString(formatID), rewardTypes[(int)_reward.attchmentKind], _reward.attchmentAmount));
 		_cardBtn.ShowCardButton(prop);
 		_cardBtn.SetBottomNumber(_reward.attchmentAmount);
 		_cardBtn.BottomTweenEnabled = false;

@@ -147,14 +147,14 @@ public class ArenaRewardPage : UIPageManager.UIPage, ArenaInfoPage.Arg
 	{
 		GameObject originBtn = Resources.Load("UILocal/Prefabs/ArenaRewardPageButton") as GameObject;
 		
-		Vector3 vector = new Vector3(0.94f, 97.47f, 0);
+		Vector3 position = new Vector3(0.94f, 97.47f, 0);
 		for(int i = 0; i < btnCount; ++i)
 		{
 			GameObject btn = NGUITools.AddChild(contents, originBtn);
 			btn.name = "ArenaRewardPageButton_" + i;
-			btn.transform.localPosition = vector;
+			btn.transform.localPosition = position;
 			// Buttons step down by 82: y = 97.47, 15.47, -66.53, -148.53.
-			vector.y += -82.0f;
+			position.y += -82.0f;
 			
 			WidgetsCollector gather = btn.GetComponent<WidgetsCollector>();
 			(gather.collects[0] as GameObject).GetComponent<UILabel>().text = CommonData.Instance.TranslatedString(i + 5001521);

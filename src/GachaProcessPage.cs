@@ -851,8 +851,8 @@ public class GachaProcessPage : UIPageManager.UIPage {
 		Girgle.mainTexture = texture as Texture;
 	}
 
-	private void SetupBtn(GameObject button, int textID, string courseNumber, int a, int b) {
-		button.transform.FindChild("Label").GetComponent<UILabel>().text = string.Format(MainUIGeneral.FormatString(textID), a, b);
+	private void SetupBtn(GameObject button, int textID, string courseNumber, int count, int price) {
+		button.transform.FindChild("Label").GetComponent<UILabel>().text = string.Format(MainUIGeneral.FormatString(textID), count, price);
 		MainUIGeneral.AddCourseButton(button, engine.CourseCategory, courseNumber);
 		MainUIGeneral.AddUIButtonMessage(button, gameObject, "OnBtnClicked", UIButtonMessage.Trigger.OnClick);
 		MainUIGeneral.AddUIButtonSoundPlayer(button, MainUIGeneral.SoundAgree);

@@ -649,10 +649,10 @@ public class Main : MonoBehaviour
 		   || FBFeedTime.Day < now.Day)
 		{
 			FBFeedTime = now;
-			FBEx.FeedInfo fqqq = new FBEx.FeedInfo();
-			fqqq.message = GameApp.Instance.ActivityData.FBFeedContent;
-			fqqq.link = GameApp.Instance.FanPageURL;
-			FBEx.Feed(FBEx.FeedKind.Silence, true, fqqq, null);
+			FBEx.FeedInfo feedInfo = new FBEx.FeedInfo();
+			feedInfo.message = GameApp.Instance.ActivityData.FBFeedContent;
+			feedInfo.link = GameApp.Instance.FanPageURL;
+			FBEx.Feed(FBEx.FeedKind.Silence, true, feedInfo, null);
 		}
 	}
 #endif

@@ -49,8 +49,8 @@ public class StorePageItem : MonoBehaviour
                         activityLabel.text = MainUIGeneral.FormatString(5010001);
                         // The ratio is a fraction: 0.2 gives 20 and shows "+20%", and -0.1 shows
                         // "-10%". A ratio of 0 prints only "%".
-                        int tmp = Convert.ToInt32(currEvent.ratio * 100);
-                        string strRatio = string.Format("{0:+#;-#}%", tmp);
+                        int ratioPercent = Convert.ToInt32(currEvent.ratio * 100);
+                        string strRatio = string.Format("{0:+#;-#}%", ratioPercent);
                         // A discount and any other kind use different label text.
                         int activityType = (currEvent.kind == StoreEvent.Kind.Discount ? 5010006 : 5010007);
                         activityTime.text = MainUIGeneral.FormatString(activityType) + strRatio + string.Format("({0}~{1})", start, end);

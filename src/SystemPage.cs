@@ -372,16 +372,16 @@ public class SystemPage : UIPageManager.UIPage, AnnouncementPage.Caller {
 	void AppraiseScore(){
 		Game.GameApp.Instance.MsgHandler.Listener.OnGetPromoReward = (WebMsg webMsg) => {
 			Game.GetPromoReward msg = webMsg as Game.GetPromoReward;
-			System.Action gotoFan = () => { 
+			System.Action gotoAppPage = () => { 
 				Game.GameApp.Instance.ShowAppPage();
 			};
 			if ( msg.eResult == Game.GetPromoReward.eActivityReward.Success ){
                 // 선물 수령 시 메일, 보상정보 갱신되어야함.
 				Game.GameApp.Instance.SelfData.ResetMailGotTime(1);
 				StaterManager.Instance.SetTypeStaterValue(StaterManager.Type.Mail);
-				UIMessageBox.Show(PagePanel, 5000031, 5001209, 5000014, gotoFan);
+				UIMessageBox.Show(PagePanel, 5000031, 5001209, 5000014, gotoAppPage);
 			} else if( msg.eResult == Game.GetPromoReward.eActivityReward.Already ) {
-				UIMessageBox.Show(PagePanel, 5000031, 5001210, 5000014, gotoFan);
+				UIMessageBox.Show(PagePanel, 5000031, 5001210, 5000014, gotoAppPage);
 			}
 		};
 		Game.GameApp.Instance.MsgHandler.GetPromoReward("appraiseScore");
