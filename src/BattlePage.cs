@@ -42,7 +42,7 @@ public class BattlePage : UIPageManager.UIPage
     // Contents under panel.
     private GameObject contents;
     private UIPageManager manager;
-    private UIPageManager.UIPage tmp;
+    private UIPageManager.UIPage topPage;
     private GameObject leftArrow, rightArrow, difficultyBtn;
 
     // Current mode index.
@@ -101,13 +101,13 @@ public class BattlePage : UIPageManager.UIPage
         if (pageType == Type.ActivityPage
             && GameApp.Instance.ActivityData.Expired)
         {
-            // The closure reads tmp rather than p, and tmp is cleared once the reply arrives.
-            tmp = p;
+            // The closure reads topPage rather than p, and topPage is cleared once the reply arrives.
+            topPage = p;
             GameApp.Instance.MsgHandler.GetAvaliableActivities(
                 // Callback closure, so nasty!
                 delegate(WebMsg msg)
                 {
-                    this.SetupUIWidgets(tmp.PagePanel.gameObject);
+                    this.SetupUIWidgets(topPage.PagePanel.gameObject);
                     this.EnterPage(page);
                     // More cards than capacity: the contents are dropped at once and the
                     // full-packet dialog is shown over the bare panel.
@@ -116,7 +116,7 @@ public class BattlePage : UIPageManager.UIPage
                         FakeHiding();
                         PacketFullDialog.Show(this.PagePanel.gameObject, manager);
                     }
-                    tmp = null;
+                    topPage = null;
                 });
         }
         else

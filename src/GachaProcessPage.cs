@@ -760,7 +760,7 @@ public class GachaProcessPage : UIPageManager.UIPage {
 		}
 	}
 
-	private UITexture Girgle {
+	private UITexture Figure {
 		get {
 			return (widgetCollector.collects[8] as GameObject).GetComponent<UITexture>();
 		}
@@ -837,7 +837,7 @@ public class GachaProcessPage : UIPageManager.UIPage {
 		Title.text = CommonData.Instance.TranslatedString(engine.TitleInfoID);
 		RefreshCurrency();
 		assetModel = new ABAssetModel();
-		Girgle.enabled = false;
+		Figure.enabled = false;
 		assetModel.GetAsset("Texture/Figure/k02_p70", OnTextureLoaded);
 	}
 
@@ -847,8 +847,8 @@ public class GachaProcessPage : UIPageManager.UIPage {
 		if (widgetCollector == null) {
 			return;
 		}
-		Girgle.enabled = true;
-		Girgle.mainTexture = texture as Texture;
+		Figure.enabled = true;
+		Figure.mainTexture = texture as Texture;
 	}
 
 	private void SetupBtn(GameObject button, int textID, string courseNumber, int count, int price) {

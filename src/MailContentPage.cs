@@ -129,7 +129,7 @@ public class MailContentPage : UIPageManager.UIPage
 		}
 	}
 	
-	bool IsWriteMailClose
+	bool EnableMailWrite
 	{
 		get
 		{
@@ -172,7 +172,7 @@ public class MailContentPage : UIPageManager.UIPage
 		
 		// Mail from sender -1001, or any mail while EnableMailWrite is false, gets no write
 		// button: its label is emptied and its delegate nulled.
-		if (CurrentMail.m_SenderID == -1001 || !IsWriteMailClose)
+		if (CurrentMail.m_SenderID == -1001 || !EnableMailWrite)
 		{
 			btnStrs[1] = string.Empty;
 			mailDelegates[1] = null;

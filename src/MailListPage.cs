@@ -35,7 +35,7 @@ public class MailListPage : UIPageManager.UIPage
 	private GameObject contents = null;
 	
 	private int page = 0;
-	private UIPageManager.UIPage tmp;
+	private UIPageManager.UIPage topPage;
 
 	GameObject leftArrow;
 	GameObject rightArrow;
@@ -70,7 +70,7 @@ public class MailListPage : UIPageManager.UIPage
 		if (playerData.Inbox == null || Time.time - GameApp.Instance.SelfData.MailLastGotTime > 30f)
 		{
 			// Kept so OnGetMailInbox can build the widgets once the reply arrives.
-			tmp = p;
+			topPage = p;
 			GameApp.Instance.MsgHandler.GetPersonalInbox(OnGetMailInbox); 
 		}
 		else
@@ -467,7 +467,7 @@ public class MailListPage : UIPageManager.UIPage
 	{
 		Game.GameApp.Instance.SelfData.ResetSimulationMailCount();
 		StaterManager.Instance.SetTypeStaterValue(StaterManager.Type.Mail);
-		SetupUIWidgets(tmp.PagePanel.gameObject);
+		SetupUIWidgets(topPage.PagePanel.gameObject);
 		// After a fresh fetch the list always resets to the first page.
 		EnterPage(0);
 	}
