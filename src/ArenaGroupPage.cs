@@ -491,7 +491,7 @@ public class ArenaGroupPage : UIPageManager.UIPage
         for (int i = 0; i < 4; ++i)
         {
             Vector3 localPosition = value[i].transform.localPosition;
-            localPosition.x += (float)NGUIMath.CalculateRelativeWidgetBounds(value[i].transform.parent, value[i].transform).size.x;
+            localPosition.x += NGUIMath.CalculateRelativeWidgetBounds(value[i].transform.parent, value[i].transform).size.x;
             equipValue[i].transform.localPosition = localPosition;
         }
     }

@@ -137,8 +137,7 @@ public class ArenaRewardPage : UIPageManager.UIPage, ArenaInfoPage.Arg
 			CommonData.Instance.TranslatedString(5000011),
 			OnAniTopBtnClicked);
 		
-		GameObject obj = top.gameObject;
-		obj.name = "Ani_Top";        
+		top.gameObject.name = "Ani_Top";        
 		// The back button is collected as well, so it is disabled during a transition too.
 		pageButtons.Add(top.leftButton.gameObject);
 	}

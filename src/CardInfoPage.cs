@@ -399,7 +399,7 @@ public class CardInfoPage : UIPageControl
         if (this.gameObject.animation == null 
             && pageIn != null && pageOut != null)
         {
-            Animation anim = this.gameObject.AddComponent<Animation>() as Animation;
+            Animation anim = this.gameObject.AddComponent<Animation>();
 
             anim.AddClip(pageIn, pageInName);
             anim.AddClip(pageOut, pageOutName);

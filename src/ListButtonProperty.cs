@@ -49,8 +49,7 @@ public class ListButtonProperty : MonoBehaviour {
 	private string GenerateActivityInfoStr(Activity activity) {
 		// The parameter is stored in hundredths, e.g. 150 becomes 1.5.
 		float value = (float)(activity.Info.m_Parameters[numIndex]) / denominator;
-		string str = string.Format(MainUIGeneral.FormatString(activityStrID[(int)activity.Info.m_Type - cardActivityStartIndex]), value);
-		return str;
+		return string.Format(MainUIGeneral.FormatString(activityStrID[(int)activity.Info.m_Type - cardActivityStartIndex]), value);
 	}
 
 	private void AddSubLabelTween() {

@@ -74,7 +74,7 @@ public class MailContentBox : MonoBehaviour {
 		// of any visible button.
 		int index = btns.IndexOf(go.GetComponent<UIImageButton>());
 		if (index != -1 && OnBtnClick[index] != null) {
-			OnBtnClick[index]((MailContentBox)this);
+			OnBtnClick[index](this);
 		}
 	}
 

@@ -68,7 +68,7 @@ public class Main : MonoBehaviour
 		
 		upm = new GameObject("UIPageManager").AddComponent<UIPageManager>();
 		upm.Initialize(null, rootPanel);
-		StaterManager.Instance = new GameObject("StaterManager").AddComponent<StaterManager>() as StaterManager;
+		StaterManager.Instance = new GameObject("StaterManager").AddComponent<StaterManager>();
 		StaterManager.Instance.initialize();
 		topFrame = upm.PushPage("TopFrame") as TopFrame;
 		
