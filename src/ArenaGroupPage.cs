@@ -10,8 +10,7 @@ using Game;
 public class ArenaGroupPage : UIPageManager.UIPage
 {
     /// <summary>
-    /// Row of AllCardGroupList that holds the arena team; ChangeMemberProcess writes the literal 5
-    /// and must stay in step with this value.
+    /// Row of AllCardGroupList that holds the arena team.
     /// </summary>
     private const int ArenaGroupIdx = 5;
     /// <summary>
@@ -632,7 +631,7 @@ public class ArenaGroupPage : UIPageManager.UIPage
         allGroups[ArenaGroupIdx][selectGroupIdx] = cardID;
         
         // 记录到变更队伍ID的List
-        if (!changeGroup.Contains(5)) changeGroup.Add(5);
+        if (!changeGroup.Contains(ArenaGroupIdx)) changeGroup.Add(ArenaGroupIdx);
     }
 
     void RemoveGroupCard(CardSelector selector)

@@ -399,7 +399,7 @@ public class Influence : MonoBehaviour {
 			{
                 // m_Codition[1] is a threshold in thousandths of MaxHP. Example: 0.45 becomes 450
                 // and applies against a threshold of 500. The cast truncates toward zero.
-                if(skill_info.m_Codition[0] == 80 && (int)(parameter*1000f) <= skill_info.m_Codition[1]){
+                if(skill_info.m_Codition[0] == (int)CoditionType.HPBelow && (int)(parameter*1000f) <= skill_info.m_Codition[1]){
 					_ApplyInfluence(skill_info, type, null);
                 }
 			}

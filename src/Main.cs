@@ -243,10 +243,10 @@ public class Main : MonoBehaviour
    		data.LevelID = CurrentLevel.Info.m_ID;
     	data.Characters = new Game.Card[4];
     
-   		for (int i = 0; i < 3; ++i)
+   		for (int i = 0; i < Common.MaxGeneralCardNum; ++i)
     		data.Characters[i] = cards[i];
     	data.Characters[3] = HelperCard; 
-    	data.Equipments = cards.GetRange(3, 4).ToArray();
+    	data.Equipments = cards.GetRange(Common.MaxGeneralCardNum, Common.MaxEquipmentCardNum).ToArray();
     	data.helperInfo = HelperInfo;
     	CrossSceneDataModel.Instance.objectTable["BattleData"] = data;
     

@@ -224,11 +224,11 @@ public class UpdatePage : MonoBehaviour {
 		BattleInputData data = new BattleInputData();
 		data.LevelID = GameApp.Instance.SelfData.LevelInstance.m_InfoID;
 		data.Characters = new Card[4];
-		for (int i = 0; i < 3; ++i) {
+		for (int i = 0; i < Common.MaxGeneralCardNum; ++i) {
 			data.Characters[i] = cardGroup[i];
 		}
 		data.Characters[3] = skillCard;
-		data.Equipments = cardGroup.GetRange(3, 4).ToArray();
+		data.Equipments = cardGroup.GetRange(Common.MaxGeneralCardNum, Common.MaxEquipmentCardNum).ToArray();
 		data.helperInfo = helper;
 		CrossSceneDataModel.Instance.objectTable["BattleData"] = data;
 	}
@@ -240,7 +240,7 @@ public class UpdatePage : MonoBehaviour {
 		cardGroupDataList.Add(GameApp.Instance.SelfData.CardGroupDataList[GameApp.Instance.SelfData.CurrentGroupID][0]);
 		
 		
-		for (int i = 1; i < 7; ++i) {
+		for (int i = 1; i < Common.MaxCardGroupMemberNum; ++i) {
 			if (i - 1 < cardGroup.Count) {   
 				Card card = MainUIGeneral.GenerateDefaultCard(cardGroup[i - 1]);
 				card.ID = "trainingCard" + i;
@@ -260,11 +260,11 @@ public class UpdatePage : MonoBehaviour {
 		data.LevelID = GameApp.Instance.SelfData.LevelInstance.m_InfoID;
 		data.Characters = new Card[4];
 		
-		for (int i = 0; i < 3; ++i) {
+		for (int i = 0; i < Common.MaxGeneralCardNum; ++i) {
 			data.Characters[i] = cardGroupDataList[i];
 		}
 		data.Characters[3] = skillCard;
-		data.Equipments = cardGroupDataList.GetRange(3, 4).ToArray();
+		data.Equipments = cardGroupDataList.GetRange(Common.MaxGeneralCardNum, Common.MaxEquipmentCardNum).ToArray();
 		data.helperInfo = helper;
 		CrossSceneDataModel.Instance.objectTable["BattleData"] = data;
 	}
